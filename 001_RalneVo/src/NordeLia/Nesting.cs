@@ -12,8 +12,8 @@ using RalneVo.ClassCommon;
 using RalneVo.CadLibrary.v2;
 using RalneVo.CadLibrary.v2.Drw;
 using RalneVo.DxfLibrary.v2;
-using RalneVo.ClsSquare.ClassSquare;
-using RalneVo.ClsShape.ClassShape;
+using static RalneVo.ClsSquare.ClassSquare;
+using static RalneVo.ClsShape.ClassShape;
 
 namespace NordeLia
 {
@@ -37,8 +37,20 @@ namespace NordeLia
             ERR_XMLOUT_IOERROR, //ERRORE DI SCRITTURA PROGRAMMA DI INTERSCAMBIO XML
             ERR_RECT_CLUSTER,   //ERRORE NELLA GEOMETRIA OD ARCO
             ERR_NONE_SOLUTION,  //NESSUNA SOLUZIONE
-            ERR_UNEXPECTED
+            ERR_UNEXPECTED,
+            ERR_CANCEL,         //LAVORO ANNULLATO
+            ERR_NOT_END_WORK    //LAVORO IN CORSO
         };
+
+        public delegate void ProgresDelegate(int nValue, ref bool bCancel, ref bool bPause);
+
+        /// <summary>Direzione di riempimento del nesting a forma</summary>
+        internal enum DIRECTION_TYPE { DIP_FRONT, DIP_BACK };
+
+        // Nomi XML del job a forma: nodo spazio con l'attributo versione, fogli e pezzi
+        internal const int SPACE_TAG = 0, SIZE_ATTRIB = 1, MATERIALS_TAG = 2, ITEMS_TAG = 3;
+        private static readonly string[] tagXmlNames = { "/MAKETUBE/NESTING", "version", "/MAKETUBE/NESTING/SHEETS", "/MAKETUBE/NESTING/PART" };
+        internal static string GetTagXmlName(int tag) { return tagXmlNames[tag]; }
 
         /// <summary>
         /// Several internal codes share one public value: all three XML read, parse and write

@@ -3,7 +3,7 @@ namespace RalneVo.ClsShape
     using ClassCommon;
     using CadShapeDef;
     using GeometryUtil;
-    using NordeLia.Nesting;
+    using static NordeLia.Nesting;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

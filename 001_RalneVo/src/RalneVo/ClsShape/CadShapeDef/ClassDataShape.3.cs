@@ -5,7 +5,7 @@ using System.Xml.Xsl;
 
 using RalneVo.ClsShape.GeometryUtil;
 using RalneVo.ClsShape.CadClipper;
-using NordeLia.Nesting;
+using static NordeLia.Nesting;
 using NestUtil;
 
 

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Diagnostics; // Debug, Trace
 using RalneVo.CadGeos;
 using RalneVo.ClassCommon;
-using NordeLia.Nesting;
+using static NordeLia.Nesting;
 
 namespace RalneVo.ClsShape.CadShapeDef
 {
