@@ -7,14 +7,9 @@ using System.Threading;
 using RalneVo;
 using RalneVo.ClsShape;
 
-using RalneVo.ClsShape.CadClipperOffset;
 using RalneVo.ClsShape.GeometryUtil;
-using RalneVo.ClsShape.Paths_Connectors;
 using RalneVo.ClsShape.CadClipper;
-using RalneVo.ClsShape.CadParser;
 using RalneVo.ClsShape.CadShapeDef;
-using RalneVo.ClsShape.CadLines;
-using RalneVo.ClsShape.PolyNest;
 
 
 using NordeLia;

@@ -6,7 +6,6 @@ using System.Xml.Xsl;
 using RalneVo.ClsShape.GeometryUtil;
 using RalneVo.ClsShape.CadClipper;
 using static NordeLia.Nesting;
-using NestUtil;
 
 
 namespace RalneVo.ClsShape.CadShapeDef

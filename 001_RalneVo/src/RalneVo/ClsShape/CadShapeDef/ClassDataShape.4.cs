@@ -173,7 +173,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 						{
 							_pjData.m_allGroup[imGroup]._partsRotateAny = true;
 						}
-						else if (_pjData.m_parts[il]._rotate != OnePart_rot.ROT_0)
+						else if (_pjData.m_parts[il]._rotate != OnePart_rot.ROT_NO)
 						{
 							_pjData.m_allGroup[imGroup]._partsRotate90 = true;
 						}

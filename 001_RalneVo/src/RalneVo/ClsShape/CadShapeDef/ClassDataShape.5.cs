@@ -10,11 +10,9 @@ using System.Threading;
 using System.Xml;
 
 using RalneVo.ClassCommon;
-using RalneVo.ClsNEST;
 using RalneVo.ClsShape.CadClipper;
 using RalneVo.ClsShape.GeometryUtil;
 using NordeLia;
-using RalneVo.ClassCommon.GeosLib;
 using RalneVo.CadLibrary;
 
 using IntPoint = RalneVo.ClsShape.CadClipper.IntPoint;
@@ -138,7 +136,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                         for (i = 0; i < _pjData.best[ns].Count; i++)
                         {
                             idPartSource = _pjData.best[ns][i].source;
-                            idxPart = _pjData.m_parts.FindIndex(o => o.Source == idPartSource);
+                            idxPart = _pjData.m_parts.FindIndex(o => o.id == idPartSource);
                             idx = _pjData.m_partsPolygon.FindIndex(o => o.source == idPartSource);
                             dX = _pjData.best[ns][i].X;
                             dY = _pjData.best[ns][i].Y;
@@ -384,7 +382,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                 // records whether a copy is waiting for its partner.
                 for (i = 0; i < iMax; i++)
                 {
-                    j = _pjData.m_parts.FindIndex(o => o.Source == firstPop.placement[i].source);
+                    j = _pjData.m_parts.FindIndex(o => o.id == firstPop.placement[i].source);
                     k = _pjData.m_partsPolygon.FindIndex(o => o.source == firstPop.placement[i].source);
                     ang = _pjData.m_partsPolygon[k].ang0;
 
@@ -397,7 +395,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                     }
 
                     if (!_pjData.m_parts[j]._onGrid && (_pjData.m_parts[j]._autoPairs & OnePart_pack.PACK_A180) != 0 &&
-                         _pjData.m_parts[j]._rotate != ROTATION_TYPE.ROT_TYPE_0)
+                         _pjData.m_parts[j]._rotate != OnePart_rot.ROT_NO)
                     {
                         if (k != iB)
                         {
@@ -477,9 +475,9 @@ namespace RalneVo.ClsShape.CadShapeDef
                                 bRecoveryAdam = false;
                                 for (jStart = 0; jStart < iMax; jStart++)
                                 {
-                                    j = _pjData.m_parts.FindIndex(o => o.Source == firstPop.placement[jStart].source);
+                                    j = _pjData.m_parts.FindIndex(o => o.id == firstPop.placement[jStart].source);
                                     k = _pjData.m_partsPolygon.FindIndex(o => o.source == firstPop.placement[jStart].source);
-                                    if (_pjData.m_parts[j]._rotate == ROTATION_TYPE.ROT_TYPE_0)
+                                    if (_pjData.m_parts[j]._rotate == OnePart_rot.ROT_NO)
                                         continue;
                                     if (_pjData.m_partsPolygon[k]._bounds0.Height <= p.Width && _pjData.m_partsPolygon[k]._bounds0.Width <= p.Height)
                                     {

@@ -75,7 +75,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
                 if (thisSource >= 0)
                 {
-                    indPart = _pjData.m_parts.FindIndex(x => x.id == list[i].source);
+                    indPart = _pjData.m_parts.FindIndex(x => x.id == thisSource);
                     
                     if (indPart < 0)
                         continue;
@@ -110,7 +110,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                 }
                 else
                 {
-                    indPart = _pjData.m_bin.FindIndex(x => x.id == list[i].source);
+                    indPart = _pjData.m_bin.FindIndex(x => x.id == thisSource);
                     
                     if (indPart < 0)
                         continue;

@@ -7,7 +7,6 @@ using System.Xml.XPath;
 using RalneVo.CadGeos;
 using RalneVo.CadLibrary;
 using RalneVo.DxfLibrary;
-using RalneVo.CadConvert;
 using RalneVo.ClassCommon;
 
 using NordeLia;
