@@ -228,6 +228,8 @@ namespace RalneVo.ClsShape.CadShapeDef
 				}
 				else
 				{
+					// A retry gets a new try budget (polulationTry) for its generations.
+					_pjData.m_allGroup[imGroup].GA._numGeneration = 0;
 					for (int io = 0; io < _pjData.m_allGroup[imGroup].GA.Count; io++)
 					{
 						// On a retry, a positive fitness is made negative. This marks the old
@@ -291,7 +293,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                 // every group has been handed out.
                 while (!bComputeCancel && iGroup >= 0 &&
                     (lstThreadMulti.Count < num
-                        || lstThreadMulti.Count(r => r.LastError != TYPE_ERROR_NEST.ERR_NOT_END_WORK) < num))
+                        || lstThreadMulti.Count(r => r.LastError == TYPE_ERROR_NEST.ERR_NOT_END_WORK) < num))
                 {
                     if (bCanRetry && (_pjData.m_allGroup[iGroup].GA == null || _pjData.m_allGroup[iGroup]._stopRetry))
                     {
@@ -392,7 +394,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                     }
                     else if (!bTimeAbort && _timeAbs.LeftTime() < 5)
                     {
-                        bTimeAbort = true;
+                        bTimeAbort = bOutTime = true;
                     }
 
                     if (bComputeCancel)
@@ -402,7 +404,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
                     // Leaves the wait loop to start more workers once a full pass has been made,
                     // groups remain and a slot is free.
-                    if (i >= lstThreadMulti.Count && iGroup >= 0 && lstThreadMulti.Count < num)
+                    if (i >= lstThreadMulti.Count && iGroup >= 0 && lstThreadMulti.Count(r => r.LastError == TYPE_ERROR_NEST.ERR_NOT_END_WORK) < num)
                     {
                         break;
                     }
@@ -431,6 +433,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                             continue;
                         }
                     }
+                    Thread.Sleep(10);
                 }
             }
             while (iGroup >= 0 || lstThreadMulti.Count != 0 && lstThreadMulti.Count(r => r.LastError == TYPE_ERROR_NEST.ERR_NOT_END_WORK) != 0);
@@ -570,8 +573,10 @@ namespace RalneVo.ClsShape.CadShapeDef
             {
                 return false;
             }
-            if (_pjData.m_allGroup.FindIndex(r => r.GA != null) < 0)
+            // Only a group with a population that may still be retried is launched again.
+            if (_pjData.m_allGroup.FindIndex(r => r.GA != null && !r._stopRetry) < 0)
             {
+                m_lastError = TYPE_ERROR_NEST.ERR_NONE_SOLUTION;
                 return false;
             }
             if (bTest)

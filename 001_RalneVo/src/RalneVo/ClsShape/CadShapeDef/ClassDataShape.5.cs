@@ -103,10 +103,10 @@ namespace RalneVo.ClsShape.CadShapeDef
                 // times, depending on _explodeSheetRepetition.
                 for (ns = 0; ns < _pjData.best.Count; ns++)
                 {
-                    // Sheet sources may be stored negative; the absolute value is used both for
-                    // the lookup and for the "source" attribute written out.
+                    // Sheet sources are stored negative; the absolute value is written out as the
+                    // "source" attribute.
                     j = Math.Abs(_pjData.best[ns].source);
-                    idx = _pjData.m_binPolygon.FindIndex(o => o.source == j);
+                    idx = _pjData.m_binPolygon.FindIndex(o => o.source == -j);
                     // The sheet's point area is divided by ClipScaleArea, taking it out of squared
                     // clipper units. The FindIndex result is used without a check, so every sheet
                     // source in best must have a matching entry in m_binPolygon.
@@ -253,11 +253,12 @@ namespace RalneVo.ClsShape.CadShapeDef
             if (lstThreadMulti == null)
                 return;
             // Kill thread attivi
+            int tmStop = Environment.TickCount;
             while (lstThreadMulti != null && lstThreadMulti.Count > 0)
             {
                 // Finished workers are dropped from the head of the list. A live worker is first
-                // asked to stop through TimeStop and is killed only if it is still active on a
-                // later pass.
+                // asked to stop through TimeStop and is killed only if it is still active 5 s
+                // later.
                 if (!lstThreadMulti[0].IsActive)
                 {
                     lstThreadMulti.RemoveAt(0);
@@ -266,8 +267,9 @@ namespace RalneVo.ClsShape.CadShapeDef
                 if (!lstThreadMulti[0].TimeStop)
                 {
                     lstThreadMulti[0].TimeStop = true;
+                    tmStop = Environment.TickCount;
                 }
-                else
+                else if (Environment.TickCount - tmStop > 5000)
                     lstThreadMulti[0].KillTheThread();
                 // The short sleep gives a worker time to see TimeStop before the next check. The
                 // loop only ends once every entry has been removed.
@@ -603,7 +605,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             else
                 bAdd = true;
             if (bAdd)
-                _pjData.m_allGroup[idGroup].config.populationSize = (short)(_pjData.m_allGroup[idGroup].GA.Count + 1);
+                _pjData.m_allGroup[idGroup].config.populationSize = (short)_pjData.m_allGroup[idGroup].GA.Count;
 
             return (_pjData.m_allGroup[idGroup].GA != null);
         }

@@ -5,11 +5,14 @@ using RalneVo.ClsShape.GeometryUtil;
 
 namespace RalneVo.ClsShape.CadShapeDef
 {
-    /// <summary> Un elemento della sequenza: pezzo, rotazione e, dopo la valutazione, il contorno ruotato </summary>
+    /// <summary>
+    /// Un elemento della sequenza: pezzo e, dopo la valutazione, il contorno ruotato con la sua
+    /// rotazione (-1 finché il contorno manca).
+    /// </summary>
     internal class ONE_ADAM
     {
         internal int source;
-        internal int rotation;
+        internal int rotation = -1;
         internal Polygon poly;
 
         internal ONE_ADAM(int idSource)
@@ -20,8 +23,11 @@ namespace RalneVo.ClsShape.CadShapeDef
         internal ONE_ADAM(ONE_ADAM src, bool copy)
         {
             source = src.source;
-            rotation = src.rotation;
-            poly = copy ? src.poly : null;
+            if (copy)
+            {
+                rotation = src.rotation;
+                poly = src.poly;
+            }
         }
     }
 
@@ -113,7 +119,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             if (sg == null) return false;
             List<ONE_POPULATION> old = this.OrderBy(Rank).ToList();
             List<ONE_POPULATION> next = new List<ONE_POPULATION> { old[0] };
-            int n = Math.Max(Count, sg.config.populationSize - 1);
+            int n = Math.Max(Count, (int)sg.config.populationSize);
             while (next.Count < n)
             {
                 ONE_POPULATION male = Select(old), female = Select(old);

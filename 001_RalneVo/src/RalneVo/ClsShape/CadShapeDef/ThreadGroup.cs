@@ -83,7 +83,17 @@ namespace RalneVo.ClsShape.CadShapeDef
         ClassCommon.ClassStartStop _timeAbs = null;
 
         internal double TimeNesting { get; set; } = 0d;
-        internal Nesting.TYPE_ERROR_NEST LastError { get; private set; } = Nesting.TYPE_ERROR_NEST.ERR_NONE;
+        Nesting.TYPE_ERROR_NEST _lastError = Nesting.TYPE_ERROR_NEST.ERR_NONE;
+        volatile bool _working;
+        /// <summary>
+        /// Letto da fuori mentre il thread del gruppo lavora vale ERR_NOT_END_WORK; alla fine
+        /// resta l'esito del lavoro.
+        /// </summary>
+        internal Nesting.TYPE_ERROR_NEST LastError
+        {
+            get { return (_working && Thread.CurrentThread != ThreadAnalyse) ? Nesting.TYPE_ERROR_NEST.ERR_NOT_END_WORK : _lastError; }
+            private set { _lastError = value; }
+        }
         
         bool bOutTime = false;
         bool bStoptime = false;
@@ -188,6 +198,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             {
                 if (this.ThreadAnalyse != null)
                 {
+                    _working = true;
                     this.ThreadAnalyse.Start();
                 }
                 else
@@ -201,6 +212,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                 {
                     Trace.WriteLine("      Terminate " + _Ngroup.ToString() + " Exception.Message = " + e.Message, LOG_CLASS.Shape_ResolPart + "I");
                 }
+                _working = false;
                 if ((e is ThreadAbortException) || (e is ThreadInterruptedException))
                 {
                     LastError = Nesting.TYPE_ERROR_NEST.ERR_RESET;
@@ -226,6 +238,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                 {
                     LastError = Nesting.TYPE_ERROR_NEST.ERR_RESET;
                     Terminate(true);
+                    _working = false;
                     return;
                 }
 
@@ -277,6 +290,8 @@ namespace RalneVo.ClsShape.CadShapeDef
                     // --------- GENERATION working
                     do // MODE standard/Thredig on one thread multi Try pos./rot._part   (e' utilizzato in modo breadth)
                     {
+                        // The workers are polled, not waited on: a short pause leaves the CPU to them.
+                        if (this.lstThreadMulti.Count > 0) Thread.Sleep(1);
                         // ------- MULTI -----------------------------------------
                         // ------------- find GA
                         if (!bMultiTry)
@@ -580,10 +595,10 @@ namespace RalneVo.ClsShape.CadShapeDef
                             }
                         }
 
-                        // When every individual already has a fitness, the population is exhausted
-                        // and retrying stops.
+                        // An individual left without a fitness (nothing could be placed) ends the
+                        // search, and retrying stops.
                         nw = _mainData.m_allGroup[_IDgroup].GA.FindIndex(x => x.popFittnes.fittnes == 0L);
-                        if (nw < 0)
+                        if (nw >= 0)
                         {  // end all GA
                             _mainData.m_allGroup[_IDgroup]._stopRetry = true;
                             break;
@@ -726,18 +741,21 @@ namespace RalneVo.ClsShape.CadShapeDef
                 }
                 // After an exception, StateClosed stays false and Terminate is not called from
                 // here.
+                _working = false;
                 return;
             }
             // StateClosed must be set before Terminate, or Terminate would treat the run as reset.
             StateClosed = true;
             Terminate(false, false);
+            _working = false;
         }
         private void ClearListThreadWork()
         {
             if (lstThreadMulti == null) return;
 
-            // Each live worker is first asked to stop. If it is still alive on a later pass it is
+            // Each live worker is first asked to stop. If it is still alive 3 s later it is
             // aborted. The list is polled every 1 ms until empty.
+            int tmStop = Environment.TickCount;
             while (this.lstThreadMulti.Count > 0)
             {
                 if (!this.lstThreadMulti[0].IsActive)
@@ -746,8 +764,11 @@ namespace RalneVo.ClsShape.CadShapeDef
                     continue;
                 }
                 if (!this.lstThreadMulti[0].TimeStop)
+                {
                     this.lstThreadMulti[0].TimeStop = true;
-                else
+                    tmStop = Environment.TickCount;
+                }
+                else if (Environment.TickCount - tmStop > 3000)
                 {
                     this.lstThreadMulti[0].KillTheThread();
                 }
