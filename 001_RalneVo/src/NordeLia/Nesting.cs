@@ -10,7 +10,6 @@ using System.Runtime.InteropServices;
 using RalneVo.CadGeos.v2;
 using RalneVo.ClassCommon;
 using RalneVo.CadLibrary.v2;
-using RalneVo.CadLibrary.v2.Drw;
 using RalneVo.DxfLibrary.v2;
 using static RalneVo.ClsSquare.ClassSquare;
 using static RalneVo.ClsShape.ClassShape;
@@ -455,7 +454,7 @@ namespace NordeLia
                                         // that, so it is split into two half circles.
                                         bIsSheet = (Math.Abs(item.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(item.Y - cad_arc.sp.y) <= _data.MinResolution);
                                         //CALC ANGLE
-                                        if (CadGeo.GeoAngleArc(CAD_ANGLE.Rad, cad_arc, ref ang) != 0)
+                                        if (CadGeo.GeoAngleArc(CAD_ANGLE.RADIANT, cad_arc, ref ang) != 0)
                                         {
                                             ang = Math.Abs(ang);
                                             if (bIsSheet)
@@ -570,7 +569,7 @@ namespace NordeLia
                                     rrr = 0.0;
                                     bIsSheet = (Math.Abs(oGeo.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(oGeo.Y - cad_arc.sp.y) <= _data.MinResolution);
                                     //CALC ANGLE
-                                    if (CadGeo.GeoAngleArc(CAD_ANGLE.Rad, cad_arc, ref ang) != 0)
+                                    if (CadGeo.GeoAngleArc(CAD_ANGLE.RADIANT, cad_arc, ref ang) != 0)
                                     {
                                         ang = Math.Abs(ang);
                                         if (bIsSheet)
@@ -666,7 +665,7 @@ namespace NordeLia
                                             rrr = 0.0;
                                             bIsSheet = (Math.Abs(oGeo.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(oGeo.Y - cad_arc.sp.y) <= _data.MinResolution);
                                             //CALC ANGLE
-                                            if (CadGeo.GeoAngleArc(CAD_ANGLE.Rad, cad_arc, ref ang) != 0)
+                                            if (CadGeo.GeoAngleArc(CAD_ANGLE.RADIANT, cad_arc, ref ang) != 0)
                                             {
                                                 ang = Math.Abs(ang);
                                                 if (bIsSheet)

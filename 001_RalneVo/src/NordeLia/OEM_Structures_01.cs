@@ -189,7 +189,7 @@ namespace NordeLia
         internal void ExecuteTool(short _tool, short _mode, double _x = 0.0, double _y =0.0, double _a = 0.0)
         {
             // Guards run before any change, so an unknown tool, a mirror mode outside 0 to 2, or a
-            // rotation under 0.01 radians leaves the geometry untouched.
+            // rotation under 0.01 degrees leaves the geometry untouched.
             if ((this.points == null || this.points.Count == 0) && 
                 (this.children == null || this.children.Count == 0))
                 return;
@@ -301,15 +301,15 @@ namespace NordeLia
         {            
             CAD_RECT2D rect = new CAD_RECT2D(this.rctPoints.LC, this.rctPoints.UC);            
             CAD_PNT2D center = new CAD_PNT2D(Xc, Yc);
-            // The angle is reduced to its normal range first. Angles under 0.01 radians then
+            // The angle is reduced to its normal range first. Angles under 0.01 degrees then
             // return the box as it is, without rotating it.
-            double _angle = CadGeo.GeoRiduceAngle(CAD_ANGLE.RADIANT, AngleRotate, true);
+            double _angle = CadGeo.GeoRiduceAngle(CAD_ANGLE.DEGREE, AngleRotate, true);
             if (Math.Abs(_angle) < 0.01)
                 return rect;
             // -----
             if (this.IsMainProfile == false)
             {
-                CadRect.RectRotate(CAD_ANGLE.RADIANT, this.rctPoints, center, _angle, ref rect);
+                CadRect.RectRotate(CAD_ANGLE.DEGREE, this.rctPoints, center, _angle, ref rect);
                 return rect;
             }
             double oldAngle = 0.0;
@@ -322,7 +322,7 @@ namespace NordeLia
             for (int i = 0; i < this.points.Count; ++i)
             {
                 ptCenter.PntSet(this.points[i].X, this.points[i].Y);
-                CadPnt.PntRotate(CAD_ANGLE.RADIANT, ptCenter, center, 1, _angle, ref ptCenter, ref oldAngle);
+                CadPnt.PntRotate(CAD_ANGLE.DEGREE, ptCenter, center, 1, _angle, ref ptCenter, ref oldAngle);
                 if (i == 0)
                     rect.RectSet(ptCenter, ptCenter);
                 else
@@ -332,7 +332,7 @@ namespace NordeLia
                     arc3d.ArcSet(this.points[i - 1].X, this.points[i - 1].Y, 0.0,
                             this.points[i].X, this.points[i].Y, 0.0,
                             ((EntityARC)this.points[i]).Xc, ((EntityARC)this.points[i]).Yc, (short)(((EntityARC)this.points[i]).CCW ? 1 : 0));
-                    CadArc.Arc3dRotate(CAD_ANGLE.RADIANT, arc3d, center, _angle, ref arc3d);
+                    CadArc.Arc3dRotate(CAD_ANGLE.DEGREE, arc3d, center, _angle, ref arc3d);
                     CadArc.ArcToRect(arc3d, ref rctArc);
                     rect.RectAdd(rctArc);
                 }                
