@@ -1039,7 +1039,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
 
       // Avvio il comando di retry
       try {
-        lastError = _mainData.m_CadShape.Retry(oFile);
+        lastError = _mainData.m_CadShape.Retry(oFile, false);
       } catch {
         ClassUtily.EliminaFile(oFile);
         lastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_UNEXPECTED;
