@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using RalneVo.ClsSquare.CadSquareDef;
 
 namespace RalneVo.ClsSquare {
@@ -274,8 +275,53 @@ namespace RalneVo.ClsSquare {
     /// Calcolo sincrono del nesting sul thread chiamante.
     /// </summary>
     internal NordeLia.Nesting.TYPE_ERROR_NEST Compute() {
+      Clear(false);
       if (!IsLicenseKey) return NordeLia.Nesting.TYPE_ERROR_NEST.ERR_LICENSE;
-      throw new NotImplementedException();
+      var err = _data.SetGroups();
+      if (err != NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE) return err;
+      // Le righe a sagoma vanno a ThreadShape solo nel modo sagome vere con la sua licenza
+      bool bTs = ShapeNesting != TYPE_NEST.NEST_RCT && _isLicenseTrueShape
+        && _data.listRect.Any(x => x.nGroup >= 0 && x.nItem.rowTipo == TYPE_ROW_NEST.RCT_PRG);
+      err = _data.Compute(bTs);
+      if (err == NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE && bTs) err = ComputeShape();
+      if (err != NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE) {
+        _data.listNestPallet = null;
+        return err;
+      }
+      return IsNested ? err : NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE_SOLUTION;
+    }
+
+    /// <summary>
+    /// Sagome vere: ThreadShape passa le righe a sagoma al motore ClassShape, con i pallet già posti
+    /// come ingombri, e i suoi pallet si uniscono alla soluzione (le ripetizioni come copie).
+    /// </summary>
+    NordeLia.Nesting.TYPE_ERROR_NEST ComputeShape() {
+      if (_data.m_CadShape == null) _data.m_CadShape = new ClsShape.ClassShape();
+      _data.m_CadShape.IsLicenseKey = _isLicenseTrueShape;
+      _data.m_CadShape.DirectoryTemp = _data.m_stDirTemp;
+      _data.m_CadShape.TimerProgres = _data.TimerProgres;
+      _data.m_CadShape.Progres += OnProgres;
+      var ts = new ThreadShape(ref _data);
+      if (ts.InitNesting(false, -1, _data.TimeNesting)) ts.StartThread();
+      _data.m_CadShape.Progres -= OnProgres;
+      if (ts.LastError != NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE) return ts.LastError;
+      foreach (var p in ts.listPallet ?? new ListaPallet(0)) {
+        for (int k = 0; k < p.nRepetition; k++) {
+          var q = _data.listNestPallet.Find(x => x.nID_Sheet == p.nID_Sheet && x.nItem_Sheet == p.nItem_Sheet + k);
+          if (q == null) {
+            q = new SinglePallet(p.nID_Sheet, p.nItem_Sheet + k) {
+              nGroup = p.nGroup, bAreSquare = false, bCopyPreview = k > 0, areaSheet = p.areaSheet, areaSheetNet = p.areaSheetNet
+            };
+            _data.listNestPallet.Add(q);
+          }
+          q.bAreTrueShape = true;
+          q.listBox.AddRange(p.listBox);
+          q.areaPerc = Math.Min(100, q.areaPerc + p.areaPerc);
+          q.qXmax = Math.Max(q.qXmax, p.qXmax);
+          q.qYmax = Math.Max(q.qYmax, p.qYmax);
+        }
+      }
+      return NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE;
     }
     #endregion
 

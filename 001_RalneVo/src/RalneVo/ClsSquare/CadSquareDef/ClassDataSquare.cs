@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using RalneVo.ClassCommon;
 using RalneVo.ClsShape;
 using static RalneVo.ClsSquare.ClassSquare;
 
@@ -42,9 +41,6 @@ namespace RalneVo.ClsSquare.CadSquareDef {
     internal bool bOutTime;                         // fermato dal tempo limite
 
     internal short UnitPiece { get => unit; set => unit = value; }
-
-    internal delegate void ProgresDelegate(int nValue, ref bool bCancel, ref bool bPause);
-    internal event ProgresDelegate Progres;
 
     internal ClassDataSquare() {
       InitSettings();
