@@ -108,6 +108,10 @@ namespace CyraDor {
             return pts;
         }
 
+        public static Geometry _Copy(Geometry geometry) {
+            return geometry.Clone();
+        }
+
         public Geometry Clone() {
             var n = new Geometry() {
                 IsHole = IsHole

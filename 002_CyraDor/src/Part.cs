@@ -39,6 +39,15 @@ namespace CyraDor {
         public ushort PlaceGrid;
         public int Parent;
         public Color PenColor;
+        // Dati del pezzo inseriti dai campi di frmMain.6
+        public string PartID;
+        public int APriority;
+        public int MaxOverMaterialAllowed;
+        public int IsRemainderArea;
+        public bool IsAllowFeedRotation;
+        public bool IsDefaultRotOK;
+        public bool IsHorMirrorOK;
+        public bool IsVerMirrorOK;
 
         public Part() {
         }

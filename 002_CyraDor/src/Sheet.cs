@@ -28,6 +28,20 @@ namespace CyraDor {
         public uint Material_ID;
         public ushort Grain;
         public uint Priority;
+        // Dati del foglio inseriti dai campi di frmMain.6
+        public bool IsFirst;
+        public bool IsLast;
+        public bool TextureFeedDenied;
+        public bool TextureRotateDenied;
+        public bool IsReverse;
+        public short Material;
+        public short Thickness;
+        public short GrainComType;
+        public short GrainValue;
+        public short GrainXGap;
+        public short GrainYGap;
+        public short Process;
+        public short ProcessPriority;
 
         public Sheet() {
         }

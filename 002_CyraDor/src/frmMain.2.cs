@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using RalneVo;
 using RalneVo.CadGeos;
-using RalneVo.Geometry;
 using NordeLia;
 
 namespace CyraDor
@@ -139,17 +138,17 @@ namespace CyraDor
                     sht.Material_ID = Convert.ToUInt32(dtbSheets[e.ColumnIndex, e.RowIndex].Value);
                     break;
                 case 8:
-                    // The grain list holds Italian labels: "nessuno" maps to 0, "orizzontale" to 1
-                    // and "verticale" to 2; any other text leaves Grain as it was.
+                    // The grain list holds the labels Sheet reads: "no" maps to 0, "vertical" to 1
+                    // and "horizontal" to 2; any other text leaves Grain as it was.
                     switch (dtbSheets[e.ColumnIndex, e.RowIndex].Value.ToString().ToLower())
                     {
-                        case "nessuno":
+                        case "no":
                             sht.Grain = 0;
                             break;
-                        case "orizzontale":
+                        case "vertical":
                             sht.Grain = 1;
                             break;
-                        case "verticale":
+                        case "horizontal":
                             sht.Grain = 2;
                             break;
                     }
@@ -448,29 +447,29 @@ namespace CyraDor
                 case 9:
                     switch (dtbParts[e.ColumnIndex, e.RowIndex].Value.ToString().ToLowerInvariant())
                     {
-                        case "nessuno":
+                        case "no":
                             prt.Grain = 0;
                             break;
-                        case "orizzontale":
+                        case "vertical":
                             prt.Grain = 1;
                             break;
-                        case "verticale":
+                        case "horizontal":
                             prt.Grain = 2;
                             break;
                     }
                     break;
                 case 10:
-                    // "nessuno" maps rotation to 0, "90" to 1 and "180" to 2; other text leaves
+                    // "no" maps rotation to 0, "90°" to 1 and "any" to 2; other text leaves
                     // Rotation as it was.
                     switch (dtbParts[e.ColumnIndex, e.RowIndex].Value.ToString().ToLowerInvariant())
                     {
-                        case "nessuno":
+                        case "no":
                             prt.Rotation = 0;
                             break;
-                        case "90":
+                        case "90°":
                             prt.Rotation = 1;
                             break;
-                        case "180":
+                        case "any":
                             prt.Rotation = 2;
                             break;
                     }
@@ -480,16 +479,16 @@ namespace CyraDor
                     // as it was.
                     switch (dtbParts[e.ColumnIndex, e.RowIndex].Value.ToString().ToLowerInvariant())
                     {
-                        case "nessuno":
+                        case "no":
                             prt.Specular = 0;
                             break;
-                        case "i e l":
+                        case "x":
                             prt.Specular = 1;
                             break;
-                        case "l e l":
+                        case "y":
                             prt.Specular = 2;
                             break;
-                        case "l e i":
+                        case "xy":
                             prt.Specular = 3;
                             break;
                     }

@@ -22,7 +22,7 @@ namespace CyraDor
             bool sheetNoAvailable = false;
             // Only a sheet the library reports can be drawn; on any other result nothing is
             // painted and the scale factors keep their previous values.
-            if (CommonSet.mNestingEOM.ReadSheet(sheetID, ref nesSheet, ref nesSize) == NestErrors.NST_ERR_NONE)
+            if (CommonSet.mNestingEOM.ReadSheet(sheetID, ref nesSheet, ref nesSize) == NestErrors.ErrorNone)
             {
                 PointF sheeStart = new PointF((float)Math.Abs(nesSize.LX), (float)Math.Abs(nesSize.LY));
                 double sheetWidth = sheeStart.X + (float)nesSize.HX;
@@ -47,7 +47,7 @@ namespace CyraDor
                 // Entity 0 of each plate contour holds only its start point. The inner loop then
                 // reads the following entities of the same contour. When a read fails, the contour
                 // has ended.
-                while (CommonSet.mNestingEOM.ReadGeometry(NestSource.PLATE, sheetID, contourID, entityID++, ref nestGeo) == NestErrors.NST_ERR_NONE)
+                while (CommonSet.mNestingEOM.ReadGeometry(1, sheetID, contourID, entityID++, ref nestGeo) == NestErrors.ErrorNone)
                 {
                     // This is set as soon as any plate geometry exists, so the plain rectangle
                     // below is drawn only when the plate has no contours.
@@ -57,12 +57,12 @@ namespace CyraDor
                     NestGeometry nestGeoInR = new NestGeometry();
                     // Each entity supplies the end point of a segment that starts at the previous
                     // end point.
-                    while (CommonSet.mNestingEOM.ReadGeometry(NestSource.PLATE, sheetID, contourID, entityID++, ref nestGeoInR) == NestErrors.NST_ERR_NONE)
+                    while (CommonSet.mNestingEOM.ReadGeometry(1, sheetID, contourID, entityID++, ref nestGeoInR) == NestErrors.ErrorNone)
                     {
                         pTwo = new PointF((float)nestGeoInR.X, (float)nestGeoInR.Y);
                         switch (nestGeoInR.Type)
                         {
-                            case NestEntityType.LINE:
+                            case 1: // linea
                                 // pOne and pTwo are kept in model coordinates until this point.
                                 // They are converted to screen space only just before they are
                                 // added to the path.
@@ -70,8 +70,8 @@ namespace CyraDor
                                 pTwo = ToPlaneXY(pTwo.X, pTwo.Y, false);
                                 path.AddLine(pOne, pTwo);
                                 break;
-                            case NestEntityType.CW_ARC:
-                            case NestEntityType.CCW_ARC:
+                            case 2: // arco CW
+                            case 3: // arco CCW
                                 PointF pCenter = new PointF((float)nestGeoInR.Xc, (float)nestGeoInR.Yc);
                                 double[,] pArray = null;
                                 // The arc is split into straight pieces. The last argument before
@@ -79,7 +79,7 @@ namespace CyraDor
                                 // clockwise arcs. If splitting fails, the arc is drawn as a
                                 // straight chord.
                                 if (CadGeo.GeoLinearizeArc(new CAD_ARC3D(new CAD_PNT3D(pOne.X, pOne.Y, 0), new CAD_PNT3D(pTwo.X, pTwo.Y, 0),
-                                        new CAD_PNT2D(pCenter.X, pCenter.Y), (short)(nestGeoInR.Type == NestEntityType.CCW_ARC ? 1 : 0)),
+                                        new CAD_PNT2D(pCenter.X, pCenter.Y), (short)(nestGeoInR.Type == 3 ? 1 : 0)),
                                         1, 0.005, 0.001, ref pArray) == 1)
                                 {
                                     // Drawing starts at index 2 and joins each point to the
@@ -153,7 +153,7 @@ namespace CyraDor
             NestSize size = new NestSize();
 
             // Parts are numbered from 1 in the library, while indexP counts from 0.
-            if (CommonSet.mNestingEOM.ReadPart(indexP + 1, ref nestPart, ref size) == NestErrors.NST_ERR_NONE)
+            if (CommonSet.mNestingEOM.ReadPart(indexP + 1, ref nestPart, ref size) == NestErrors.ErrorNone)
             {
                 GraphicsPath path = new GraphicsPath();
                 // The first argument selects the contour. The second selects the entity within it,
@@ -167,7 +167,7 @@ namespace CyraDor
                     while (CommonSet.mNestingEOM.ReadGeoInResult(entityID, ++contourID, ref nestGeoInR))
                     {
                         pTwo = new PointF((float)nestGeoInR.X, (float)nestGeoInR.Y);
-                        if (nestGeoInR.Type == NestEntityType.LINE)
+                        if (nestGeoInR.Type == 1)
                         {
                             // The bounding box is gathered in model coordinates, before the
                             // conversion to screen space below.
@@ -183,12 +183,12 @@ namespace CyraDor
                             pTwo = ToPlaneXY(pTwo.X, pTwo.Y, false);
                             pathInR.AddLine(pOne, pTwo);
                         }
-                        else if (nestGeoInR.Type == NestEntityType.CW_ARC || nestGeoInR.Type == NestEntityType.CCW_ARC)
+                        else if (nestGeoInR.Type == 2 || nestGeoInR.Type == 3)
                         {
                             PointF pCenter = new PointF((float)nestGeoInR.Xc, (float)nestGeoInR.Yc);
                             double[,] pArray = null;
                             if (CadGeo.GeoLinearizeArc(new CAD_ARC3D(new CAD_PNT3D(pOne.X, pOne.Y, 0), new CAD_PNT3D(pTwo.X, pTwo.Y, 0),
-                                    new CAD_PNT2D(pCenter.X, pCenter.Y), (short)(nestGeoInR.Type == NestEntityType.CCW_ARC ? 1 : 0)),
+                                    new CAD_PNT2D(pCenter.X, pCenter.Y), (short)(nestGeoInR.Type == 3 ? 1 : 0)),
                                     1, 0.005, 0.001, ref pArray) == 1)
                             {
                                 // Same splitting as for the sheet. Only the pieces' end points are

@@ -177,7 +177,7 @@ namespace CyraDor
                 if (CommonSet.mNestingEOM == null)
                     CommonSet.mNestingEOM = new NestingOEM.Nesting();
                 //
-                CommonSet.bDemo = CommonSet.mNestingEOM.SaveSolution("") == NestingOEM.NestErrors.eNoLicence;         // se DEMO salvataggio non consentito
+                CommonSet.bDemo = CommonSet.mNestingEOM.SaveSolution("") == NestingOEM.NestErrors.ErrorLicense;         // se DEMO salvataggio non consentito
                 //
                 staSquareOn.Visible = CommonSet.mNestingEOM.IsSquareEnabled && !CommonSet.mNestingEOM.IsShapeEnabled;
                 staTrueShapeOn.Visible = CommonSet.mNestingEOM.IsShapeEnabled;
@@ -185,7 +185,7 @@ namespace CyraDor
                 // and false is returned, but the setup steps below still run.
                 if (!CommonSet.mNestingEOM.IsSquareEnabled && !CommonSet.mNestingEOM.IsShapeEnabled)
                 {
-                    lblStatus.Text = CommonSet.mNestingEOM.ErrorMessage(NestingOEM.NestErrors.eNoLicence);
+                    lblStatus.Text = CommonSet.mNestingEOM.ErrorMessage(NestingOEM.NestErrors.ErrorLicense);
                     ret = false;
                 }
                 //
@@ -285,14 +285,14 @@ namespace CyraDor
                     // (skipreset), because LoadProject fills them in right after.
                     NewProject(true);       // inizializza le griglie
                     //
-                    if (CommonSet.mNestingEOM.LoadProject(dlgOpen.FileName, true) != NestingOEM.NestErrors.eNoError)
+                    if (CommonSet.mNestingEOM.LoadProject(dlgOpen.FileName, true) != NestingOEM.NestErrors.ErrorNone)
                     {
                         throw new Exception(String.Format("Caricamento fallito del File {0}", dlgOpen.FileName));
                     }
                     CommonSet.sLastOpenFolder = Path.GetDirectoryName(dlgOpen.FileName);
                     //
                     double f = 1;       // Fattore amplificazione dati ei fogli e dei pezzi
-                    NestingOEM.NestErrors err = NestingOEM.NestErrors.eNoError;
+                    NestingOEM.NestErrors err = NestingOEM.NestErrors.ErrorNone;
                     //
                     // Caricamento fogli
                     for (int i = 0; i < CommonSet.mNestingEOM.CountSheet; i++)
@@ -301,7 +301,7 @@ namespace CyraDor
                         NestingOEM.NestSize sz = new NestingOEM.NestSize();
                         //
                         err = CommonSet.mNestingEOM.ReadSheetIndex(i, ref ns, ref sz);
-                        if (err != NestingOEM.NestErrors.eNoError)
+                        if (err != NestingOEM.NestErrors.ErrorNone)
                         {
                             throw new Exception(CommonSet.GetErrorMessage(err));
                         }
@@ -310,13 +310,13 @@ namespace CyraDor
                         // When the stored L or H differ from the extent of the geometry bounding
                         // box, the width and height shown are taken from the bounding box (HX-LX,
                         // HY-LY).
-                        int row = dtbSheets.Rows.Add(new object[] { ns.Enable, false, (((ns.L != lx) ? (lx) : (ns.L)) / f), ((ns.H != ly) ? ly : ns.H) / f, ns.S / f, ns.N, 0, ns.Fiber, (ns.Grain == 0) ? ("NO") : ((ns.Grain == 1) ? ("SI") : ("INVERSO")), ns.Order });
+                        int row = dtbSheets.Rows.Add(new object[] { ns.Enable, false, (((ns.L != lx) ? (lx) : (ns.L)) / f), ((ns.H != ly) ? ly : ns.H) / f, ns.S / f, ns.N, 0, ns.Fiber, (ns.Grain == 0) ? ("NO") : ((ns.Grain == 1) ? ("VERTICAL") : ("HORIZONTAL")), ns.Order });
                         //
                         Sheet s = (Sheet)dtbSheets.Rows[i].Tag;
                         int j = 0, k = 0;
                         NestingOEM.NestGeometry ng1 = new NestingOEM.NestGeometry();
                         //
-                        while (CommonSet.mNestingEOM.ReadGeometry(1, ns.ID, j, k = 0, ref ng1) == NestingOEM.NestErrors.eNoError)
+                        while (CommonSet.mNestingEOM.ReadGeometry(1, ns.ID, j, k = 0, ref ng1) == NestingOEM.NestErrors.ErrorNone)
                         {
                             if (s.Geometries == null)
                                 s.Geometries = new List<Geometry>();
@@ -331,7 +331,7 @@ namespace CyraDor
                             // The inner loop reads points 1, 2, … of contour j until the engine
                             // reports an error, which marks the end of the contour. Type 2 and
                             // above marks an arc, and type 3 marks an arc drawn counter-clockwise.
-                            while (CommonSet.mNestingEOM.ReadGeometry(1, ns.ID, j, ++k, ref ng) == NestingOEM.NestErrors.eNoError)
+                            while (CommonSet.mNestingEOM.ReadGeometry(1, ns.ID, j, ++k, ref ng) == NestingOEM.NestErrors.ErrorNone)
                             {
                                 GeometryItem sitm = new GeometryItem()
                                 {
@@ -368,20 +368,20 @@ namespace CyraDor
                         NestingOEM.NestSize sz = new NestingOEM.NestSize();
                         //
                         err = CommonSet.mNestingEOM.ReadPartIndex(i, ref np, ref sz);
-                        if (err != NestingOEM.NestErrors.eNoError)
+                        if (err != NestingOEM.NestErrors.ErrorNone)
                         {
                             throw new Exception(CommonSet.GetErrorMessage(err));
                         }
                         //
                         double lx = sz.HX - sz.LX, ly = sz.HY - sz.LY;
-                        int row = dtbParts.Rows.Add(new object[] { np.Enable, false, (((np.L != lx) ? (lx) : (np.L)) / f), ((np.H != ly) ? ly : np.H) / f, np.S / f, np.N, np.Nmax, 0, np.Fiber, (np.Grain == 0) ? ("NO") : ((np.Grain == 1) ? ("SI") : ("INVERSO")), (np.Rotate == 0) ? ("NO") : ((np.Rotate == 1) ? ("SI") : ("PERSONALIZZATO")), (np.Mirror == 0) ? ("NO") : ((np.Mirror == 1) ? ("SOLA") : ((np.Mirror == 2) ? ("DOPPIA") : ("DOPPIA A SPOSTAMENTO"))), np.Order, np.UseIsle, np.AutoPair, np.AutoGrid, np.ID_parent });
+                        int row = dtbParts.Rows.Add(new object[] { np.Enable, false, (((np.L != lx) ? (lx) : (np.L)) / f), ((np.H != ly) ? ly : np.H) / f, np.S / f, np.N, np.Nmax, 0, np.Fiber, (np.Grain == 0) ? ("NO") : ((np.Grain == 1) ? ("VERTICAL") : ("HORIZONTAL")), (np.Rotate == 0) ? ("NO") : ((np.Rotate == 1) ? ("90°") : ("ANY")), (np.Mirror == 0) ? ("NO") : ((np.Mirror == 1) ? ("X") : ((np.Mirror == 2) ? ("Y") : ("XY"))), np.Order, np.UseIsle, np.AutoPair, np.AutoGrid, np.ID_parent });
 
                         //
                         Part p = (Part)dtbParts.Rows[i].Tag;
                         int j = 0, k = 0;
                         NestingOEM.NestGeometry ng1 = new NestingOEM.NestGeometry();
                         //
-                        while (CommonSet.mNestingEOM.ReadGeometry(0, np.ID, j, k = 0, ref ng1) == NestingOEM.NestErrors.eNoError)
+                        while (CommonSet.mNestingEOM.ReadGeometry(0, np.ID, j, k = 0, ref ng1) == NestingOEM.NestErrors.ErrorNone)
                         {
                             if (p.Geometries == null)
                                 p.Geometries = new List<Geometry>();
@@ -393,7 +393,7 @@ namespace CyraDor
                             png.Items.Add(new GeometryItem() { X = ng1.X / f, Y = ng1.Y / f });
                             //
                             NestingOEM.NestGeometry ng = new NestingOEM.NestGeometry();
-                            while (CommonSet.mNestingEOM.ReadGeometry(0, np.ID, j, ++k, ref ng) == NestingOEM.NestErrors.eNoError)
+                            while (CommonSet.mNestingEOM.ReadGeometry(0, np.ID, j, ++k, ref ng) == NestingOEM.NestErrors.ErrorNone)
                             {
                                 GeometryItem pitm = new GeometryItem()
                                 {
@@ -482,7 +482,7 @@ namespace CyraDor
                 //
                 if (!String.IsNullOrEmpty(filename))
                 {
-                    NestingOEM.NestErrors err = NestingOEM.NestErrors.eNoError;
+                    NestingOEM.NestErrors err = NestingOEM.NestErrors.ErrorNone;
                     int i;
                     //
                     CommonSet.mNestingEOM.TimeNesting = Convert.ToInt32(msiTimeNesting.Text);
@@ -506,20 +506,12 @@ namespace CyraDor
                             Grain = (short)sh.Grain,     // .................... Se Vero il foglio ha delle fibre orientate vedi CommonSet.Grains
                             Order = (short)sh.Priority   // ................... Priorità del foglio quando viene allocato il pezzo da nestare
                         });
-                        if (err == NestingOEM.NestErrors.eNoError && sh.Geometries != null)
+                        if (err == NestingOEM.NestErrors.ErrorNone && sh.Geometries != null)
                             sh.Geometries.ForEach(sg =>
                             {
-                                // The position of a contour is found with IndexOf. If two contours
-                                // in the list are the same instance, both get the first index.
-                                err = CommonSet.mNestingEOM.AddGeometry(1, i + 1, sg.Items.Count, sh.Geometries.IndexOf(sg), sg.IsHole);
-                                if (err == NestingOEM.NestErrors.eNoError)
-                                {
-                                    // err keeps only the result of the last point added, so an
-                                    // earlier failure can be hidden by a later success.
-                                    sg.Items.ForEach(sitm => err = CommonSet.mNestingEOM.AddGeoPoint(1, i + 1, 0, sg.Items.IndexOf(sitm),
-                                                                 sitm.X, sitm.Y
-                                                                 ));
-                                }
+                                // A contour the engine refuses is reported as a geometry error.
+                                if (!AddGeometry(i + 1, sg))
+                                    err = NestingOEM.NestErrors.ErrorInGeometry;
                             });
                     }
                     // Success of the set depends only on Ini and End together. If this fails, the
@@ -554,16 +546,11 @@ namespace CyraDor
                             Order = (short)pr.Priority,  // ................... Priorità del pezzo quando deve scegliere nuovo materiale
                             Grain = (short)pr.Grain     // .................... Se Vero il pezzo ha un'almatura conducente
                         });
-                        if (err == NestingOEM.NestErrors.eNoError && pr.Geometries != null)
+                        if (err == NestingOEM.NestErrors.ErrorNone && pr.Geometries != null)
                             pr.Geometries.ForEach(pg =>
                             {
-                                err = CommonSet.mNestingEOM.AddGeometry(0, i + 1, pg.Items.Count, pr.Geometries.IndexOf(pg), pg.IsHole);
-                                if (err == NestingOEM.NestErrors.eNoError)
-                                {
-                                    pg.Items.ForEach(pitm => err = CommonSet.mNestingEOM.AddGeoPoint(0, i + 1, 0, pg.Items.IndexOf(pitm),
-                                                                    pitm.X, pitm.Y
-                                                                    ));
-                                }
+                                if (!AddGeometry(i + 1, pg))
+                                    err = NestingOEM.NestErrors.ErrorInGeometry;
                             });
                     }
                     enpt &= CommonSet.mNestingEOM.EndSetPart();       // chiude il set Part
@@ -598,9 +585,10 @@ namespace CyraDor
             {
                 // The solution is always written to a fixed file name in the startup folder, and
                 // any file already there is overwritten.
-                if (CommonSet.mNestingEOM.SaveSolution(Application.StartupPath + "\\Test.nsc") != NestingOEM.NestErrors.eNoError)
+                NestingOEM.NestErrors err = CommonSet.mNestingEOM.SaveSolution(Application.StartupPath + "\\Test.nsc");
+                if (err != NestingOEM.NestErrors.ErrorNone)
                 {
-                    throw new Exception(CommonSet.GetErrorMessage(NestingOEM.NestErrors.eNoError));
+                    throw new Exception(CommonSet.GetErrorMessage(err));
                 }
             }
             catch (Exception ex)
@@ -622,10 +610,11 @@ namespace CyraDor
             {
                 // The DXF export uses the same fixed folder, with the flag and the "Segments"
                 // value passed to the engine as they are.
-                if (CommonSet.mNestingEOM.SaveSolutionDXF(Application.StartupPath + "\\Test.dxf",
-                                                                   true, "Segments") != NestingOEM.NestErrors.eNoError)
+                NestingOEM.NestErrors err = CommonSet.mNestingEOM.SaveSolutionDXF(Application.StartupPath + "\\Test.dxf",
+                                                                   true, "Segments");
+                if (err != NestingOEM.NestErrors.ErrorNone)
                 {
-                    throw new Exception(CommonSet.GetErrorMessage(NestingOEM.NestErrors.eNoError));
+                    throw new Exception(CommonSet.GetErrorMessage(err));
                 }
             }
             catch (Exception ex)

@@ -9,7 +9,6 @@ using System.Drawing.Design;
 using System.Threading;
 
 using NordeLia;
-using CadGeos;
 using CyraDor.Properties;
 
 namespace CyraDor
@@ -40,7 +39,7 @@ namespace CyraDor
 					this.dtbParts.Rows[p].Cells["colNumPiece"].Value = 0;
 				}
 
-				int nPlacements = CommonSet.mNestingEOM.ReadNumResult();
+				int nPlacements = CommonSet.mNestingEOM.ReadNumResult(0);
 				// With no placements, the method returns before the label update below, so the
 				// info line keeps its previous text.
 				if (nPlacements <= 0) return bResult;
@@ -64,7 +63,7 @@ namespace CyraDor
 
 					NestSheet sheet = new NestSheet();
 					NestSize size = new NestSize();
-					if (CommonSet.mNestingEOM.ReadSheet(result.ID_Sheet, ref sheet, ref size) != NestErrors.NoError)
+					if (CommonSet.mNestingEOM.ReadSheet(result.ID_Sheet, ref sheet, ref size) != NestErrors.ErrorNone)
 						continue;
 
 					// Sheet IDs were assigned as row index + 1 in Nesting, so ID_Sheet - 1 maps
@@ -172,7 +171,7 @@ namespace CyraDor
 					this.lblInfo.Text += "Mode Search: " + (CommonSet.mNestingEOM.ModeCompute == (short)0 ? "Pro" : "Full");
 					this.lblInfo.Text += "  Time: " + CommonSet.TotalTime.ToString("N2") + " sec. ";
 					this.lblInfo.Text += " Used Sheets:  " + CommonSet.mNestingEOM.ReadNumResult(-1).ToString() + " ";
-					this.lblInfo.Text += " Total Pieces Nested:  " + CommonSet.mNestingEOM.ReadNumPartInResult(-1).ToString() + " ";
+					this.lblInfo.Text += " Total Pieces Nested:  " + CommonSet.mNestingEOM.ReadNumPartInResult(-1, 0).ToString() + " ";
 					this.lblInfo.Text += " Result: " + CommonSet.mNestingEOM.Fitness.ToString("N2") + "%";
 
 					this.lblSolution.Text = @" Solution: " + CommonSet.mNestingEOM.Solution + @" / " + CommonSet.mNestingEOM.OfSolution;
@@ -193,7 +192,7 @@ namespace CyraDor
 		/// </summary>
 		private void Nesting(short mode = -1, bool retry = false)
 		{
-			NestErrors nstError = NestErrors.NoError;
+			NestErrors nstError = NestErrors.ErrorNone;
 			CommonSet.bCompiled = false;
 			this.lblInfo.Text = string.Empty;
 			this.Cursor = Cursors.WaitCursor;
@@ -220,7 +219,7 @@ namespace CyraDor
 					// Set del vetore delle sagome da fustellare
 					if (this.dtbSheets.IsCurrentCellInEditMode)
 						this.dtbSheets.EndEdit();
-					bool compile = CommonSet.mNestingEOM.IniSetSheet(addGeometry: true);
+					bool compile = CommonSet.mNestingEOM.IniSetSheet(true);
 					for (int rect = 0; rect < this.dtbSheets.RowCount; rect++)
 					{
 						Sheet iSheet = (Sheet)this.dtbSheets.Rows[rect].Tag;
@@ -241,9 +240,9 @@ namespace CyraDor
 						// After a break, EndSetSheet is still called. The exception is raised only
 						// if compile is false, so an AddSheet error on its own does not stop the
 						// run.
-						if (nstError != NestErrors.NoError) break;
+						if (nstError != NestErrors.ErrorNone) break;
 						if (iSheet.Geometries != null)
-							iSheet.Geometries.ForEach(p => compile &= CommonSet.mNestingEOM.AddGeometry(p.Clone()));
+							iSheet.Geometries.ForEach(p => compile &= AddGeometry(rect + 1, p));
 					}
 					compile &= CommonSet.mNestingEOM.EndSetSheet();
 					if (!compile)
@@ -251,7 +250,7 @@ namespace CyraDor
 
 					if (this.dtbParts.IsCurrentCellInEditMode)
 						this.dtbParts.EndEdit();
-					compile = CommonSet.mNestingEOM.IniSetPart(addGeometry: true);
+					compile = CommonSet.mNestingEOM.IniSetPart(true);
 					for (int rect = 0; rect < this.dtbParts.RowCount; rect++)
 					{
 						Part iPart = (Part)this.dtbParts.Rows[rect].Tag;
@@ -274,9 +273,9 @@ namespace CyraDor
 							Order = (short)iPart.Priority,
 							Grain = (short)iPart.Grain
 						});
-						if (nstError != NestErrors.NoError) break;
+						if (nstError != NestErrors.ErrorNone) break;
 						if (iPart.Geometries != null)
-							iPart.Geometries.ForEach(p => compile &= CommonSet.mNestingEOM.AddGeometry(p.Clone()));
+							iPart.Geometries.ForEach(p => compile &= AddGeometry(rect + 1, p));
 					}
 					compile &= CommonSet.mNestingEOM.EndSetPart();
 					if (!compile)
@@ -313,10 +312,10 @@ namespace CyraDor
 				watch.Stop();
 				CommonSet.TotalTime = watch.ElapsedMilliseconds / 1000.0;
 
-				// OutOfIterations is still accepted when Best is checked, because the engine keeps
+				// ErrorNoneSolution is still accepted when Best is checked, because the engine keeps
 				// the best solution found so far.
-				if (nstError == NestErrors.NoError 
-					|| (nstError == NestErrors.OutOfIterations && this.smiBest.Checked))
+				if (nstError == NestErrors.ErrorNone 
+					|| (nstError == NestErrors.ErrorNoneSolution && this.smiBest.Checked))
 				{
 					this.ExtractResult();
 					CommonSet.bCompiled = true;
@@ -331,6 +330,24 @@ namespace CyraDor
 			}
 			this.UpdateState();
 			this.Cursor = Cursors.Default;
+		}
+
+		/// <summary>
+		/// Sends one contour of the part or sheet with this ID to the engine, inside IniSetPart or
+		/// IniSetSheet: the first item is the start point, each later item a line or an arc ending
+		/// at its point. Returns false when the engine refuses any step.
+		/// </summary>
+		private bool AddGeometry(int id, Geometry geometry)
+		{
+			bool bOK = CommonSet.mNestingEOM.IniGeometry(id, geometry.IsHole, geometry.Items[0].X, geometry.Items[0].Y);
+			for (int i = 1; bOK && i < geometry.Items.Count; i++)
+			{
+				GeometryItem item = geometry.Items[i];
+				bOK = (item.IsArc == 1
+					? CommonSet.mNestingEOM.AddToGeometry_Arc(item.X, item.Y, item.cX, item.cY, item.IsCCW == 1)
+					: CommonSet.mNestingEOM.AddToGeometry_Line(item.X, item.Y)) == NestErrors.ErrorNone;
+			}
+			return CommonSet.mNestingEOM.EndGeometry() && bOK;
 		}
 
 		private void PrevSolution()

@@ -103,7 +103,7 @@ namespace CyraDor
                 PartID = txtPartID.Text,
                 APriority = Convert.ToInt32(txtAPriority.Text),
                 IsAllowFeedRotation = txtRFAllowed.Checked,
-                Quantity = Convert.ToInt32(txtPieceHad.Text),
+                Quantity = Convert.ToUInt32(txtPieceHad.Text),
                 MaxOverMaterialAllowed = Convert.ToInt32(txtOverMaterialAllowed.Text),
                 IsDefaultRotOK = chkRotateAllow.Checked,
                 IsHorMirrorOK = !MirrorHorDeny.Checked,
@@ -139,6 +139,28 @@ namespace CyraDor
             part = newPart;
             return true;
         }
+
+        /// <summary>
+        /// The sheet fields can be sent once the engine exists; their numbers are read with
+        /// FrmCommon.textToShort, which gives 0 for any text that is not a number.
+        /// </summary>
+        private bool CanEnterSheet()
+        {
+            return CommonSet.mNestingEOM != null;
+        }
+
+        /// <summary>
+        /// The part fields can be sent once the engine exists and the priority, quantity and
+        /// over-material fields hold whole numbers (the quantity not negative), as
+        /// TryAddPartToNestingDLL converts them.
+        /// </summary>
+        private bool CanEnterPart()
+        {
+            int n;
+            uint q;
+            return CommonSet.mNestingEOM != null && int.TryParse(txtAPriority.Text, out n)
+                && uint.TryParse(txtPieceHad.Text, out q) && int.TryParse(txtOverMaterialAllowed.Text, out n);
+        }
         #endregion
 
         #region btn Events
@@ -167,7 +189,7 @@ namespace CyraDor
             Sheet newSheet = null;
             if (TryAddSheetToNestingDLL(out newSheet))
             {
-                NestErrors nstError = NestErrors.nstError_OK;
+                NestErrors nstError = NestErrors.ErrorNone;
                 // Geometries are numbered from 1 for the engine, so the first geometry is sent as
                 // 1.
                 for (int iSheet = 0; iSheet < newSheet.Geometries.Count; iSheet++)
@@ -198,7 +220,7 @@ namespace CyraDor
 
                         // The first error stops sending the rest of this geometry's items.
                         // EndGeometry is still called below, so the geometry is always closed.
-                        if (nstError != NestErrors.nstError_OK)
+                        if (nstError != NestErrors.ErrorNone)
                         {
                             break;
                         }
@@ -211,7 +233,7 @@ namespace CyraDor
                     {
                         // The exception leaves the click handler, and geometries already sent stay
                         // with the engine. If the failure came from IniGeometry or EndGeometry,
-                        // nstError may still be nstError_OK.
+                        // nstError may still be ErrorNone.
                         throw new Exception(CommonSet.GetErrorMessage(nstError));
                     }
                 }
@@ -228,7 +250,7 @@ namespace CyraDor
             Sheet newSheet = null;
             if (TryAddSheetToNestingDLL(out newSheet))
             {
-                NestErrors nstError = NestErrors.nstError_OK;
+                NestErrors nstError = NestErrors.ErrorNone;
                 for (int iSheet = 0; iSheet < newSheet.Geometries.Count; iSheet++)
                 {
                     Geometry geometry = newSheet.Geometries[iSheet];
@@ -250,9 +272,9 @@ namespace CyraDor
                             nstError = CommonSet.mNestingEOM.AddToGeometry_Line(item.X, item.Y);
                         }
 
-                        // Editing also accepts nstError_Same_coord, so a repeated coordinate does
+                        // Editing also accepts ErrorInGeometry, so a repeated coordinate does
                         // not stop the remaining items from being sent.
-                        if (nstError != NestErrors.nstError_OK && nstError != NestErrors.nstError_Same_coord)
+                        if (nstError != NestErrors.ErrorNone && nstError != NestErrors.ErrorInGeometry)
                         {
                             break;
                         }
@@ -277,7 +299,7 @@ namespace CyraDor
             Part newPart = null;
             if (TryAddPartToNestingDLL(out newPart))
             {
-                NestErrors nstError = NestErrors.nstError_OK;
+                NestErrors nstError = NestErrors.ErrorNone;
                 for (int iPart = 0; iPart < newPart.Geometries.Count; iPart++)
                 {
                     Geometry geometry = newPart.Geometries[iPart];
@@ -299,8 +321,8 @@ namespace CyraDor
                             nstError = CommonSet.mNestingEOM.AddToGeometry_Line(item.X, item.Y);
                         }
 
-                        // Adding a part stops on any error, including nstError_Same_coord.
-                        if (nstError != NestErrors.nstError_OK)
+                        // Adding a part stops on any error, including ErrorInGeometry.
+                        if (nstError != NestErrors.ErrorNone)
                         {
                             break;
                         }
@@ -325,7 +347,7 @@ namespace CyraDor
             Part newPart = null;
             if (TryAddPartToNestingDLL(out newPart))
             {
-                NestErrors nstError = NestErrors.nstError_OK;
+                NestErrors nstError = NestErrors.ErrorNone;
                 for (int iPart = 0; iPart < newPart.Geometries.Count; iPart++)
                 {
                     Geometry geometry = newPart.Geometries[iPart];
@@ -349,7 +371,7 @@ namespace CyraDor
 
                         // As with editing a sheet, a repeated coordinate is accepted here and
                         // sending continues.
-                        if (nstError != NestErrors.nstError_OK && nstError != NestErrors.nstError_Same_coord)
+                        if (nstError != NestErrors.ErrorNone && nstError != NestErrors.ErrorInGeometry)
                         {
                             break;
                         }

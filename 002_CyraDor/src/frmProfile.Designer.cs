@@ -283,10 +283,14 @@ namespace CyraDor
             // 
             this.imgNodes.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringTable.U43RJ2rilf(7644))));
             this.imgNodes.TransparentColor = System.Drawing.Color.Transparent;
-            this.imgNodes.Images.SetKeyName(0, StringTable.U43RJ2rilf(7688));
-            this.imgNodes.Images.SetKeyName(1, StringTable.U43RJ2rilf(7704));
-            this.imgNodes.Images.SetKeyName(2, StringTable.U43RJ2rilf(7718));
-            this.imgNodes.Images.SetKeyName(3, StringTable.U43RJ2rilf(7740));
+            // Without the image stream the list stays empty and has no images to name.
+            if (!this.imgNodes.Images.Empty)
+            {
+                this.imgNodes.Images.SetKeyName(0, StringTable.U43RJ2rilf(7688));
+                this.imgNodes.Images.SetKeyName(1, StringTable.U43RJ2rilf(7704));
+                this.imgNodes.Images.SetKeyName(2, StringTable.U43RJ2rilf(7718));
+                this.imgNodes.Images.SetKeyName(3, StringTable.U43RJ2rilf(7740));
+            }
             // 
             // toolStrip2
             // 

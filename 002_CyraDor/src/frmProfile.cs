@@ -551,7 +551,7 @@ namespace CyraDor
                 var arc = new CAD_ARC3D(new CAD_PNT3D(sp.X, sp.Y, 0), new CAD_PNT3D(ep.X, ep.Y, 0), new CAD_PNT2D(ep.cX, ep.cY), (short)ep.IsCCW);
                 bool adjusted = false;
                 // 호의 유효성검사 및 중심좌표 조정
-                arc.ArcAdjust(ref adjusted);
+                CadArc.ArcAdjust(ref arc, ref adjusted);
 
                 // 형상에 조정된 중심좌표 적용
                 dtbProfile.Rows[e.RowIndex].Cells[4].Value = ep.cX = arc.cp.x;
@@ -745,7 +745,7 @@ namespace CyraDor
 
             // With external set, a failed read shows no message and the dialog controls are left
             // unchanged.
-            if (CommonSet.mNestingEOM.ReadShape(filename) != NestErrors.Ok)
+            if (CommonSet.mNestingEOM.ReadShape(filename) != NestErrors.ErrorNone)
             {
                 if (!external)
                 {

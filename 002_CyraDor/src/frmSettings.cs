@@ -208,6 +208,7 @@ namespace CyraDor
 
             // Bools and numbers are compared with Equals after converting the control's decimal to
             // double. Any inexact round trip counts as a change.
+            this.bChangedCfg |= (!(CommonSet.mNestingEOM.MinResolution.Equals(Convert.ToDouble(this.nMinResolution.Value))));
             this.bChangedCfg |= (!(CommonSet.mNestingEOM.OverrunPolygon.Equals(this.cOverrunPlygon.Checked)));
             this.bChangedCfg |= (!(CommonSet.mNestingEOM.OverrunSecurity.Equals(Convert.ToDouble(this.nOverrunSecurity.Value))));
             this.bChangedCfg |= (!(CommonSet.mNestingEOM.OverrunSheet.Equals(this.cOverrunSheet.Checked)));
@@ -240,6 +241,7 @@ namespace CyraDor
             this.bChangedCfg |= (!(CommonSet.mNestingEOM.ExploreConcave.Equals(this.cExploreConcave.Checked)));
             this.bChangedCfg |= (!(CommonSet.mNestingEOM.ConcaveDimension.Equals(Convert.ToDouble(this.nConcaveDimension.Value))));
 
+            CommonSet.mNestingEOM.MinResolution = Convert.ToDouble(this.nMinResolution.Value);
             // Written back without being part of the change check above, so editing only this
             // value leaves bChangedCfg as it was.
             CommonSet.mNestingEOM.CutterDiameter = Convert.ToDouble(this.nCutterDiameter.Value);
