@@ -310,7 +310,8 @@ namespace CyraDor
                         // When the stored L or H differ from the extent of the geometry bounding
                         // box, the width and height shown are taken from the bounding box (HX-LX,
                         // HY-LY).
-                        int row = dtbSheets.Rows.Add(new object[] { ns.Enable, false, (((ns.L != lx) ? (lx) : (ns.L)) / f), ((ns.H != ly) ? ly : ns.H) / f, ns.S / f, ns.N, 0, ns.Fiber, (ns.Grain == 0) ? ("NO") : ((ns.Grain == 1) ? ("VERTICAL") : ("HORIZONTAL")), ns.Order });
+                        int row = dtbSheets.RowCount;   // Insert fills the cells before RowsAdded, under Mono too
+                        dtbSheets.Rows.Insert(row, new object[] { ns.Enable, false, (((ns.L != lx) ? (lx) : (ns.L)) / f), ((ns.H != ly) ? ly : ns.H) / f, ns.S / f, ns.N, 0, ns.Fiber, (ns.Grain == 0) ? ("NO") : ((ns.Grain == 1) ? ("VERTICAL") : ("HORIZONTAL")), ns.Order });
                         //
                         Sheet s = (Sheet)dtbSheets.Rows[i].Tag;
                         int j = 0, k = 0;
@@ -374,7 +375,8 @@ namespace CyraDor
                         }
                         //
                         double lx = sz.HX - sz.LX, ly = sz.HY - sz.LY;
-                        int row = dtbParts.Rows.Add(new object[] { np.Enable, false, (((np.L != lx) ? (lx) : (np.L)) / f), ((np.H != ly) ? ly : np.H) / f, np.S / f, np.N, np.Nmax, 0, np.Fiber, (np.Grain == 0) ? ("NO") : ((np.Grain == 1) ? ("VERTICAL") : ("HORIZONTAL")), (np.Rotate == 0) ? ("NO") : ((np.Rotate == 1) ? ("90°") : ("ANY")), (np.Mirror == 0) ? ("NO") : ((np.Mirror == 1) ? ("X") : ((np.Mirror == 2) ? ("Y") : ("XY"))), np.Order, np.UseIsle, np.AutoPair, np.AutoGrid, np.ID_parent });
+                        int row = dtbParts.RowCount;
+                        dtbParts.Rows.Insert(row, new object[] { np.Enable, false, (((np.L != lx) ? (lx) : (np.L)) / f), ((np.H != ly) ? ly : np.H) / f, np.S / f, np.N, np.Nmax, 0, np.Fiber, (np.Grain == 0) ? ("NO") : ((np.Grain == 1) ? ("VERTICAL") : ("HORIZONTAL")), (np.Rotate == 0) ? ("NO") : ((np.Rotate == 1) ? ("90°") : ("ANY")), (np.Mirror == 0) ? ("NO") : ((np.Mirror == 1) ? ("X") : ((np.Mirror == 2) ? ("Y") : ("XY"))), np.Order, np.UseIsle, np.AutoPair, np.AutoGrid, np.ID_parent });
 
                         //
                         Part p = (Part)dtbParts.Rows[i].Tag;

@@ -83,6 +83,7 @@ namespace CyraDor
             toolStripLabel9 = new ToolStripLabel();
             btnZoomAll = new ToolStripMenuItem();
             toolStripLabel1 = new ToolStripLabel();
+            lblPartChanged = new ToolStripLabel();
             toolStripLabel2 = new ToolStripLabel();
             btnAddP = new ToolStripButton();
             btnRemoveP = new ToolStripButton();
@@ -93,8 +94,8 @@ namespace CyraDor
             btnDown = new ToolStripButton();
             toolStripLabel10 = new ToolStripLabel();
             btnImportMulty = new ToolStripButton();
-            lblPartChanged = new ToolStripLabel();
             toolStripLabel4 = new ToolStripLabel();
+            lblSheetChanged = new ToolStripLabel();
             toolStripLabel5 = new ToolStripLabel();
             btnAddS = new ToolStripButton();
             btnRemoveS = new ToolStripButton();
@@ -104,7 +105,6 @@ namespace CyraDor
             btnUpS = new ToolStripButton();
             btnDownS = new ToolStripButton();
             toolStripLabel12 = new ToolStripLabel();
-            lblSheetChanged = new ToolStripLabel();
             lblStatus = new ToolStripStatusLabel();
             staSquareOn = new ToolStripStatusLabel();
             staTrueShapeOn = new ToolStripStatusLabel();
@@ -211,6 +211,7 @@ namespace CyraDor
             //
             tlsParts.Items.AddRange(new ToolStripItem[] {
             toolStripLabel1,
+            lblPartChanged,
             toolStripLabel2,
             btnAddP,
             btnRemoveP,
@@ -220,8 +221,7 @@ namespace CyraDor
             btnUp,
             btnDown,
             toolStripLabel10,
-            btnImportMulty,
-            lblPartChanged});
+            btnImportMulty});
             tlsParts.Name = "tlsParts";
             tlsParts.GripStyle = ToolStripGripStyle.Hidden;
             //
@@ -229,6 +229,7 @@ namespace CyraDor
             //
             tlsSheets.Items.AddRange(new ToolStripItem[] {
             toolStripLabel4,
+            lblSheetChanged,
             toolStripLabel5,
             btnAddS,
             btnRemoveS,
@@ -237,8 +238,7 @@ namespace CyraDor
             toolStripLabel11,
             btnUpS,
             btnDownS,
-            toolStripLabel12,
-            lblSheetChanged});
+            toolStripLabel12});
             tlsSheets.Name = "tlsSheets";
             tlsSheets.GripStyle = ToolStripGripStyle.Hidden;
             //
@@ -442,6 +442,12 @@ namespace CyraDor
             toolStripLabel1.Name = "toolStripLabel1";
             toolStripLabel1.Text = "Parts";
             toolStripLabel1.Font = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Bold);
+            lblPartChanged.Image = Properties.Resources.cahnged;
+            lblPartChanged.Name = "lblPartChanged";
+            lblPartChanged.Text = "*";
+            lblPartChanged.ForeColor = System.Drawing.Color.Red;
+            lblPartChanged.ToolTipText = "Parts changed";
+            lblPartChanged.Visible = false;
             toolStripLabel2.Name = "toolStripLabel2";
             toolStripLabel2.Text = " ";
             btnAddP.Image = Properties.Resources.Add;
@@ -478,15 +484,15 @@ namespace CyraDor
             btnImportMulty.ToolTipText = "Import CAD files";
             btnImportMulty.Visible = false;
             btnImportMulty.Click += btnImportMulty_Click;
-            lblPartChanged.Image = Properties.Resources.cahnged;
-            lblPartChanged.Name = "lblPartChanged";
-            lblPartChanged.Text = "modified";
-            lblPartChanged.Alignment = ToolStripItemAlignment.Right;
-            lblPartChanged.ForeColor = System.Drawing.Color.Red;
-            lblPartChanged.Visible = false;
             toolStripLabel4.Name = "toolStripLabel4";
             toolStripLabel4.Text = "Sheets";
             toolStripLabel4.Font = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Bold);
+            lblSheetChanged.Image = Properties.Resources.cahnged;
+            lblSheetChanged.Name = "lblSheetChanged";
+            lblSheetChanged.Text = "*";
+            lblSheetChanged.ForeColor = System.Drawing.Color.Red;
+            lblSheetChanged.ToolTipText = "Sheets changed";
+            lblSheetChanged.Visible = false;
             toolStripLabel5.Name = "toolStripLabel5";
             toolStripLabel5.Text = " ";
             btnAddS.Image = Properties.Resources.Add;
@@ -517,12 +523,6 @@ namespace CyraDor
             btnDownS.Click += btnDownS_Click;
             toolStripLabel12.Name = "toolStripLabel12";
             toolStripLabel12.Text = " ";
-            lblSheetChanged.Image = Properties.Resources.cahnged;
-            lblSheetChanged.Name = "lblSheetChanged";
-            lblSheetChanged.Text = "modified";
-            lblSheetChanged.Alignment = ToolStripItemAlignment.Right;
-            lblSheetChanged.ForeColor = System.Drawing.Color.Red;
-            lblSheetChanged.Visible = false;
             lblStatus.Name = "lblStatus";
             lblStatus.Text = "";
             lblStatus.Spring = true;
@@ -598,6 +598,7 @@ namespace CyraDor
             Column18,
             Column19,
             Column22});
+            dtbParts.RowTemplate.DefaultCellStyle.Font = new System.Drawing.Font("Arial", 8.25F);
             dtbParts.Dock = DockStyle.Fill;
             dtbParts.MultiSelect = false;
             dtbParts.Name = "dtbParts";
@@ -692,6 +693,7 @@ namespace CyraDor
             Column4,
             Column5,
             Column6});
+            dtbSheets.RowTemplate.DefaultCellStyle.Font = new System.Drawing.Font("Arial", 8.25F);
             dtbSheets.Dock = DockStyle.Fill;
             dtbSheets.MultiSelect = false;
             dtbSheets.Name = "dtbSheets";

@@ -668,7 +668,7 @@ namespace CyraDor
                 dtbParts.Rows.Insert(newRow, data);
             }
             else
-                newRow = dtbParts.Rows.Add(data);
+                dtbParts.Rows.Insert(newRow = dtbParts.RowCount, data);  // Insert fills the cells before RowsAdded, under Mono too
 
             // The new row becomes current, so Remove, Edit or another Add acts on it.
             dtbParts.CurrentCell = dtbParts[0, newRow];
@@ -814,7 +814,7 @@ namespace CyraDor
                 dtbSheets.Rows.Insert(newRow, data);
             }
             else
-                newRow = dtbSheets.Rows.Add(data);
+                dtbSheets.Rows.Insert(newRow = dtbSheets.RowCount, data);  // Insert fills the cells before RowsAdded, under Mono too
 
             dtbSheets.CurrentCell = dtbSheets[0, newRow];
             ChangedS = true;

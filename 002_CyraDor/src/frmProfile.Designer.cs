@@ -97,6 +97,7 @@ namespace CyraDor
             dataGridViewCellStyle3.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
             dataGridViewCellStyle3.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
             this.dtbProfile.DefaultCellStyle = dataGridViewCellStyle3;
+            this.dtbProfile.RowTemplate.DefaultCellStyle.Font = dataGridViewCellStyle3.Font;
             this.dtbProfile.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dtbProfile.EnableHeadersVisualStyles = false;
             this.dtbProfile.Location = new System.Drawing.Point(208, 39);

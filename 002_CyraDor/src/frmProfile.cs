@@ -247,7 +247,8 @@ namespace CyraDor
             }
             else
             {
-                index = dtbProfile.Rows.Add(newRow);
+                // Insert fills the cells before RowsAdded, under Mono too.
+                dtbProfile.Rows.Insert(index = dtbProfile.RowCount, newRow);
             }
 
             dtbProfile.CurrentCell = dtbProfile[0, index];
@@ -441,7 +442,8 @@ namespace CyraDor
 
                 ((Geometry)e.Node.Tag).Items.ForEach(item =>
                 {
-                    var rowIndex = dtbProfile.Rows.Add(item.X, item.Y, item.IsArc, item.IsCCW, item.cX, item.cY);
+                    var rowIndex = dtbProfile.RowCount;
+                    dtbProfile.Rows.Insert(rowIndex, item.X, item.Y, item.IsArc, item.IsCCW, item.cX, item.cY);
                     // The Tag links each row to its model item; the edit, validate and highlight
                     // handlers all read the item back through it.
                     dtbProfile.Rows[rowIndex].Tag = item;
