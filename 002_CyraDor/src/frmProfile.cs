@@ -247,7 +247,8 @@ namespace CyraDor
             }
             else
             {
-                index = dtbProfile.Rows.Add(newRow);
+                // Insert fills the cells before RowsAdded, under Mono too.
+                dtbProfile.Rows.Insert(index = dtbProfile.RowCount, newRow);
             }
 
             dtbProfile.CurrentCell = dtbProfile[0, index];
@@ -441,7 +442,8 @@ namespace CyraDor
 
                 ((Geometry)e.Node.Tag).Items.ForEach(item =>
                 {
-                    var rowIndex = dtbProfile.Rows.Add(item.X, item.Y, item.IsArc, item.IsCCW, item.cX, item.cY);
+                    var rowIndex = dtbProfile.RowCount;
+                    dtbProfile.Rows.Insert(rowIndex, item.X, item.Y, item.IsArc, item.IsCCW, item.cX, item.cY);
                     // The Tag links each row to its model item; the edit, validate and highlight
                     // handlers all read the item back through it.
                     dtbProfile.Rows[rowIndex].Tag = item;
@@ -551,7 +553,7 @@ namespace CyraDor
                 var arc = new CAD_ARC3D(new CAD_PNT3D(sp.X, sp.Y, 0), new CAD_PNT3D(ep.X, ep.Y, 0), new CAD_PNT2D(ep.cX, ep.cY), (short)ep.IsCCW);
                 bool adjusted = false;
                 // 호의 유효성검사 및 중심좌표 조정
-                arc.ArcAdjust(ref adjusted);
+                CadArc.ArcAdjust(ref arc, ref adjusted);
 
                 // 형상에 조정된 중심좌표 적용
                 dtbProfile.Rows[e.RowIndex].Cells[4].Value = ep.cX = arc.cp.x;
@@ -745,7 +747,7 @@ namespace CyraDor
 
             // With external set, a failed read shows no message and the dialog controls are left
             // unchanged.
-            if (CommonSet.mNestingEOM.ReadShape(filename) != NestErrors.Ok)
+            if (CommonSet.mNestingEOM.ReadShape(filename) != NestErrors.ErrorNone)
             {
                 if (!external)
                 {
