@@ -94,7 +94,7 @@ namespace RalneVo.ClsShape.CadShapeDef
     {
         internal int _numGeneration;
         readonly int _group;
-        readonly Random rdn = new Random();
+        Random rdn;
 
         internal ListaPopulation(int size, int group) : base(size)
         {
@@ -120,16 +120,21 @@ namespace RalneVo.ClsShape.CadShapeDef
             List<ONE_POPULATION> old = this.OrderBy(Rank).ToList();
             List<ONE_POPULATION> next = new List<ONE_POPULATION> { old[0] };
             int n = Math.Max(Count, (int)sg.config.populationSize);
-            while (next.Count < n)
+            // il generatore del progetto è comune ai gruppi, che lavorano in parallelo
+            rdn = data.config.rdn;
+            lock (rdn)
             {
-                ONE_POPULATION male = Select(old), female = Select(old);
-                ONE_POPULATION child = new ONE_POPULATION(male);
-                if (female != male && rdn.Next(100) < data.config.crossoverRate)
-                    Crossover(child, female);
-                Mutate(child, sg, data);
-                child.use_rotations = sg.config.use_rotations;
-                child.stName = "_Gen" + (_numGeneration + 1);
-                next.Add(child);
+                while (next.Count < n)
+                {
+                    ONE_POPULATION male = Select(old), female = Select(old);
+                    ONE_POPULATION child = new ONE_POPULATION(male);
+                    if (female != male && rdn.Next(100) < data.config.crossoverRate)
+                        Crossover(child, female);
+                    Mutate(child, sg, data);
+                    child.use_rotations = sg.config.use_rotations;
+                    child.stName = "_Gen" + (_numGeneration + 1);
+                    next.Add(child);
+                }
             }
             Clear();
             AddRange(next);

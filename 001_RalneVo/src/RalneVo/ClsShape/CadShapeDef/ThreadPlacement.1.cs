@@ -202,7 +202,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 			// con use_OptiPlace le rotazioni ammesse vengono provate tutte
 			OnePart part = _mainData.m_parts[IDXpart];
 			double step = 0;
-			if (_population.use_OptiPlace && !(part.IsKnowShape && part._isCircle))
+			if (_population.use_OptiPlace && !part._isCircle)
 			{
 				if (part._rotate == OnePart_rot.ROT_90)
 					step = part._rotate180 ? 180 : 90;
@@ -400,10 +400,10 @@ namespace RalneVo.ClsShape.CadShapeDef
 		}
 
 		/// <summary>
-		/// Aggiunge al foglio la posizione dello slot; con bCheck solo se non si sovrappone ai
-		/// pezzi già piazzati. idd è la posizione del nuovo pezzo, wdd quanti ne sono stati messi.
+		/// Aggiunge al foglio la posizione dello slot, che poi si libera (salvo bKeepSlot). idd è
+		/// la posizione del nuovo pezzo, wdd quanti ne sono stati messi; torna i pezzi del foglio.
 		/// </summary>
-		int AddPlacement(int slot, bool bCheck, ref int idd, ref int wdd)
+		int AddPlacement(int slot, bool bKeepSlot, ref int idd, ref int wdd)
 		{
 			FOR_PLACEMENT fp = arrFor_placement[slot];
 			wdd = 0;
@@ -415,6 +415,8 @@ namespace RalneVo.ClsShape.CadShapeDef
 			idd = placements.Count - 1;
 			wdd = 1;
 			nposInBest = fp.nposInBest;
+			if (!bKeepSlot)
+				arrFor_placement[slot].Initialize();
 			return placements.Count;
 		}
 
