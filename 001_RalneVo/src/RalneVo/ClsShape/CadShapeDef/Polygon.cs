@@ -290,8 +290,9 @@ namespace RalneVo.ClsShape.CadShapeDef
 
         /// <summary>
         /// Coppia automatica (pezzo con IsPair): cerca l'accostamento più compatto del pezzo con
-        /// la sua copia girata di 180°; se la coppia riempie almeno ClustersExpected (%) del suo
-        /// ingombro il pezzo va piazzato alternando 0° e 180° (PACK_A180).
+        /// la sua copia girata di 180°, lungo il bordo del loro no-fit polygon (i lati paralleli
+        /// scorrono, quindi non bastano i vertici); se la coppia riempie almeno ClustersExpected
+        /// (%) del suo ingombro il pezzo va piazzato alternando 0° e 180° (PACK_A180).
         /// </summary>
         internal void ResolAutoCluster()
         {
@@ -305,12 +306,16 @@ namespace RalneVo.ClsShape.CadShapeDef
             double best = double.MaxValue;
             foreach (List<IntPoint> path in nfp ?? new List<List<IntPoint>>())
             {
-                foreach (IntPoint v in path)
+                for (int i = 0; i < path.Count; i++)
                 {
-                    long dx = v.X - turned[0].X, dy = v.Y - turned[0].Y;
-                    double w = Math.Max(ba.right, bb.right + dx) - Math.Min(ba.left, bb.left + dx);
-                    double h = Math.Max(ba.top, bb.top + dy) - Math.Min(ba.bottom, bb.bottom + dy);
-                    best = Math.Min(best, w * h);
+                    IntPoint v = path[i], n = path[(i + 1) % path.Count];
+                    for (int k = 0; k < 16; k++)
+                    {
+                        double dx = v.X + (n.X - v.X) * k / 16.0 - turned[0].X, dy = v.Y + (n.Y - v.Y) * k / 16.0 - turned[0].Y;
+                        double w = Math.Max(ba.right, bb.right + dx) - Math.Min(ba.left, bb.left + dx);
+                        double h = Math.Max(ba.top, bb.top + dy) - Math.Min(ba.bottom, bb.bottom + dy);
+                        best = Math.Min(best, w * h);
+                    }
                 }
             }
             if (best < double.MaxValue && 200 * AreaPoly(false) / best >= _mainData.m_clusterUsedPerc)

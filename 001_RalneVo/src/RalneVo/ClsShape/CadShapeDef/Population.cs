@@ -38,7 +38,7 @@ namespace RalneVo.ClsShape.CadShapeDef
         internal List<ONE_ADAM> placement = new List<ONE_ADAM>();
         internal List<int> rotation = new List<int>();
         internal bool use_OptiPlace;
-        internal bool use_Cluster = true;
+        internal bool use_Cluster;
         internal bool use_BestCenter;
         internal short direction;
         internal short corner;
