@@ -33,9 +33,9 @@ namespace CyraDor
             dtbSheets.Rows.RemoveAt(currRow.Index);
             dtbSheets.Rows.Insert(currIndex + 1, currRow);
             dtbSheets.Rows[currIndex + 1].Tag = sheetTag;
-            // Reads the column from CurrentCell after the move, so the same column stays selected
+            // Reads the column from CurrentCell after the move, so the same column stays current
             // one row lower.
-            dtbSheets[dtbSheets.CurrentCell.ColumnIndex, currIndex + 1].Selected = true;
+            dtbSheets.CurrentCell = dtbSheets[dtbSheets.CurrentCell.ColumnIndex, currIndex + 1];
             // Row order is sheet order, so a move counts as a data change for the sheets.
             ChangedS = true;
             dtbSheets.ResumeLayout();
@@ -60,7 +60,7 @@ namespace CyraDor
             dtbSheets.Rows.RemoveAt(currIndex);
             dtbSheets.Rows.Insert(currIndex - 1, currRow);
             dtbSheets.Rows[currIndex - 1].Tag = sheetTag;
-            dtbSheets[dtbSheets.CurrentCell.ColumnIndex, currIndex - 1].Selected = true;
+            dtbSheets.CurrentCell = dtbSheets[dtbSheets.CurrentCell.ColumnIndex, currIndex - 1];
             ChangedS = true;
             dtbSheets.ResumeLayout();
             UpdateState();

@@ -748,13 +748,13 @@ namespace CyraDor
             // reinsertion at the new index.
             Part p = row.Tag != null ? (Part)row.Tag : null;
             int ind = row.Index;
-            // Selection is cleared before the move and set again on the moved row's new index.
+            // Selection is cleared before the move, and the moved row becomes current again at its new index.
             dtbParts.CurrentCell.Selected = false;
             dtbParts.Rows.RemoveAt(row.Index);
             dtbParts.Rows.Insert(ind + 1, row);
             //Unknow bug!!!!!! Crash on the tag property
             dtbParts.Rows[ind + 1].Tag = p;
-            dtbParts[dtbParts.CurrentCell.ColumnIndex, ind + 1].Selected = true;
+            dtbParts.CurrentCell = dtbParts[dtbParts.CurrentCell.ColumnIndex, ind + 1];
             // Row colours are recomputed after the reorder, because the positions changed.
             UpdateColors();
             ChangedP = true;
@@ -776,7 +776,7 @@ namespace CyraDor
             dtbParts.Rows.RemoveAt(ind);
             dtbParts.Rows.Insert(ind - 1, row);
             dtbParts.Rows[ind - 1].Tag = p;
-            dtbParts[dtbParts.CurrentCell.ColumnIndex, ind - 1].Selected = true;
+            dtbParts.CurrentCell = dtbParts[dtbParts.CurrentCell.ColumnIndex, ind - 1];
             UpdateColors();
             ChangedP = true;
             dtbParts.ResumeLayout();

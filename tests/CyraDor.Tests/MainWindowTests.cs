@@ -1,12 +1,21 @@
 using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CyraDor;
+using NordeLia;
 using Xunit;
 
+// The program's jobs driven through the real frmMain and its dialogs, on the machine without a
+// licence. Handlers are called as their controls call them; modal dialogs are answered from a timer.
 public class MainWindowTests
 {
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+    static readonly string Preset = Application.StartupPath + @"\evvirixing.net.pro";
+
     // The main window as Program.Main creates it, shown so that its Load handler runs.
     static frmMain Open()
     {
@@ -16,17 +25,46 @@ public class MainWindowTests
         return f;
     }
 
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-    static T Find<T>(Form f, string name) where T : Control
+    static T Get<T>(object o, string name)
     {
-        return (T)f.Controls.Find(name, true).Single();
+        return (T)o.GetType().GetField(name, Any).GetValue(o);
+    }
+
+    static object Call(object o, string handler, EventArgs e = null)
+    {
+        return o.GetType().GetMethod(handler, Any).Invoke(o, new object[] { o, e ?? EventArgs.Empty });
     }
 
     // CommonSet is internal to the program.
-    static object Common(string name)
+    static FieldInfo Common(string name)
     {
-        return typeof(frmMain).Assembly.GetType("CyraDor.CommonSet").GetField(name, Any).GetValue(null);
+        return typeof(frmMain).Assembly.GetType("CyraDor.CommonSet").GetField(name, Any);
+    }
+
+    static Nesting Engine { get { return (Nesting)Common("mNestingEOM").GetValue(null); } }
+
+    // Runs act on the next open form of type T (a modal dialog), from a timer of the UI thread.
+    static void WhenShown<T>(Action<T> act) where T : Form
+    {
+        var t = new Timer { Interval = 200 };
+        t.Tick += (s, e) =>
+        {
+            var d = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible && x.Modal);
+            if (d == null) return;
+            t.Stop();
+            act(d);
+        };
+        t.Start();
+    }
+
+    // Answers a file dialog with a path through its file name box and its Open/Save button.
+    static void Answer(FileDialog dlg, string path)
+    {
+        WhenShown<Form>(d =>
+        {
+            Get<Control>(dlg, "fileNameComboBox").Text = path;
+            Get<Button>(dlg, "openSaveButton").PerformClick();
+        });
     }
 
     [Fact]
@@ -34,15 +72,203 @@ public class MainWindowTests
     {
         using (var f = Open())
         {
-            var parts = Find<DataGridView>(f, "dtbParts");
-            var sheets = Find<DataGridView>(f, "dtbSheets");
+            var parts = Get<DataGridView>(f, "dtbParts");
+            var sheets = Get<DataGridView>(f, "dtbSheets");
             Assert.Equal(17, parts.ColumnCount);
             Assert.Equal(7, parts.Columns["colNumPiece"].Index);
             Assert.Equal(10, sheets.ColumnCount);
             Assert.Equal(6, sheets.Columns["colNumStock"].Index);
             Assert.Equal(new[] { "smiFile", "smiNesting", "smiOptions", "smiHelp" },
                 f.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Take(4).Select(i => i.Name));
-            Assert.NotNull(Common("mNestingEOM"));
+            Assert.NotNull(Engine);
+            f.Close();
+        }
+    }
+
+    [Fact]
+    public void PartsGridJobs()
+    {
+        using (var f = Open())
+        {
+            var g = Get<DataGridView>(f, "dtbParts");
+            Call(f, "btnAddP_Click");
+            g[5, 0].Value = 3;
+            g[10, 0].Value = "90°";
+            g[11, 0].Value = "XY";
+            g[9, 0].Value = "VERTICAL";
+            g[13, 0].Value = true;
+            Call(f, "btnAddP_Click");
+            var first = g.Rows[0].Tag;
+            Assert.Equal(2, g.RowCount);
+            Assert.Equal(3u, Get<uint>(first, "Quantity"));
+            Assert.Equal((ushort)1, Get<ushort>(first, "Rotation"));
+            Assert.Equal((ushort)3, Get<ushort>(first, "Specular"));
+            Assert.Equal((ushort)1, Get<ushort>(first, "Grain"));
+            Assert.Equal((ushort)1, Get<ushort>(first, "PlaceInIsland"));
+            Assert.Equal(3u, Get<uint>(g.Rows[1].Tag, "Quantity"));   // a new row copies the current one
+
+            // Fill a column from its header: the current row's value goes to every row.
+            g.CurrentCell = g[5, 1];
+            g[5, 1].Value = 8;
+            Call(f, "dtbParts_ColumnHeaderMouseDoubleClick", new DataGridViewCellMouseEventArgs(5, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
+            Assert.Equal(8u, Get<uint>(first, "Quantity"));
+
+            // Move the first part down, then up again.
+            g.CurrentCell = g[2, 0];
+            Call(f, "btnDown_Click");
+            Assert.Same(first, g.Rows[1].Tag);
+            Call(f, "btnUp_Click");
+            Assert.Same(first, g.Rows[0].Tag);
+
+            // Edit the shape: the profile editor's OK gives the part its outline.
+            WhenShown<frmProfile>(d => Call(d, "btnOK_Click"));
+            Call(f, "btnEditP_Click");
+            Assert.Equal((ushort)1, Get<ushort>(first, "Types"));
+            Assert.Equal(5, ((IList)Get<IList>(Get<IList>(first, "Geometries")[0], "Items")).Count);
+
+            // Hover preview of a part with a shape, while the preview button is on.
+            var shown = false;
+            WhenShown<frmPreview>(d => shown = true);
+            Get<ToolStripButton>(f, "btnPreview").Checked = true;
+            Call(f, "dtbParts_CellMouseEnter", new DataGridViewCellEventArgs(1, 0));
+            Assert.True(shown);
+
+            Call(f, "btnRemoveP_Click");
+            Assert.Equal(1, g.RowCount);
+            Call(f, "btnClearP_Click");
+            Assert.Equal(0, g.RowCount);
+            f.Close();
+        }
+    }
+
+    [Fact]
+    public void SheetsGridJobs()
+    {
+        using (var f = Open())
+        {
+            var g = Get<DataGridView>(f, "dtbSheets");
+            Call(f, "btnAddS_Click");
+            g[3, 0].Value = 1500;
+            g[8, 0].Value = "HORIZONTAL";
+            Call(f, "btnAddS_Click");
+            var first = g.Rows[0].Tag;
+            Assert.Equal(1500.0, Get<double>(first, "Height"));
+            Assert.Equal((ushort)2, Get<ushort>(first, "Grain"));
+            Assert.Equal(1500.0, Get<double>(g.Rows[1].Tag, "Height"));
+
+            g.CurrentCell = g[5, 1];
+            g[5, 1].Value = 4;
+            Call(f, "dtbSheets_ColumnHeaderMouseDoubleClick", new DataGridViewCellMouseEventArgs(5, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
+            Assert.Equal(4u, Get<uint>(first, "Quantity"));
+
+            g.CurrentCell = g[2, 0];
+            Call(f, "btnDownS_Click");
+            Assert.Same(first, g.Rows[1].Tag);
+            Call(f, "btnUpS_Click");
+            Assert.Same(first, g.Rows[0].Tag);
+
+            // The profile editor's Cancel leaves the sheet without a shape, its OK gives it one.
+            WhenShown<frmProfile>(d => Call(d, "btnCancel_Click"));
+            Call(f, "btnEditS_Click");
+            Assert.Equal((ushort)0, Get<ushort>(first, "Types"));
+            WhenShown<frmProfile>(d => Call(d, "btnOK_Click"));
+            Call(f, "btnEditS_Click");
+            Assert.Equal((ushort)1, Get<ushort>(first, "Types"));
+
+            var shown = false;
+            WhenShown<frmPreview>(d => shown = true);
+            Get<ToolStripButton>(f, "btnPreview").Checked = true;
+            Call(f, "dtbSheets_CellMouseEnter", new DataGridViewCellEventArgs(1, 0));
+            Assert.True(shown);
+
+            Call(f, "btnRemoveS_Click");
+            Assert.Equal(1, g.RowCount);
+            Call(f, "btnClearS_Click");
+            Assert.Equal(0, g.RowCount);
+            f.Close();
+        }
+    }
+
+    [Fact]
+    public void ProfileEditorEditsContoursAndPoints()
+    {
+        using (var d = new frmProfile())
+        {
+            typeof(frmProfile).GetProperty("Size", Any | BindingFlags.DeclaredOnly).SetValue(d, new SizeF(100, 50));
+            d.Show();                                           // Load: the master is a 100 x 50 rectangle
+            var grid = Get<DataGridView>(d, "dtbProfile");
+            var tree = Get<TreeView>(d, "trvProfile");
+            Assert.Equal(5, grid.RowCount);
+
+            Call(d, "btnAddG_Click");                           // two holes; the second is removed
+            tree.SelectedNode = tree.Nodes[0];
+            Call(d, "btnAddG_Click");
+            Call(d, "btnRemoveG_Click");
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            Assert.Single(tree.Nodes[0].Nodes);
+            Assert.Equal(0, grid.RowCount);
+            foreach (var p in new[] { new[] { 10, 10 }, new[] { 40, 10 }, new[] { 10, 10 } })
+            {
+                Call(d, "btnAdd_Click");
+                grid[0, grid.RowCount - 1].Value = p[0];
+                grid[1, grid.RowCount - 1].Value = p[1];
+            }
+            // The last point becomes an arc back to the start, centred on (25, 10).
+            grid[2, 2].Value = true;
+            grid[4, 2].Value = 25;
+            grid[5, 2].Value = 10;
+            Call(d, "dtbProfile_RowValidated", new DataGridViewCellEventArgs(0, 2));
+            Call(d, "btnAdd_Click");
+            grid.CurrentCell = grid[0, 3];
+            Call(d, "btnRemove_Click");
+
+            Call(d, "btnOK_Click");
+            Assert.Equal(DialogResult.OK, d.DialogResult);
+            var geos = Get<IList>(d, "_geometries");
+            Assert.Equal(2, geos.Count);
+            var hole = Get<IList>(geos[1], "Items");
+            Assert.Equal(3, hole.Count);
+            Assert.Equal(40.0, Get<double>(hole[1], "X"));
+            Assert.Equal((ushort)1, Get<ushort>(hole[2], "IsArc"));
+            Assert.Equal(25.0, Get<double>(hole[2], "cX"));
+        }
+        using (var d = new frmProfile())
+        {
+            d.Show();
+            Call(d, "btnClearG_Click");                         // clear every contour, then add a new master
+            Assert.Null(Get<IList>(d, "_geometries"));
+            Call(d, "btnAddG_Click");
+            Assert.Single(Get<IList>(d, "_geometries"));
+        }
+    }
+
+    [Fact]
+    public void SettingsDialogWritesBackOnOkOnly()
+    {
+        using (var f = Open())
+        {
+            WhenShown<frmSettings>(d =>
+            {
+                Get<NumericUpDown>(d, "nMarginOuter").Value = 7;
+                Assert.Equal(7, Get<NumericUpDown>(d, "nMarginLeft").Value);   // the outer margin goes to the four sides
+                Get<NumericUpDown>(d, "nMinResolution").Value = 0.2M;
+                Get<NumericUpDown>(d, "nCutterDiameter").Value = 3;
+                Call(d, "btnOK_Click");
+            });
+            Call(f, "smiSettings_Click");
+            Assert.Equal(7.0, Engine.MarginTop);
+            Assert.Equal(7.0, Engine.MarginRight);
+            Assert.Equal(0.2, Engine.MinResolution);
+            Assert.Equal(3.0, Engine.CutterDiameter);
+
+            WhenShown<frmSettings>(d =>
+            {
+                Assert.Equal(7, Get<NumericUpDown>(d, "nMarginBottom").Value);  // shows the engine's values
+                Get<NumericUpDown>(d, "nMarginOuter").Value = 1;
+                Call(d, "btnCancel_Click");
+            });
+            Call(f, "smiSettings_Click");
+            Assert.Equal(7.0, Engine.MarginBottom);
             f.Close();
         }
     }
