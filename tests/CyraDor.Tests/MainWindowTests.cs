@@ -86,6 +86,72 @@ public class MainWindowTests
     }
 
     [Fact]
+    public void StartShowsLicenceStateAndClosingSavesThePresetForTheNextStart()
+    {
+        File.Delete(Preset);
+        using (var f = Open())
+        {
+            Assert.False((bool)Common("bLicenceValid").GetValue(null));
+            Assert.Equal(Engine.ErrorMessage(NestErrors.ErrorLicense), Get<ToolStripStatusLabel>(f, "lblStatus").Text);
+            Engine.IniSettings(0, false, false);
+            Engine.CutterDiameter = 2.5;
+            Engine.EndSettings();
+            f.Close();
+        }
+        Assert.True(File.Exists(Preset));
+        Common("mNestingEOM").SetValue(null, null);            // the next start builds a new engine
+        using (var f = Open())
+        {
+            Assert.Equal(2.5, Engine.CutterDiameter);
+            Assert.Equal(2.5, Get<double>(f, "diameter"));
+            f.Close();
+        }
+        File.Delete(Preset);
+    }
+
+    [Fact]
+    public void ProjectSaveAsNewOpenAndSave()
+    {
+        string file = Path.Combine(Path.GetTempPath(), "cyrador-project-test.pro");
+        File.Delete(file);
+        using (var f = Open())
+        {
+            var parts = Get<DataGridView>(f, "dtbParts");
+            var sheets = Get<DataGridView>(f, "dtbSheets");
+            Call(f, "btnAddS_Click");
+            Call(f, "btnAddP_Click");
+            WhenShown<frmProfile>(d => Call(d, "btnOK_Click"));   // the first part gets its outline
+            Call(f, "btnEditP_Click");
+            Call(f, "btnAddP_Click");
+            parts[5, 1].Value = 3;
+            parts[10, 1].Value = "90°";
+            Answer(Get<FileDialog>(f, "dlgSave"), file);
+            Call(f, "smiSaveAs_Click");
+            Assert.True(File.Exists(file));
+
+            Call(f, "smiNew_Click");
+            Assert.Equal(0, parts.RowCount + sheets.RowCount);
+            Answer(Get<FileDialog>(f, "dlgOpen"), file);
+            Call(f, "btnLoad_Click");                            // the toolbar's Open runs the menu's
+            Assert.Equal(2, parts.RowCount);
+            Assert.Equal(1, sheets.RowCount);
+            Assert.Equal(3u, Get<uint>(parts.Rows[1].Tag, "Quantity"));
+            Assert.Equal((ushort)1, Get<ushort>(parts.Rows[1].Tag, "Rotation"));
+            Assert.Equal((ushort)1, Get<ushort>(parts.Rows[0].Tag, "Types"));
+            Assert.Single(Get<IList>(parts.Rows[0].Tag, "Geometries"));
+
+            parts[5, 0].Value = 6;
+            Call(f, "btnSaveStatus_Click");                      // Save writes the opened file again
+            Call(f, "smiNew_Click");
+            Answer(Get<FileDialog>(f, "dlgOpen"), file);
+            Call(f, "smiLoad_Click");
+            Assert.Equal(6u, Get<uint>(parts.Rows[0].Tag, "Quantity"));
+            f.Close();
+        }
+        File.Delete(file);
+    }
+
+    [Fact]
     public void PartsGridJobs()
     {
         using (var f = Open())
@@ -126,12 +192,11 @@ public class MainWindowTests
             Assert.Equal((ushort)1, Get<ushort>(first, "Types"));
             Assert.Equal(5, ((IList)Get<IList>(Get<IList>(first, "Geometries")[0], "Items")).Count);
 
-            // Hover preview of a part with a shape, while the preview button is on.
-            var shown = false;
-            WhenShown<frmPreview>(d => shown = true);
+            // Hover preview of a part with a shape, while the preview button is on: the preview
+            // window opens, closes by itself, and the row is marked as previewed.
             Get<ToolStripButton>(f, "btnPreview").Checked = true;
             Call(f, "dtbParts_CellMouseEnter", new DataGridViewCellEventArgs(1, 0));
-            Assert.True(shown);
+            Assert.Equal(0, Get<int>(f, "lastRowP"));
 
             Call(f, "btnRemoveP_Click");
             Assert.Equal(1, g.RowCount);
@@ -175,11 +240,9 @@ public class MainWindowTests
             Call(f, "btnEditS_Click");
             Assert.Equal((ushort)1, Get<ushort>(first, "Types"));
 
-            var shown = false;
-            WhenShown<frmPreview>(d => shown = true);
             Get<ToolStripButton>(f, "btnPreview").Checked = true;
             Call(f, "dtbSheets_CellMouseEnter", new DataGridViewCellEventArgs(1, 0));
-            Assert.True(shown);
+            Assert.Equal(0, Get<int>(f, "lastRowS"));
 
             Call(f, "btnRemoveS_Click");
             Assert.Equal(1, g.RowCount);
@@ -269,6 +332,59 @@ public class MainWindowTests
             });
             Call(f, "smiSettings_Click");
             Assert.Equal(7.0, Engine.MarginBottom);
+            f.Close();
+        }
+    }
+
+    [Fact]
+    public void AboutViewTogglesZoomAndPan()
+    {
+        using (var f = Open())
+        {
+            string square = null;
+            WhenShown<frmAbout>(d => { square = Get<Label>(d, "lblSquare").Text; d.Close(); });
+            Call(f, "smiAbout_Click");
+            Assert.Equal("Rectangular nesting: not licensed", square);
+
+            var preview = Get<ToolStripButton>(f, "btnPreview");
+            Call(f, "btnPreview_Click");
+            Assert.True(preview.Checked);
+
+            // Pan with the right button held, zoom with the wheel, then zoom all resets both.
+            Call(f, "picNesting_MouseDown", new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
+            Call(f, "picNesting_MouseMove", new MouseEventArgs(MouseButtons.Right, 0, 30, 25, 0));
+            Call(f, "picNesting_MouseUp", new MouseEventArgs(MouseButtons.Right, 1, 30, 25, 0));
+            Call(f, "PicNesting_MouseWheel", new MouseEventArgs(MouseButtons.None, 0, 30, 25, 120));
+            Assert.Equal(20f, Get<float>(f, "deltaX"));
+            Assert.Equal(15f, Get<float>(f, "deltaY"));
+            Assert.Equal(1.25f, Get<float>(f, "scale"));
+            Call(f, "btnZoomAll_Click");
+            Assert.Equal(0f, Get<float>(f, "deltaX"));
+            Assert.Equal(1f, Get<float>(f, "scale"));
+            f.Close();
+        }
+    }
+
+    [Fact]
+    public void WithoutLicenceOptimiseAndSolutionJobsAreClosed()
+    {
+        using (var f = Open())
+        {
+            Call(f, "btnAddP_Click");
+            Call(f, "btnAddS_Click");
+            string licence = Engine.ErrorMessage(NestErrors.ErrorLicense);
+            Assert.False(string.IsNullOrEmpty(licence));
+            Assert.Equal(licence, Get<ToolStripStatusLabel>(f, "lblStatus").Text);
+            foreach (var name in new[] { "btnOptimize", "smiOptimize", "smiPrev", "smiNext", "smiSaveSolution", "smiSaveDxfSolution", "smiOprimizeMode" })
+                Assert.False(Get<ToolStripItem>(f, name).Enabled, name);
+            Assert.False(Get<ToolStripItem>(f, "btnImportMulty").Available);
+            Assert.False(Get<ToolStripItem>(f, "staSquareOn").Available);
+
+            // Optimise called anyway answers the licence message.
+            string answer = null;
+            WhenShown<Form>(d => { answer = Get<string>(d, "msgbox_text"); d.Close(); });
+            Call(f, "smiOptimize_Click");
+            Assert.Equal(Engine.ErrorMessage(NestErrors.ErrorLicense), answer);
             f.Close();
         }
     }
