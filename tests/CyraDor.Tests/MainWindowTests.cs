@@ -27,7 +27,10 @@ public class MainWindowTests
 
     static T Get<T>(object o, string name)
     {
-        return (T)o.GetType().GetField(name, Any).GetValue(o);
+        var t = o.GetType();
+        while (t.GetField(name, Any) == null)
+            t = t.BaseType;
+        return (T)t.GetField(name, Any).GetValue(o);
     }
 
     static object Call(object o, string handler, EventArgs e = null)
