@@ -127,9 +127,10 @@ namespace CyraDor
 							NestBox box = new NestBox();
 							if (!CommonSet.mNestingEOM.ReadPartInResult(p, r, ref box)) continue;
 							TreeNode tChild = new TreeNode();
-							tChild.Text = idx++ + ":  [Id: " + box.ID + "," + " " +
-								"x y a: (" + box.X.ToString("N2") + "," + " " + box.Y.ToString("N2") + "," + " " + box.A.ToString("N2") + ")";
-							tChild.Tag = "NestPart";
+							// Text and Tag as treResults_AfterSelect reads them: "part", with "x:" and "y:" as
+							// the third and fourth words.
+							tChild.Text = idx++ + ": Id:" + box.ID + " x:" + box.X.ToString("N2") + " y:" + box.Y.ToString("N2") + " a:" + box.A.ToString("N2");
+							tChild.Tag = "part";
 							tNode.Nodes.Add(tChild);
 
 							if(box.CountSlave >  0)

@@ -340,20 +340,55 @@ public class MainWindowTests
     }
 
     [Fact]
-    public void AboutViewTogglesZoomAndPan()
+    public void AboutShowsTheLicenceOfBothEngines()
     {
         using (var f = Open())
         {
-            string square = null;
-            WhenShown<frmAbout>(d => { square = Get<Label>(d, "lblSquare").Text; d.Close(); });
+            string square = null, shape = null;
+            WhenShown<frmAbout>(d => { square = Get<Label>(d, "lblSquare").Text; shape = Get<Label>(d, "lblShape").Text; d.Close(); });
             Call(f, "smiAbout_Click");
             Assert.Equal("Rectangular nesting: not licensed", square);
+            Assert.Equal("True shape nesting: not licensed", shape);
+            f.Close();
+        }
+    }
 
-            var preview = Get<ToolStripButton>(f, "btnPreview");
-            Call(f, "btnPreview_Click");
-            Assert.True(preview.Checked);
+    // Started behind the licence (the test sets the engine's key state itself): a computed layout,
+    // its view toggles, placement positions, pan, zoom and zoom all.
+    [Fact]
+    public void ViewTogglesPanAndZoomOnALayoutComputedBehindTheLicence()
+    {
+        Common("mNestingEOM").SetValue(null, null);
+        using (var f = Open())
+        {
+            object data = Get<object>(Engine, "_data");
+            data.GetType().GetField("isKey", Any).SetValue(data, true);
+            data.GetType().GetField("isKeyLoaded", Any).SetValue(data, true);
+            object square = Get<object>(data, "_square");
+            square.GetType().GetProperty("IsLicenseKey", Any).SetValue(square, true);
+            Common("bDemo").SetValue(null, false);
+            Call(f, "btnAddS_Click");
+            Call(f, "btnAddP_Click");
+            Get<DataGridView>(f, "dtbParts")[5, 0].Value = 2;
+            Call(f, "smiOptimize_Click");
+            var tree = Get<TreeView>(f, "treResults");
+            var pic = Get<PictureBox>(f, "picNesting");
+            Assert.Single(tree.Nodes);
+            Assert.Equal(2, Get<DataGridView>(f, "dtbParts")[7, 0].Value);
 
-            // Pan with the right button held, zoom with the wheel, then zoom all resets both.
+            foreach (var v in new[] { "Grid", "Number", "Color", "Tool" })
+            {
+                Get<ToolStripMenuItem>(f, "smi" + v).PerformClick();
+                Assert.True(Get<ToolStripButton>(f, "btn" + (v == "Color" ? "Colors" : v)).Checked, v);
+            }
+            pic.Refresh();                                      // drawn with every option on
+
+            Call(f, "btnPlacePos_Click");                       // one node for each placed part
+            var placed = tree.Nodes[0].Nodes.Cast<TreeNode>().Where(n => (string)n.Tag == "part").ToList();
+            Assert.Equal(2, placed.Count);
+            tree.SelectedNode = placed[1];                      // points at the part in the drawing
+            pic.Refresh();
+
             Call(f, "picNesting_MouseDown", new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
             Call(f, "picNesting_MouseMove", new MouseEventArgs(MouseButtons.Right, 0, 30, 25, 0));
             Call(f, "picNesting_MouseUp", new MouseEventArgs(MouseButtons.Right, 1, 30, 25, 0));
@@ -361,11 +396,13 @@ public class MainWindowTests
             Assert.Equal(20f, Get<float>(f, "deltaX"));
             Assert.Equal(15f, Get<float>(f, "deltaY"));
             Assert.Equal(1.25f, Get<float>(f, "scale"));
+            Assert.True(Get<ToolStripItem>(f, "btnZoomAll").Enabled);
             Call(f, "btnZoomAll_Click");
             Assert.Equal(0f, Get<float>(f, "deltaX"));
             Assert.Equal(1f, Get<float>(f, "scale"));
             f.Close();
         }
+        Common("mNestingEOM").SetValue(null, null);            // later tests start without the licence
     }
 
     [Fact]
