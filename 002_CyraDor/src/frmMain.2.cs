@@ -746,6 +746,31 @@ namespace CyraDor
             }
             lastRowP = -1;
         }
+
+        /// <summary>
+        /// Passes a double click on a grid's column header or cell to the grid's own header and
+        /// cell double-click handlers (wired only under Mono, see the constructor).
+        /// </summary>
+        private void Grid_MouseDoubleClick(object sender, MouseEventArgs e)
+        {
+            DataGridView.HitTestInfo hit = ((DataGridView)sender).HitTest(e.X, e.Y);
+            if (hit.Type == DataGridViewHitTestType.ColumnHeader)
+            {
+                DataGridViewCellMouseEventArgs args = new DataGridViewCellMouseEventArgs(hit.ColumnIndex, -1, e.X, e.Y, e);
+                if (sender == dtbParts)
+                    dtbParts_ColumnHeaderMouseDoubleClick(sender, args);
+                else
+                    dtbSheets_ColumnHeaderMouseDoubleClick(sender, args);
+            }
+            else if (hit.Type == DataGridViewHitTestType.Cell)
+            {
+                DataGridViewCellEventArgs args = new DataGridViewCellEventArgs(hit.ColumnIndex, hit.RowIndex);
+                if (sender == dtbParts)
+                    dtbParts_CellDoubleClick(sender, args);
+                else
+                    dtbSheets_CellDoubleClick(sender, args);
+            }
+        }
         #endregion
 
         #region treResults event handlers

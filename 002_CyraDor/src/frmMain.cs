@@ -193,6 +193,13 @@ namespace CyraDor
             // The wheel handler is attached in code here, after InitializeComponent has created
             // picNesting.
             picNesting.MouseWheel += new MouseEventHandler(PicNesting_MouseWheel);
+            // Mono's grids raise neither ColumnHeaderMouseDoubleClick nor CellDoubleClick from the
+            // mouse, so there their double click is handed on by Grid_MouseDoubleClick.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                dtbParts.MouseDoubleClick += Grid_MouseDoubleClick;
+                dtbSheets.MouseDoubleClick += Grid_MouseDoubleClick;
+            }
         }
 
         #region Private properties
