@@ -65,8 +65,10 @@ namespace CyraDor
         /// </summary>
         private void frmPreview_MouseLeave(object sender, System.EventArgs e)
         {
-            // Leaving the window with the mouse closes the preview before the timer runs out.
-            this.Close();
+            // Leaving the window with the mouse closes the preview before the timer runs out. Mono
+            // also reports a leave as the window opens under the pointer, which is not one.
+            if (!this.Bounds.Contains(Cursor.Position))
+                this.Close();
         }
 
         /// <summary>
