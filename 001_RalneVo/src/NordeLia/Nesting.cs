@@ -3060,6 +3060,7 @@ namespace NordeLia
                             oItemp.Initialize(oItems.ID);
                             oItemp.Enable = oItems.Enable
                                 = CadType.CastToBool(ClassUtily.LeggiAttributo(errTwo, "pEnable"), true);
+                            oItemp.Label = oItems.Label = ClassUtily.LeggiAttributo(errTwo, "pLabel");
                             oItemp.L = oItems.L
                                 = CadType.CastToDbl(ClassUtily.LeggiAttributo(errTwo, "pDimX"), 0.0);
                             oItemp.H = oItems.H
