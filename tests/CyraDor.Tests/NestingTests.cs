@@ -130,7 +130,8 @@ namespace CyraDor.Tests
             Assert.Equal(NestErrors.ErrorInGeometry, n.AddToGeometry_Line(0.05, 0)); // repeated point
             Assert.Equal(NestErrors.ErrorNone, n.AddToGeometry_Line(10, 0));
             Assert.Equal(NestErrors.ErrorInGeometry, n.AddToGeometry_Arc(20, 0, 12, 3, true)); // end off the circle
-            Assert.Equal(NestErrors.ErrorNone, n.AddToGeometry_Line(10, 10));
+            Assert.Equal(NestErrors.ErrorUnexpected, n.AddToGeometry(new NestGeometry { Type = 0, X = 10, Y = 10 }));
+            Assert.Equal(NestErrors.ErrorNone, n.AddToGeometry(new NestGeometry { Type = 1, X = 10, Y = 10 }));
             Assert.Equal(NestErrors.ErrorNone, n.AddToGeometry_Line(0, 0));
             Assert.True(n.EndGeometry());
             Assert.False(n.IniGeometry(1, false, 0, 0));                       // a second outline
