@@ -147,5 +147,49 @@ namespace CyraDor.Tests
             Assert.False(sq.IsNested);
             Assert.Equal(E.ERR_LICENSE, new ClassSquare().Compute());
         }
+
+        // Nesting's square path, from the job ClassData builds to the results it reads back from the
+        // pallets. The test starts behind the licence check: it sets the key state the check reads.
+        [Fact]
+        public void NestingReadsTheSquareResultsFromThePallets()
+        {
+            var n = new NordeLia.Nesting();
+            n.IniSettings(0, true, false); n.MarginOuter = 10; n.MarginInner = 4; n.EndSettings();
+            n.IniSetSheet(true);
+            var s = new NordeLia.NestSheet(); s.Initialize(1); s.L = 1000; s.H = 500; s.N = 3;
+            Assert.Equal(NordeLia.NestErrors.ErrorNone, n.AddSheet(s));
+            n.EndSetSheet();
+            n.IniSetPart(true);
+            var p = new NordeLia.NestPart(); p.Initialize(1); p.L = 300; p.H = 200; p.N = 5;
+            Assert.Equal(NordeLia.NestErrors.ErrorNone, n.AddPart(p));
+            p.Initialize(2); p.L = 100; p.H = 50; p.N = 5; p.ID_parent = 1;   // rides inside part 1's box
+            Assert.Equal(NordeLia.NestErrors.ErrorNone, n.AddPart(p));
+            n.EndSetPart();
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            object data = typeof(NordeLia.Nesting).GetField("_data", flags).GetValue(n);
+            foreach (var key in new[] { "isKey", "isKeyLoaded" }) data.GetType().GetField(key, flags).SetValue(data, true);
+
+            Assert.Equal(NordeLia.NestErrors.ErrorNone, n.Compute(0, false, false));
+            Assert.True(n.IsComputed);
+            int idSheet = 0, item = 0, places = 0, repeat = 0; double area = 0;
+            var boxes = new List<NordeLia.NestBox>();
+            for (int r = 0; n.ReadResult(r, ref idSheet, ref item, ref area, ref places, ref repeat); r++)
+            {
+                Assert.Equal(1, idSheet);
+                var box = new NordeLia.NestBox();
+                for (int k = 0; n.ReadPartInResult(r, k, ref box); k++)
+                {
+                    for (int t = 0; t < repeat; t++) boxes.Add(box);
+                    Assert.Equal(1, box.CountSlave);
+                    var added = new NordeLia.NestBox();
+                    Assert.True(n.ReadAddedPartInResult(0, ref added));
+                    Assert.Equal(2, added.ID);
+                }
+            }
+            Assert.Equal(5, boxes.Count);
+            Assert.All(boxes, b => Assert.True(b.ID == 1 && b.X >= 10 && b.Y >= 10));
+            Assert.Equal(5, n.ReadNumPartInResult(-1, 1));
+            Assert.Equal(10, n.ReadNumPartInResult(-1, 0));    // with the parts riding along
+        }
     }
 }
