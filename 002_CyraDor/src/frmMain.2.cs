@@ -33,9 +33,9 @@ namespace CyraDor
             dtbSheets.Rows.RemoveAt(currRow.Index);
             dtbSheets.Rows.Insert(currIndex + 1, currRow);
             dtbSheets.Rows[currIndex + 1].Tag = sheetTag;
-            // Reads the column from CurrentCell after the move, so the same column stays selected
+            // Reads the column from CurrentCell after the move, so the same column stays current
             // one row lower.
-            dtbSheets[dtbSheets.CurrentCell.ColumnIndex, currIndex + 1].Selected = true;
+            dtbSheets.CurrentCell = dtbSheets[dtbSheets.CurrentCell.ColumnIndex, currIndex + 1];
             // Row order is sheet order, so a move counts as a data change for the sheets.
             ChangedS = true;
             dtbSheets.ResumeLayout();
@@ -60,7 +60,7 @@ namespace CyraDor
             dtbSheets.Rows.RemoveAt(currIndex);
             dtbSheets.Rows.Insert(currIndex - 1, currRow);
             dtbSheets.Rows[currIndex - 1].Tag = sheetTag;
-            dtbSheets[dtbSheets.CurrentCell.ColumnIndex, currIndex - 1].Selected = true;
+            dtbSheets.CurrentCell = dtbSheets[dtbSheets.CurrentCell.ColumnIndex, currIndex - 1];
             ChangedS = true;
             dtbSheets.ResumeLayout();
             UpdateState();
@@ -745,6 +745,31 @@ namespace CyraDor
                 return;
             }
             lastRowP = -1;
+        }
+
+        /// <summary>
+        /// Passes a double click on a grid's column header or cell to the grid's own header and
+        /// cell double-click handlers (wired only under Mono, see the constructor).
+        /// </summary>
+        private void Grid_MouseDoubleClick(object sender, MouseEventArgs e)
+        {
+            DataGridView.HitTestInfo hit = ((DataGridView)sender).HitTest(e.X, e.Y);
+            if (hit.Type == DataGridViewHitTestType.ColumnHeader)
+            {
+                DataGridViewCellMouseEventArgs args = new DataGridViewCellMouseEventArgs(hit.ColumnIndex, -1, e.X, e.Y, e);
+                if (sender == dtbParts)
+                    dtbParts_ColumnHeaderMouseDoubleClick(sender, args);
+                else
+                    dtbSheets_ColumnHeaderMouseDoubleClick(sender, args);
+            }
+            else if (hit.Type == DataGridViewHitTestType.Cell)
+            {
+                DataGridViewCellEventArgs args = new DataGridViewCellEventArgs(hit.ColumnIndex, hit.RowIndex);
+                if (sender == dtbParts)
+                    dtbParts_CellDoubleClick(sender, args);
+                else
+                    dtbSheets_CellDoubleClick(sender, args);
+            }
         }
         #endregion
 

@@ -193,6 +193,13 @@ namespace CyraDor
             // The wheel handler is attached in code here, after InitializeComponent has created
             // picNesting.
             picNesting.MouseWheel += new MouseEventHandler(PicNesting_MouseWheel);
+            // Mono's grids raise neither ColumnHeaderMouseDoubleClick nor CellDoubleClick from the
+            // mouse, so there their double click is handed on by Grid_MouseDoubleClick.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                dtbParts.MouseDoubleClick += Grid_MouseDoubleClick;
+                dtbSheets.MouseDoubleClick += Grid_MouseDoubleClick;
+            }
         }
 
         #region Private properties
@@ -748,13 +755,13 @@ namespace CyraDor
             // reinsertion at the new index.
             Part p = row.Tag != null ? (Part)row.Tag : null;
             int ind = row.Index;
-            // Selection is cleared before the move and set again on the moved row's new index.
+            // Selection is cleared before the move, and the moved row becomes current again at its new index.
             dtbParts.CurrentCell.Selected = false;
             dtbParts.Rows.RemoveAt(row.Index);
             dtbParts.Rows.Insert(ind + 1, row);
             //Unknow bug!!!!!! Crash on the tag property
             dtbParts.Rows[ind + 1].Tag = p;
-            dtbParts[dtbParts.CurrentCell.ColumnIndex, ind + 1].Selected = true;
+            dtbParts.CurrentCell = dtbParts[dtbParts.CurrentCell.ColumnIndex, ind + 1];
             // Row colours are recomputed after the reorder, because the positions changed.
             UpdateColors();
             ChangedP = true;
@@ -776,7 +783,7 @@ namespace CyraDor
             dtbParts.Rows.RemoveAt(ind);
             dtbParts.Rows.Insert(ind - 1, row);
             dtbParts.Rows[ind - 1].Tag = p;
-            dtbParts[dtbParts.CurrentCell.ColumnIndex, ind - 1].Selected = true;
+            dtbParts.CurrentCell = dtbParts[dtbParts.CurrentCell.ColumnIndex, ind - 1];
             UpdateColors();
             ChangedP = true;
             dtbParts.ResumeLayout();
