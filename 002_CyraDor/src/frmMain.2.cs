@@ -254,6 +254,10 @@ namespace CyraDor
                     if (uint.TryParse(e.FormattedValue.ToString(), out val) && val > 100)
                     {
                         dtbSheets.EditingControl.Text = "100";
+                        // Mono commits the value parsed before this handler ran: there the capped
+                        // text is committed here and the rest of the commit is called off.
+                        if (Type.GetType("Mono.Runtime") != null)
+                            e.Cancel = dtbSheets.EndEdit();
                     }
                     break;
                 case 7: 
@@ -621,6 +625,10 @@ namespace CyraDor
                     if (uint.TryParse(e.FormattedValue.ToString(), out val) && val > 999)
                     {
                         dtbParts.EditingControl.Text = "999";
+                        // Mono commits the value parsed before this handler ran: there the capped
+                        // text is committed here and the rest of the commit is called off.
+                        if (Type.GetType("Mono.Runtime") != null)
+                            e.Cancel = dtbParts.EndEdit();
                     }
                     break;
                 case 8: 

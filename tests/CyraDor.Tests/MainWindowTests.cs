@@ -70,6 +70,15 @@ public class MainWindowTests
         });
     }
 
+    // Types text into a cell through its editing control, as a user does, then leaves the cell.
+    static void TypeAndLeave(DataGridView g, int column, int row, string text)
+    {
+        g.CurrentCell = g[column, row];
+        g.BeginEdit(true);
+        g.EditingControl.Text = text;
+        g.CurrentCell = g[column - 1, row];
+    }
+
     [Fact]
     public void MainWindowStartsWithGridsAndMenus()
     {
@@ -128,6 +137,8 @@ public class MainWindowTests
             Call(f, "btnAddP_Click");
             parts[5, 1].Value = 3;
             parts[10, 1].Value = "90°";
+            TypeAndLeave(parts, 5, 0, "1500");                   // quantities above the caps are held at them
+            TypeAndLeave(sheets, 5, 0, "250");
             Answer(Get<FileDialog>(f, "dlgSave"), file);
             Call(f, "smiSaveAs_Click");
             Assert.True(File.Exists(file));
@@ -142,6 +153,8 @@ public class MainWindowTests
             Assert.Equal((ushort)1, Get<ushort>(parts.Rows[1].Tag, "Rotation"));
             Assert.Equal((ushort)1, Get<ushort>(parts.Rows[0].Tag, "Types"));
             Assert.Single(Get<IList>(parts.Rows[0].Tag, "Geometries"));
+            Assert.Equal(999u, Get<uint>(parts.Rows[0].Tag, "Quantity"));
+            Assert.Equal(100u, Get<uint>(sheets.Rows[0].Tag, "Quantity"));
 
             parts[5, 0].Value = 6;
             Call(f, "btnSaveStatus_Click");                      // Save writes the opened file again
