@@ -17,15 +17,18 @@ namespace CyraDor.Tests
         static string Pt(double x, double y, string arc = "") =>
             string.Format(CultureInfo.InvariantCulture, "<shapeRectContour X=\"{0}\" Y=\"{1}\"{2}/>", x, y, arc);
 
-        // sheet 400 x 300 with margin 5, spacing 2: rectangles, a triangle, a circle of two arcs, a frame with a hole
-        static string Job(string sheet = "<SHEETS Id=\"1\" Num=\"1\" Width=\"400\" Height=\"300\"/>") =>
-            "<MAKETUBE><NESTING version=\"1\"><OPTIONS><Unit>0</Unit><Distance>2</Distance><Margine>5</Margine></OPTIONS>" + sheet +
-            "<PART Id=\"1\" Num=\"3\" Rotation=\"1\"><shapeRectContour Width=\"100\" Height=\"50\"/></PART>" +
-            "<PART Id=\"2\" Num=\"2\" Rotation=\"2\">" + Pt(0, 0) + Pt(80, 0) + Pt(40, 60) + "</PART>" +
-            "<PART Id=\"3\" Num=\"2\" Rotation=\"2\">" + Pt(0, 30) + Pt(60, 30, " bulge=\"30\" arch=\"30\" ccw=\"1\"") + Pt(0, 30, " bulge=\"30\" arch=\"30\" ccw=\"1\"") + "</PART>" +
-            "<PART Id=\"4\" Num=\"2\" Rotation=\"1\"><shapeRectContour Width=\"120\" Height=\"90\"/>" +
-            "<shapeOtherContour Width=\"80\" Height=\"50\" XOrigin=\"20\" YOrigin=\"20\"/></PART>" +
-            "<PART Id=\"5\" Num=\"4\" Rotation=\"1\"><shapeRectContour Width=\"30\" Height=\"20\"/></PART></NESTING></MAKETUBE>";
+        static readonly string L = "<PART Id=\"1\" Num=\"1\" Rotation=\"1\">" + Pt(0, 0) + Pt(164, 0) + Pt(164, 40) + Pt(40, 40) + Pt(40, 134) + Pt(0, 134) + "</PART>";
+        const string Frame = "<PART Id=\"5\" Num=\"{0}\" Rotation=\"1\"><shapeRectContour Width=\"120\" Height=\"90\"/>" +
+            "<shapeOtherContour Width=\"80\" Height=\"50\" XOrigin=\"20\" YOrigin=\"20\"/></PART>";
+        const string Small = "<PART Id=\"6\" Num=\"4\" Rotation=\"1\"><shapeRectContour Width=\"30\" Height=\"20\"/></PART>";
+
+        // sheet 400 x 300 with margin 5, spacing 2: an L, rectangles, a triangle, a circle of two arcs, a frame with a hole
+        static string Job(string sheet = "<SHEETS Id=\"1\" Num=\"1\" Width=\"400\" Height=\"300\"/>", string parts = null) =>
+            "<MAKETUBE><NESTING version=\"1\"><OPTIONS><Unit>0</Unit><Distance>2</Distance><Margine>5</Margine></OPTIONS>" + sheet + (parts ?? L +
+            "<PART Id=\"2\" Num=\"3\" Rotation=\"1\"><shapeRectContour Width=\"100\" Height=\"50\"/></PART>" +
+            "<PART Id=\"3\" Num=\"2\" Rotation=\"2\">" + Pt(0, 0) + Pt(80, 0) + Pt(40, 60) + "</PART>" +
+            "<PART Id=\"4\" Num=\"2\" Rotation=\"2\">" + Pt(0, 30) + Pt(60, 30, " bulge=\"30\" arch=\"30\" ccw=\"1\"") + Pt(0, 30, " bulge=\"30\" arch=\"30\" ccw=\"1\"") + "</PART>" +
+            string.Format(Frame, 2) + Small) + "</NESTING></MAKETUBE>";
 
         static double[][] Box(double x, double y, double w, double h) =>
             new[] { new[] { x, y }, new[] { x + w, y }, new[] { x + w, y + h }, new[] { x, y + h } };
@@ -33,13 +36,14 @@ namespace CyraDor.Tests
         // the parts as the test knows them: rings (a hole is one more ring)
         static readonly Dictionary<int, double[][][]> Parts = new Dictionary<int, double[][][]>
         {
-            [1] = new[] { Box(0, 0, 100, 50) },
-            [2] = new[] { new[] { new[] { 0.0, 0 }, new[] { 80.0, 0 }, new[] { 40.0, 60 } } },
-            [3] = new[] { Enumerable.Range(0, 90).Select(i => new[] { 30 + 30 * Math.Cos(i * Math.PI / 45), 30 + 30 * Math.Sin(i * Math.PI / 45) }).ToArray() },
-            [4] = new[] { Box(0, 0, 120, 90), Box(20, 20, 80, 50) },
-            [5] = new[] { Box(0, 0, 30, 20) },
+            [1] = new[] { new[] { new[] { 0.0, 0 }, new[] { 164.0, 0 }, new[] { 164.0, 40 }, new[] { 40.0, 40 }, new[] { 40.0, 134 }, new[] { 0.0, 134 } } },
+            [2] = new[] { Box(0, 0, 100, 50) },
+            [3] = new[] { new[] { new[] { 0.0, 0 }, new[] { 80.0, 0 }, new[] { 40.0, 60 } } },
+            [4] = new[] { Enumerable.Range(0, 90).Select(i => new[] { 30 + 30 * Math.Cos(i * Math.PI / 45), 30 + 30 * Math.Sin(i * Math.PI / 45) }).ToArray() },
+            [5] = new[] { Box(0, 0, 120, 90), Box(20, 20, 80, 50) },
+            [6] = new[] { Box(0, 0, 30, 20) },
         };
-        static readonly int[] Count = { 0, 3, 2, 2, 2, 4 };
+        static readonly int[] Count = { 0, 1, 3, 2, 2, 2, 4 };
 
         static ClassShape Engine(bool licence = true) =>
             new ClassShape { KeepSettings = true, TimeNesting = 30, StepAngle = 90, ShapeHole = true, CanRetry = true, IsLicenseKey = licence };
@@ -51,18 +55,19 @@ namespace CyraDor.Tests
             return path;
         }
 
-        // the placed parts of the result: the outline turned by Rot about the origin, then moved by X, Y
-        static List<(int id, double[][][] rings)> Placed(string result)
+        // the placed parts of the result: the outline turned by Rot about the origin, then moved by X, Y; and the in-hole flag
+        static List<(int id, double[][][] rings, bool isle)> Placed(string result)
         {
             var doc = new XmlDocument();
             doc.Load(result);
-            var list = new List<(int, double[][][])>();
+            var list = new List<(int, double[][][], bool)>();
             foreach (XmlNode n in doc.SelectNodes("/Project/NEST_Bin/NEST_Part"))
             {
                 Func<string, double> v = a => double.Parse(n.Attributes[a].Value, CultureInfo.InvariantCulture);
                 int id = (int)v("source");
                 double a0 = v("Rot") * Math.PI / 180, c = Math.Cos(a0), s = Math.Sin(a0);
-                list.Add((id, Parts[id].Select(r => r.Select(p => new[] { p[0] * c - p[1] * s + v("X"), p[0] * s + p[1] * c + v("Y") }).ToArray()).ToArray()));
+                list.Add((id, Parts[id].Select(r => r.Select(p => new[] { p[0] * c - p[1] * s + v("X"), p[0] * s + p[1] * c + v("Y") }).ToArray()).ToArray(),
+                    n.Attributes["checkIsle"]?.Value == "true"));
             }
             return list;
         }
@@ -116,6 +121,9 @@ namespace CyraDor.Tests
             for (int i = 0; i < placed.Count; i++)
                 for (int j = 0; j < i; j++)
                     Assert.True(Distance(placed[i].rings, placed[j].rings) >= Spacing - 0.7, "parts " + placed[i].id + " and " + placed[j].id + " overlap");
+            // flagged in a hole: exactly the parts whose outline lies in the hole of another placed part
+            foreach (var p in placed)
+                Assert.True(p.isle == placed.Any(q => q.rings.Length > 1 && p.rings[0].All(v => Inside(new[] { q.rings[1] }, v))), "part " + p.id + " in-hole flag");
         }
 
         [Fact]
@@ -131,6 +139,13 @@ namespace CyraDor.Tests
             File.Delete(result);
             Assert.Equal(E.ERR_NONE, shape.Retry(result, false));
             AssertLayout(result);
+
+            // a sheet the L just fills: the frame fits only in the L's notch, the small rectangles only in the frame's hole
+            job = Write(Job("<SHEETS Id=\"1\" Num=\"1\" Width=\"178\" Height=\"148\"/>", L + string.Format(Frame, 1) + Small));
+            Assert.Equal(E.ERR_NONE, Engine().Start(job, result));
+            var placed = Placed(result);
+            Assert.Equal(6, placed.Count);
+            Assert.All(placed, p => Assert.Equal(p.id == 6, p.isle));
         }
 
         [Fact]

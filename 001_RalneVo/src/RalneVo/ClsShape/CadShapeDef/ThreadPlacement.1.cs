@@ -292,16 +292,36 @@ namespace RalneVo.ClsShape.CadShapeDef
 						}
 					}
 				}
-				// un pezzo tutto dentro l'ingombro di un pezzo piazzato sta nel suo foro
+				// un pezzo sta nel foro di un pezzo piazzato se il suo contorno ricade in un
+				// contorno interno di quel pezzo (ruotato e traslato come è stato piazzato)
 				fp.isPointRecovered = fp.placeOld.source > 0 && placements.Exists(pl =>
 					pl.bounds.left <= fp.placeOld.bounds.left && pl.bounds.right >= fp.placeOld.bounds.right &&
-					pl.bounds.bottom <= fp.placeOld.bounds.bottom && pl.bounds.top >= fp.placeOld.bounds.top);
+					pl.bounds.bottom <= fp.placeOld.bounds.bottom && pl.bounds.top >= fp.placeOld.bounds.top &&
+					InHole(pl, fp.path.poly.points.ConvertAll(p => new IntPoint(p.X + fp.placeOld.X, p.Y + fp.placeOld.Y))));
 				fp.placeOld.inIsle = fp.isPointRecovered;
 				if (isSolutionRecovered)
 					fp.finalNfp = final;
 			}
 			arrFor_placement[slot] = fp;
 			return fp.placeOld.source > 0;
+		}
+
+		/// <summary> true se il contorno pts cade per più di metà della sua area nei fori del pezzo piazzato pl </summary>
+		bool InHole(ONE_PLACEMENT pl, List<IntPoint> pts)
+		{
+			Polygon pg = _mainData.m_partsPolygon.Find(p => p.source == pl.source);
+			if (pg == null || !pg.AreChildren())
+				return false;
+			Clipper clipper = new Clipper(0);
+			clipper.AddPath(pts, PolyType.ptSubject, true);
+			foreach (List<IntPoint> ch in pg.children)
+				clipper.AddPath(ClassGeometry.RotatePolygon(ch, ClassGeometry._angIntToDouble(pl.rotation)).ConvertAll(p => new IntPoint(p.X + pl.X, p.Y + pl.Y)), PolyType.ptClip, true);
+			List<List<IntPoint>> common = new List<List<IntPoint>>();
+			double area = 0;
+			if (clipper.Execute(ClipType.ctIntersection, common, PolyFillType.pftNonZero, PolyFillType.pftNonZero))
+				foreach (List<IntPoint> c in common)
+					area += Math.Abs(Clipper.Area(c, false));
+			return area > Math.Abs(Clipper.Area(pts, false)) / 2;
 		}
 
 		IntRect PlacedBounds()
