@@ -24,7 +24,7 @@ namespace NordeLia
         }
 
         /// <summary>
-        /// Specchia attorno al punto xc,yc: mode 0 flips x, 1 flips y, 2 flips both.
+        /// Mirrors about the point xc,yc: mode 0 flips x, 1 flips y, 2 flips both.
         /// </summary>
         internal virtual void Mirror(short mode, double xc, double yc)
         {
@@ -35,7 +35,7 @@ namespace NordeLia
         }
 
         /// <summary>
-        /// Ruota attorno al punto px,py dell'angolo a in gradi, counter-clockwise (the unit of
+        /// Turns about the point px,py by the angle a in degrees, counter-clockwise (the unit of
         /// NestBox.A).
         /// </summary>
         internal virtual void Rotate(double px, double py, double a)

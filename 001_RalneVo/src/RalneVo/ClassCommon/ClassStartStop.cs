@@ -4,7 +4,7 @@ using System.Diagnostics;
 namespace RalneVo.ClassCommon
 {
     /// <summary>
-    /// Cronometro con tempo limite: StartTime restarts it with a limit in seconds, StopTime reads
+    /// Stopwatch with a time limit: StartTime restarts it with a limit in seconds, StopTime reads
     /// the seconds gone since then (it keeps running) and LeftTime the seconds still left.
     /// </summary>
     internal class ClassStartStop

@@ -18,8 +18,8 @@ namespace RalneVo.ClassCommon
         }
 
         /// <summary>
-        /// Elimina il file se c'è; with bForce its read-only and hidden flags are cleared first.
-        /// Nothing is thrown: a file that cannot be deleted stays.
+        /// Deletes the file if it is there; with bForce its read-only and hidden flags are cleared
+        /// first. Nothing is thrown: a file that cannot be deleted stays.
         /// </summary>
         internal static void EliminaFile(string path, bool bForce = false)
         {

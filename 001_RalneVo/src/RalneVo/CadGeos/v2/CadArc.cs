@@ -45,7 +45,7 @@ namespace RalneVo.CadGeos.v2
         }
 
         /// <summary>
-        /// Aggiusta il centro: it moves to the nearest point that is as far from the end as from
+        /// Adjusts the centre: it moves to the nearest point that is as far from the end as from
         /// the start (on the same side of the chord), so both ends lie on one circle. isCircle
         /// tells whether the end lies on the start (a full circle; the centre then stays). Returns
         /// false, leaving the arc as it was, when the radius would be zero.
@@ -69,10 +69,10 @@ namespace RalneVo.CadGeos.v2
         }
 
         /// <summary>
-        /// Arco per due punti e bulge: bulge is angular, tan of a quarter of the angle that the arc
-        /// spans (1 is a half circle); its size is used, the sense comes from sr. The arc from sp
-        /// to ep goes into arc. Returns 1, or 0 (arc untouched) when the two points coincide or
-        /// the bulge is zero.
+        /// Arc through two points and a bulge: bulge is angular, tan of a quarter of the angle
+        /// that the arc spans (1 is a half circle); its size is used, the sense comes from sr. The
+        /// arc from sp to ep goes into arc. Returns 1, or 0 (arc untouched) when the two points
+        /// coincide or the bulge is zero.
         /// </summary>
         internal static int ArcTwoPtiAscCentreWise(CAD_PNT3D sp, CAD_PNT3D ep, double bulge, short sr, ref CAD_ARC3D arc)
         {
@@ -81,10 +81,10 @@ namespace RalneVo.CadGeos.v2
         }
 
         /// <summary>
-        /// Arco per due punti e freccia: height is the distance of the middle of the arc from its
-        /// chord (above half the chord the arc is more than a half circle); the sense comes from
-        /// sr. The arc from sp to ep goes into arc. Returns 1, or 0 (arc untouched) when the two
-        /// points coincide or the height is not above zero.
+        /// Arc through two points and a rise: height is the distance of the middle of the arc
+        /// from its chord (above half the chord the arc is more than a half circle); the sense
+        /// comes from sr. The arc from sp to ep goes into arc. Returns 1, or 0 (arc untouched)
+        /// when the two points coincide or the height is not above zero.
         /// </summary>
         internal static int ArcTwoPtiOrdCentreWise(CAD_PNT3D sp, CAD_PNT3D ep, double height, short sr, ref CAD_ARC3D arc)
         {

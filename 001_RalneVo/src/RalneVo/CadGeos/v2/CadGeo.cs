@@ -29,8 +29,8 @@ namespace RalneVo.CadGeos.v2
         }
 
         /// <summary>
-        /// Riduce l'angolo a un giro: with bSigned into (-180, 180] (or (-PI, PI]), otherwise into
-        /// [0, 360) (or [0, 2PI)).
+        /// Brings the angle within one turn: with bSigned into (-180, 180] (or (-PI, PI]),
+        /// otherwise into [0, 360) (or [0, 2PI)).
         /// </summary>
         internal static double GeoRiduceAngle(CAD_ANGLE unit, double angle, bool bSigned)
         {
@@ -58,7 +58,7 @@ namespace RalneVo.CadGeos.v2
         }
 
         /// <summary>
-        /// Angolo sotteso dall'arco, always positive (a full circle gives 360 degrees). Returns 0
+        /// The angle the arc spans, always positive (a full circle gives 360 degrees). Returns 0
         /// when the arc has no radius, otherwise 1.
         /// </summary>
         internal static int GeoAngleArc(CAD_ANGLE unit, CAD_ARC3D arc, ref double angle)
@@ -82,12 +82,12 @@ namespace RalneVo.CadGeos.v2
         }
 
         /// <summary>
-        /// Linearizza l'arco. Mode 1: step is the largest distance allowed between the arc and its
-        /// chords (no chord spans more than 90 degrees). The array gets one row per point with x in
-        /// column 0 and y in column 1: row 0 holds the number of chords and the radius, row 1 the
-        /// start point, rows 2 up to the upper bound the following points, the last being ep.
-        /// Returns 1, or 0 (pnts untouched) for another mode, a step not above 0 or a radius not
-        /// above eps. An end within eps of the start gives the full circle.
+        /// Turns the arc into chords. Mode 1: step is the largest distance allowed between the arc
+        /// and its chords (no chord spans more than 90 degrees). The array gets one row per point
+        /// with x in column 0 and y in column 1: row 0 holds the number of chords and the radius,
+        /// row 1 the start point, rows 2 up to the upper bound the following points, the last being
+        /// ep. Returns 1, or 0 (pnts untouched) for another mode, a step not above 0 or a radius
+        /// not above eps. An end within eps of the start gives the full circle.
         /// </summary>
         internal static int GeoLinearizeArc(CAD_ARC3D arc, short mode, double step, double eps, ref double[,] pnts)
         {
@@ -116,7 +116,7 @@ namespace RalneVo.CadGeos.v2
         }
 
         /// <summary>
-        /// Rettangolo minimo. geo has one row per entity: column 0 is 10 for a point, 11 for a
+        /// Smallest box. geo has one row per entity: column 0 is 10 for a point, 11 for a
         /// clockwise and 12 for a counter-clockwise arc from the previous entity, columns 1-2 the
         /// end point and columns 3-4 the arc centre. Finds the turn (in degrees, counter-clockwise,
         /// within (-45, 45]) about origin, the lower corner of the outline's own box, that gives

@@ -3,8 +3,8 @@ namespace RalneVo.CadGeos.v2
     internal static class CadGeos
     {
         /// <summary>
-        /// The OEM structures switch the geometry library on before any geometry call. The
-        /// geometry written here needs no unlocking, so there is nothing to switch.
+        /// Switches the geometry functions on; the OEM structures call it before any geometry
+        /// call. The functions are always on, so it does nothing.
         /// </summary>
         internal static void OEMOn()
         {

@@ -5,7 +5,7 @@ namespace RalneVo.CadGeos.v2
     internal static class CadPnt
     {
         /// <summary>
-        /// Ruota il punto pnt attorno a centre dell'angolo angle (in unit): sr 1 turns it
+        /// Turns the point pnt about centre by angle (in unit): sr 1 turns it
         /// counter-clockwise, 0 clockwise. oldAngle receives the direction of pnt seen from centre
         /// before the turn, in the same unit. pnt and res may be the same variable.
         /// </summary>

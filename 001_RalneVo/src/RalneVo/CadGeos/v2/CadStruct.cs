@@ -58,7 +58,7 @@ namespace RalneVo.CadGeos.v2
     }
 
     /// <summary>
-    /// Arco nel piano XY da sp a ep attorno a cp. sr is the sense: 0 clockwise, 1 counter-clockwise.
+    /// Arc in the XY plane from sp to ep about cp. sr is the sense: 0 clockwise, 1 counter-clockwise.
     /// An arc whose end lies on its start is a full circle.
     /// </summary>
     internal struct CAD_ARC3D
@@ -101,7 +101,7 @@ namespace RalneVo.CadGeos.v2
     }
 
     /// <summary>
-    /// Rettangolo allineato agli assi: LC è l'angolo inferiore sinistro, UC il superiore destro.
+    /// Rectangle along the axes: LC is the lower left corner, UC the upper right one.
     /// A new or reset rectangle is empty: the first point added to it becomes both corners, and an
     /// empty rectangle added to another changes nothing. An empty rectangle reads as 0.
     /// </summary>

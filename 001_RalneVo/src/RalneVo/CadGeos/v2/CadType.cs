@@ -4,7 +4,7 @@ using System.Globalization;
 namespace RalneVo.CadGeos.v2
 {
     /// <summary>
-    /// Conversioni dei testi letti da XML e da file di scambio. A text that is empty or not a
+    /// Conversions of the texts read from XML and exchange files. A text that is empty or not a
     /// number gives the default; a number outside min..max is brought back to the nearer bound.
     /// </summary>
     internal static class CadType
