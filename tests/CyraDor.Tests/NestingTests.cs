@@ -203,6 +203,11 @@ namespace CyraDor.Tests
             Assert.Equal(Geometry(n, 0, 5), Geometry(m, 0, 5));
             Assert.Equal(Geometry(n, 1, 3), Geometry(m, 1, 3));
             Assert.Equal(NestErrors.ErrorIOfile, m.LoadProject(path, true));
+
+            // with a hole still open the project is not saved: its reads would all fail
+            m.IniSetPart(false); m.IniGeometry(5, true, 10, 10);
+            Assert.Equal(NestErrors.ErrorContext, m.SaveProject(path, true));
+            Assert.False(File.Exists(path));
         }
 
         [Fact]

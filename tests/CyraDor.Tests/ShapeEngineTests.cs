@@ -23,8 +23,8 @@ namespace CyraDor.Tests
         const string Small = "<PART Id=\"6\" Num=\"4\" Rotation=\"1\"><shapeRectContour Width=\"30\" Height=\"20\"/></PART>";
 
         // sheet 400 x 300 with margin 5, spacing 2: an L, rectangles, a triangle, a circle of two arcs, a frame with a hole
-        static string Job(string sheet = "<SHEETS Id=\"1\" Num=\"1\" Width=\"400\" Height=\"300\"/>", string parts = null) =>
-            "<MAKETUBE><NESTING version=\"1\"><OPTIONS><Unit>0</Unit><Distance>2</Distance><Margine>5</Margine></OPTIONS>" + sheet + (parts ?? L +
+        static string Job(string sheet = "<SHEETS Id=\"1\" Num=\"1\" Width=\"400\" Height=\"300\"/>", string parts = null, string options = "") =>
+            "<MAKETUBE><NESTING version=\"1\"><OPTIONS><Unit>0</Unit><Distance>2</Distance><Margine>5</Margine>" + options + "</OPTIONS>" + sheet + (parts ?? L +
             "<PART Id=\"2\" Num=\"3\" Rotation=\"1\"><shapeRectContour Width=\"100\" Height=\"50\"/></PART>" +
             "<PART Id=\"3\" Num=\"2\" Rotation=\"2\">" + Pt(0, 0) + Pt(80, 0) + Pt(40, 60) + "</PART>" +
             "<PART Id=\"4\" Num=\"2\" Rotation=\"2\">" + Pt(0, 30) + Pt(60, 30, " bulge=\"30\" arch=\"30\" ccw=\"1\"") + Pt(0, 30, " bulge=\"30\" arch=\"30\" ccw=\"1\"") + "</PART>" +
@@ -146,6 +146,11 @@ namespace CyraDor.Tests
             var placed = Placed(result);
             Assert.Equal(6, placed.Count);
             Assert.All(placed, p => Assert.Equal(p.id == 6, p.isle));
+
+            // the side margins left zero: the uniform margin holds on every side
+            job = Write(Job(options: "<MargineL>0</MargineL><MargineR>0</MargineR><MargineB>0</MargineB><MargineT>0</MargineT>"));
+            Assert.Equal(E.ERR_NONE, Engine().Start(job, result));
+            AssertLayout(result);
         }
 
         [Fact]

@@ -2678,7 +2678,7 @@ namespace NordeLia
             if (_data._isInCompute)
                 return NestErrors.ErrorBusy;
             if (_data._isInSetting || _data._isInSheets || _data._isInParts)
-                LastError = NestErrors.ErrorContext;
+                return LastError = NestErrors.ErrorContext;
             if (string.IsNullOrEmpty(PathName))
                 return NestErrors.ErrorIOfile;
 

@@ -1489,7 +1489,7 @@ namespace RalneVo.ClsShape
                                 nItem = _pjData.m_allGroup[out1]._partsCluster ? -1 : 1;
                                 if (out2 < 0)
                                 {
-                                    return -_pjData.m_allGroup[out1]._group.CompareTo(_pjData.m_allGroup[out2]._group);
+                                    return -1;
                                 }
                                 if (nItem == 1 && _pjData.m_allGroup[out2]._partsCluster)
                                 {

@@ -229,16 +229,17 @@ namespace RalneVo.ClsShape.CadShapeDef
                         else
                         {
                             // A miter join is done as two half steps, the second one round, so the
-                            // total distance equals offset while corners are partly rounded.
+                            // total distance equals offset while corners are partly rounded. The
+                            // sign follows the source as in the round join.
                             // Example: offset 2 gives two steps of 1.
-                            co.Execute(ref tmpList, offset * 0.5 * _pjData.config.clipperScale);
+                            co.Execute(ref tmpList, (thisSource > 0 ? offset : -offset) * 0.5 * _pjData.config.clipperScale);
                             
                             if (tmpList != null && tmpList.Count > 0)
                             {
                                 co.Clear();
                                 co.AddPaths(tmpList, JoinType.jtRound, EndType.etClosedPolygon);
                                 tmpList = new List<List<IntPoint>>();
-                                co.Execute(ref tmpList, offset * 0.5 * _pjData.config.clipperScale);
+                                co.Execute(ref tmpList, (thisSource > 0 ? offset : -offset) * 0.5 * _pjData.config.clipperScale);
                             }
                         }
                         

@@ -275,7 +275,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
             // Bit 0 of the affinity mask is cleared only when it is set, so a mask without CPU0 is
             // kept as is. The cast to int keeps only the low 32 processors.
-            int appAffinity = (int) Process.GetCurrentProcess().ProcessorAffinity;
+            int appAffinity = (int) Process.GetCurrentProcess().ProcessorAffinity.ToInt64();
 
             // esclude la cpu0 che viene usata da system  
             if ((appAffinity & 0x01) != 0)

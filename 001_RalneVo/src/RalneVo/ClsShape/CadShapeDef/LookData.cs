@@ -10,6 +10,7 @@ namespace RalneVo.ClsShape.CadShapeDef
         bool bStateWrite = false;
         int countRead = 0;
         bool bBusy = false;
+        readonly object gate = new object();
         readonly int _maxTimeout;
 
         internal LookData(int msecTimeout = 100)
@@ -32,10 +33,14 @@ namespace RalneVo.ClsShape.CadShapeDef
         {
             int tm;
             // Fast path: with no gate held and no writer, the reader is counted without sleeping.
+            // The flags are read again after the count is raised: a writer taking the gate
+            // meanwhile either sees this reader or is seen here, and then the reader backs out.
             if (!bBusy && !bStateWrite)
             {
                 Interlocked.Increment(ref countRead);
-                return true;
+                if (!bBusy && !bStateWrite)
+                    return true;
+                Interlocked.Decrement(ref countRead);
             }
             // The timeout is measured from here and covers both the gate wait and the writer wait.
             tm = Environment.TickCount;
@@ -50,14 +55,18 @@ namespace RalneVo.ClsShape.CadShapeDef
                         return false;
                 }
                 // After the gate looks free, the reader pauses 2 ms and checks again before taking
-                // it. A writer pauses 3 ms.
+                // it. A writer pauses 3 ms. The check and the take are one step under the lock, so
+                // only one caller gets the gate.
                 Thread.Sleep(2);
-                if (!bBusy)
-                    break;
+                lock (gate)
+                    if (!bBusy)
+                    {
+                        bBusy = true;
+                        break;
+                    }
             }
             // Holding bBusy blocks new readers, including the fast path, and writers while this
             // reader waits for the writer to release.
-            bBusy = true;
             while (bStateWrite)
             {
                 Thread.Sleep(1);
@@ -90,12 +99,15 @@ namespace RalneVo.ClsShape.CadShapeDef
                         return false;
                 }
                 Thread.Sleep(3);
-                if (!bBusy)
-                    break;
+                lock (gate)
+                    if (!bBusy)
+                    {
+                        bBusy = true;
+                        break;
+                    }
             }
             // While this writer holds the gate, no new reader can be counted, so it only has to
             // wait for existing readers to unlock.
-            bBusy = true;
             while (bStateWrite || countRead > 0)
             {
                 Thread.Sleep(1);

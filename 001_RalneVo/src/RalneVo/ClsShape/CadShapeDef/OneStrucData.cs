@@ -136,7 +136,7 @@ namespace RalneVo.ClsShape.CadShapeDef
         /// distance_clean - соответственно = 1.415.
         ///  При conv_fat больше 1.5, и меньше 20, распределяется=  1.415*10
         /// border - равен наибольшему из borderL, borderR, borderB, borderT, если он больше eps_quote,
-        ///  иначе все отступы обнуляются.
+        ///  иначе border больше eps_quote становится отступом каждой стороны, а если нет, все отступы обнуляются.
         /// </summary>
         internal void Validate()
         {
@@ -158,11 +158,16 @@ namespace RalneVo.ClsShape.CadShapeDef
             double b = Math.Max(borderL, borderR);
             double b1 = Math.Max(borderB, borderT);
             b = Math.Max(b, b1);
-            // border takes the largest side border. If no side exceeds eps_quote, border itself is
-            // reset to 0 together with all sides, whatever value it held before.
+            // border takes the largest side border. If no side exceeds eps_quote, a uniform border
+            // above eps_quote becomes the border of every side; otherwise border is reset to 0
+            // together with all sides.
             if (b > eps_quote)
             {
                 border = b;
+            }
+            else if (border > eps_quote)
+            {
+                borderL = borderR = borderB = borderT = border;
             }
             else
             {

@@ -739,8 +739,10 @@ namespace RalneVo.ClsShape.CadShapeDef
                 {
                     Trace.WriteLine("      ResolWorker " + _Ngroup.ToString() + " Exception.Message = " + e.Message, LOG_CLASS.Shape_ResolPart + "I");
                 }
-                // After an exception, StateClosed stays false and Terminate is not called from
-                // here.
+                // After an exception the started workers are stopped and the run ends through
+                // Terminate with StateClosed false, so LastError is at least ERR_RESET.
+                ClearListThreadWork();
+                Terminate();
                 _working = false;
                 return;
             }

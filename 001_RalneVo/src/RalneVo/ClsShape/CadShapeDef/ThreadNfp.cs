@@ -106,10 +106,14 @@ namespace RalneVo.ClsShape.CadShapeDef
 
         /// <summary>
         /// Prepares the object for a new pair. Threading mode is forced off when no thread object
-        /// exists. The key is copied so later changes by the caller do not affect this run.
+        /// exists. A thread that has already been started is replaced, since a thread starts only
+        /// once. The key is copied so later changes by the caller do not affect this run, and the
+        /// outcome of an earlier run is cleared.
         /// </summary>
         internal bool Initialize(bool bModeThreading, int Ngroup, int IDga, ONE_KEY key, bool bTrace = false)
         {
+            if (ThreadAnalyse != null && ThreadAnalyse.ThreadState != System.Threading.ThreadState.Unstarted)
+                ThreadAnalyse = new Thread(ResolNfpPair) { Name = "ThreadNfpOEM", CurrentCulture = Thread.CurrentThread.CurrentCulture };
             _bModeThreading = (ThreadAnalyse != null) ? bModeThreading : false;
             enTrace = bTrace;
             _Ngroup = Ngroup;
@@ -120,6 +124,8 @@ namespace RalneVo.ClsShape.CadShapeDef
             _NFPsolution = null;
             IsComputing = false;
             StateClosed = false;
+            LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE;
+            _stopped = false;
 
             return true;
         }
@@ -569,11 +575,13 @@ namespace RalneVo.ClsShape.CadShapeDef
             }
             catch(Exception ex)
             {
-                // Exceptions, including the abort from KillTheThread, end the run here. Only
-                // tracing happens; LastError and StateClosed keep whatever values they had.
+                // Exceptions, including the abort from KillTheThread, end the run here through
+                // Terminate as not closed: a partial solution is dropped and LastError is at least
+                // ERR_RESET.
                 if (enTrace && _mainData.IsTrace)
                     Trace.WriteLine("ResolNfpPair() : _Ngroup= " + _Ngroup.ToString() + " idGa= " + _IDga.ToString() + " key= " + _IDkey.ToString()
                         + "\r\n" + ex.Message, "ERROR");
+                Terminate(false);
             }
         }
     }

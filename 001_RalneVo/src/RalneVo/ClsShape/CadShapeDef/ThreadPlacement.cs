@@ -74,7 +74,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 			Integer											nposFound			= 0;
 			// giroMulti accumulates the rotation already swept in internal angle units; once it
 			// reaches the 360-degree equivalent the search stops.
-			giroMulti																					= System.Math.Max(stepAngle, 0);
+			giroMulti																					= 0;
 
 			Integer											IDXlastOK			= 0;
 			Integer											IDXBin				= 0;
@@ -84,15 +84,15 @@ namespace RalneVo.ClsShape.CadShapeDef
 
 			ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, (Integer)(rotAct), false, CLpart);						
 
-			// IdkAngle is the index of the first anglesMulti entry that does not normalise to
-			// zero. A value > 0 enables the explicit-angle list, which is walked downward one
-			// entry per cycle.
-			Integer											IdkAngle			= System.Array.FindIndex(anglesMulti, i_ =>
+			// IdkAngle is the number of anglesMulti entries up to the last one that does not
+			// normalise to zero. A value > 0 enables the explicit-angle list, which is walked from
+			// its first entry, one per cycle, while IdkAngle counts down.
+			Integer											IdkAngle			= System.Array.FindLastIndex(anglesMulti, i_ =>
 			{
 				double										ao					= ClassGeometry._angIntToDouble(i_);
 				Integer										ai					= ClassGeometry._angDoubleToInt(ao, true, false);
 				return										ai != 0;
-			});
+			}) + 1;
 			Integer											IdkAngleLoop		= -1;
 			bool											internalDoMulti		= IdkAngle > 0;
 			Integer											cicliPossibili		= 0;

@@ -149,6 +149,9 @@ namespace RalneVo.ClsSquare.CadSquareDef {
     internal bool InitNesting(bool bModeThreading, int nGroup, int _bTimeCompute) {
       bInit = false;
 
+      // A thread that has already run is replaced, since a thread starts only once.
+      if (ThreadAnalyse != null && ThreadAnalyse.ThreadState != System.Threading.ThreadState.Unstarted)
+        ThreadAnalyse = new Thread(Nesting) { Name = "TS Nest_", CurrentCulture = Thread.CurrentThread.CurrentCulture };
       // Without a thread object the run happens on the caller's thread.
       _bModeThreading = ThreadAnalyse == null ? false : bModeThreading;
       Group = (short)nGroup;
@@ -523,8 +526,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
         nGroup = listRect[i].nGroup;
         if (listRect.Count(x => x.nGroup == nGroup) <= 1) continue;  // c'è solo un pezzo
 
-        // Ce n'è piu di uno --> deve restare uno solo, gli altri non hanno importanza
-        listRect[i].nGroup = -1;
+        // Ce n'è piu di uno --> deve restare uno solo (questo), gli altri non hanno importanza
         for (j = 0; j < listRect.Count; j++) {
           if (j == i) continue;
           if (listRect[j].nGroup == nGroup && listRect[j].nItem.N <= 0) {
@@ -1052,6 +1054,8 @@ namespace RalneVo.ClsSquare.CadSquareDef {
       // Problemi di alimentazione del RETRY
       if (lastError != NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE || !File.Exists(oFile)) {
         ClassUtily.EliminaFile(oFile);
+        // Mantengo l'errore per visualizarlo
+        LastError = lastError;
         return;
       }
 
@@ -1069,6 +1073,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
         if (fs != null) fs.Close();
         docXml.RemoveAll();
         docXml = null;
+        LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_XMLOUT_IOERROR;
         bContinue = false;
       }
 
@@ -1103,6 +1108,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
           if (fs != null) fs.Close();
           docXml.RemoveAll();
           docXml = null;
+          LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_XMLOUT_IOERROR;
           bContinue = false;
         }
 
