@@ -83,11 +83,11 @@ namespace CyraDor {
 
         public List<PointF> GetSpecularProfile(int specular) {
             var pts = GetDrawPoints();
-            // Bounds may have a non-zero origin here, so width = Width - X is not the true span;
-            // the mirror centre is correct only when X and Y are 0.
+            // Bounds may have a non-zero origin here; the mirror centre is its X and Y plus half
+            // its width and height.
             var bounds = Bounds;
-            double width = bounds.Width - bounds.X;
-            double height = bounds.Height - bounds.Y;
+            double width = bounds.Width;
+            double height = bounds.Height;
 
             if (specular == 1 || specular == 3) {
                 for (int i = 0; i < pts.Count; i++) {

@@ -110,7 +110,7 @@ namespace CyraDor {
                 var rot = (Rotation == 0 ? "NO" : (Rotation == 1 ? "90°" : "ANY"));
                 // Any Specular above 2 is written as "XY".
                 var spec = (Specular == 0 ? "NO" : (Specular == 1 ? "X" : (Specular == 2 ? "Y" : "XY")));
-                return new object[] { Enable, 0, Width, Height, Depth, Quantity, QuantityMax, 0, 0, grain, rot, spec, Priority,
+                return new object[] { Enable, Types, Width, Height, Depth, Quantity, QuantityMax, 0, Material_ID, grain, rot, spec, Priority,
                     PlaceInIsland, PlaceCluster, PlaceGrid, Parent
                 };
             }

@@ -74,9 +74,8 @@ namespace CyraDor {
                 // Every Grain value other than 0 and 1 is written back as "HORIZONTAL", so the row
                 // text round-trips only for 0, 1 and 2.
                 var grain = (Grain == 0 ? "NO" : (Grain == 1 ? "VERTICAL" : "HORIZONTAL"));
-                // Columns 1, 6 and 7 are written as 0, so Types and Material_ID are not preserved
-                // through Data.
-                return new object[] { Enable, 0, Width, Height, Depth, Quantity, 0, 0, grain, Priority };
+                // Column 6, the count used in the solution, is written as 0.
+                return new object[] { Enable, Types, Width, Height, Depth, Quantity, 0, Material_ID, grain, Priority };
             }
         }
 

@@ -235,8 +235,9 @@ namespace CyraDor
         }
 
         /// <summary>
-        /// Sizes in columns 2 to 4 must parse as non-negative numbers; a quantity above 100 is
-        /// capped at 100 instead of being rejected; columns 7 and 9 must be non-negative integers.
+        /// Sizes in columns 2 to 4 must parse as non-negative numbers; the quantity must be a count,
+        /// and one above 100 is capped at 100 instead of being rejected; columns 7 and 9 must be
+        /// non-negative integers.
         /// </summary>
         private void dtbSheets_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
         {
@@ -251,7 +252,9 @@ namespace CyraDor
                     e.Cancel = (!double.TryParse(e.FormattedValue.ToString(), out dbl)) || dbl < 0;
                     break;
                 case 5:
-                    if (uint.TryParse(e.FormattedValue.ToString(), out val) && val > 100)
+                    // A quantity that is not a count is rejected.
+                    e.Cancel = !uint.TryParse(e.FormattedValue.ToString(), out val);
+                    if (val > 100)
                     {
                         dtbSheets.EditingControl.Text = "100";
                         // Mono commits the value parsed before this handler ran: there the capped
@@ -620,9 +623,10 @@ namespace CyraDor
                     break;
                 case 5:
                 case 6:
-                    // Quantity and maximum quantity above 999 are capped at 999 rather than
-                    // rejected.
-                    if (uint.TryParse(e.FormattedValue.ToString(), out val) && val > 999)
+                    // Quantity and maximum quantity that are not counts are rejected; above 999
+                    // they are capped at 999.
+                    e.Cancel = !uint.TryParse(e.FormattedValue.ToString(), out val);
+                    if (val > 999)
                     {
                         dtbParts.EditingControl.Text = "999";
                         // Mono commits the value parsed before this handler ran: there the capped

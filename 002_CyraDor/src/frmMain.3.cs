@@ -533,7 +533,8 @@ namespace CyraDor
             float realFactor = 100 / (space_mm * scale);
             if (realFactor < 2.5)
             {
-                factor = (int)CommonSet.MROUND(realFactor, 0.5);
+                // At least one unit a step, or the tick loops below would never end.
+                factor = Math.Max((int)CommonSet.MROUND(realFactor, 0.5), 1);
             }
             else if (realFactor < 5)
             {

@@ -508,6 +508,11 @@ namespace CyraDor
                             Grain = (short)sh.Grain,     // .................... Se Vero il foglio ha delle fibre orientate vedi CommonSet.Grains
                             Order = (short)sh.Priority   // ................... Priorità del foglio quando viene allocato il pezzo da nestare
                         });
+                        // A sheet the engine refuses ends the set, and the save fails with its
+                        // error.
+                        ench &= err == NestingOEM.NestErrors.ErrorNone;
+                        if (!ench)
+                            break;
                         if (err == NestingOEM.NestErrors.ErrorNone && sh.Geometries != null)
                             sh.Geometries.ForEach(sg =>
                             {
@@ -516,8 +521,8 @@ namespace CyraDor
                                     err = NestingOEM.NestErrors.ErrorInGeometry;
                             });
                     }
-                    // Success of the set depends only on Ini and End together. If this fails, the
-                    // last err seen is the one reported.
+                    // Success of the set depends on Ini, every sheet and End together. If this
+                    // fails, the last err seen is the one reported.
                     ench &= CommonSet.mNestingEOM.EndSetSheet();      // Chiude il Set dei Fogli
                     if (!ench)
                         throw new Exception(CommonSet.GetErrorMessage(err));
@@ -548,6 +553,9 @@ namespace CyraDor
                             Order = (short)pr.Priority,  // ................... Priorità del pezzo quando deve scegliere nuovo materiale
                             Grain = (short)pr.Grain     // .................... Se Vero il pezzo ha un'almatura conducente
                         });
+                        enpt &= err == NestingOEM.NestErrors.ErrorNone;
+                        if (!enpt)
+                            break;
                         if (err == NestingOEM.NestErrors.ErrorNone && pr.Geometries != null)
                             pr.Geometries.ForEach(pg =>
                             {
@@ -560,6 +568,9 @@ namespace CyraDor
                         throw new Exception(CommonSet.GetErrorMessage(err));
                     //
                     err = CommonSet.mNestingEOM.SaveProject(filename, true);     // effettua il salvataggio fisico del progetto
+                    // A file that could not be written leaves the project unsaved.
+                    if (err != NestingOEM.NestErrors.ErrorNone)
+                        throw new Exception(CommonSet.GetErrorMessage(err));
                     //
                     CommonSet.sLastOpenFolder = Path.GetDirectoryName(filename);
                     CommonSet.sLastFilename = filename;

@@ -238,9 +238,9 @@ namespace CyraDor
 							Grain = (short)iSheet.Grain,
 							Order = (short)iSheet.Priority
 						});
-						// After a break, EndSetSheet is still called. The exception is raised only
-						// if compile is false, so an AddSheet error on its own does not stop the
-						// run.
+						// After a break, EndSetSheet is still called. A sheet the engine refuses
+						// makes compile false, so the exception is raised and the run stops.
+						compile &= nstError == NestErrors.ErrorNone;
 						if (nstError != NestErrors.ErrorNone) break;
 						if (iSheet.Geometries != null)
 							iSheet.Geometries.ForEach(p => compile &= AddGeometry(rect + 1, p));
@@ -274,6 +274,7 @@ namespace CyraDor
 							Order = (short)iPart.Priority,
 							Grain = (short)iPart.Grain
 						});
+						compile &= nstError == NestErrors.ErrorNone;
 						if (nstError != NestErrors.ErrorNone) break;
 						if (iPart.Geometries != null)
 							iPart.Geometries.ForEach(p => compile &= AddGeometry(rect + 1, p));

@@ -226,9 +226,9 @@ namespace CyraDor
                         }
                     }
 
-                    // bOK only combines the IniGeometry and EndGeometry results. nstError from the
-                    // segment loop is used only for the message text.
-                    bOK &= CommonSet.mNestingEOM.EndGeometry();
+                    // bOK combines the IniGeometry, segment and EndGeometry results. nstError from
+                    // the segment loop also gives the message text.
+                    bOK &= CommonSet.mNestingEOM.EndGeometry() && nstError == NestErrors.ErrorNone;
                     if (!bOK)
                     {
                         // The exception leaves the click handler, and geometries already sent stay
@@ -280,7 +280,7 @@ namespace CyraDor
                         }
                     }
 
-                    bOK &= CommonSet.mNestingEOM.EndGeometry();
+                    bOK &= CommonSet.mNestingEOM.EndGeometry() && (nstError == NestErrors.ErrorNone || nstError == NestErrors.ErrorInGeometry);
                     if (!bOK)
                     {
                         throw new Exception(CommonSet.GetErrorMessage(nstError));
@@ -328,7 +328,7 @@ namespace CyraDor
                         }
                     }
 
-                    bOK &= CommonSet.mNestingEOM.EndGeometry();
+                    bOK &= CommonSet.mNestingEOM.EndGeometry() && nstError == NestErrors.ErrorNone;
                     if (!bOK)
                     {
                         throw new Exception(CommonSet.GetErrorMessage(nstError));
@@ -377,7 +377,7 @@ namespace CyraDor
                         }
                     }
 
-                    bOK &= CommonSet.mNestingEOM.EndGeometry();
+                    bOK &= CommonSet.mNestingEOM.EndGeometry() && (nstError == NestErrors.ErrorNone || nstError == NestErrors.ErrorInGeometry);
                     if (!bOK)
                     {
                         throw new Exception(CommonSet.GetErrorMessage(nstError));

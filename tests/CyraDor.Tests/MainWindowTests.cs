@@ -162,6 +162,11 @@ public class MainWindowTests
             Answer(Get<FileDialog>(f, "dlgOpen"), file);
             Call(f, "smiLoad_Click");
             Assert.Equal(6u, Get<uint>(parts.Rows[0].Tag, "Quantity"));
+
+            // a file that cannot be written: the project stays the opened one
+            Answer(Get<FileDialog>(f, "dlgSave"), "/proc/cyrador-project-test.pro");
+            Call(f, "smiSaveAs_Click");
+            Assert.Equal(file, Common("sLastFilename").GetValue(null));
             f.Close();
         }
         File.Delete(file);
@@ -179,10 +184,14 @@ public class MainWindowTests
             g[11, 0].Value = "XY";
             g[9, 0].Value = "VERTICAL";
             g[13, 0].Value = true;
+            g[8, 0].Value = 4;
+            TypeAndLeave(g, 5, 0, "-2");                         // a quantity that is no count keeps the old one
+            Assert.Equal(3, g[5, 0].Value);
             Call(f, "btnAddP_Click");
             var first = g.Rows[0].Tag;
             Assert.Equal(2, g.RowCount);
             Assert.Equal(3u, Get<uint>(first, "Quantity"));
+            Assert.Equal(4u, Get<uint>(g.Rows[1].Tag, "Material_ID"));
             Assert.Equal((ushort)1, Get<ushort>(first, "Rotation"));
             Assert.Equal((ushort)3, Get<ushort>(first, "Specular"));
             Assert.Equal((ushort)1, Get<ushort>(first, "Grain"));
@@ -231,11 +240,15 @@ public class MainWindowTests
             Call(f, "btnAddS_Click");
             g[3, 0].Value = 1500;
             g[8, 0].Value = "HORIZONTAL";
+            g[7, 0].Value = 5;
+            TypeAndLeave(g, 5, 0, "-1");
+            Assert.Equal(10, g[5, 0].Value);
             Call(f, "btnAddS_Click");
             var first = g.Rows[0].Tag;
             Assert.Equal(1500.0, Get<double>(first, "Height"));
             Assert.Equal((ushort)2, Get<ushort>(first, "Grain"));
             Assert.Equal(1500.0, Get<double>(g.Rows[1].Tag, "Height"));
+            Assert.Equal(5u, Get<uint>(g.Rows[1].Tag, "Material_ID"));
 
             g.CurrentCell = g[5, 1];
             g[5, 1].Value = 4;
@@ -410,9 +423,20 @@ public class MainWindowTests
             Assert.Equal(15f, Get<float>(f, "deltaY"));
             Assert.Equal(1.25f, Get<float>(f, "scale"));
             Assert.True(Get<ToolStripItem>(f, "btnZoomAll").Enabled);
+            for (int i = 0; i < 3200; i++)                      // zoomed in until a ruler step is below one unit
+                Call(f, "PicNesting_MouseWheel", new MouseEventArgs(MouseButtons.None, 0, 30, 25, 120));
+            pic.Refresh();
             Call(f, "btnZoomAll_Click");
             Assert.Equal(0f, Get<float>(f, "deltaX"));
             Assert.Equal(1f, Get<float>(f, "scale"));
+
+            // one sheet more than the engine takes: optimise stops with the engine's answer
+            for (int i = 0; i < 100; i++)
+                Call(f, "btnAddS_Click");
+            string answer = null;
+            WhenShown<Form>(d => { answer = Get<string>(d, "msgbox_text"); d.Close(); });
+            Call(f, "smiOptimize_Click");
+            Assert.Equal(Engine.ErrorMessage(NestErrors.ErrorSheetsTomany), answer);
             f.Close();
         }
         Common("mNestingEOM").SetValue(null, null);            // later tests start without the licence
