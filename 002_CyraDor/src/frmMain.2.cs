@@ -363,7 +363,7 @@ namespace CyraDor
             Cursor.Position = new Point(pt.X + 10, pt.Y + 10);
             // If the preview would run past the bottom of the working area, it is moved up so its
             // bottom edge lines up with the cell's bottom.
-            if (pt.Y + frm.Height > workingArea.Height)
+            if (pt.Y + frm.Height > workingArea.Bottom)
             {
                 pt.Offset(0, -frm.Height + rc.Height);
             }
@@ -736,7 +736,7 @@ namespace CyraDor
             Rectangle workingArea = Screen.GetWorkingArea(dtbParts.PointToScreen(rc.Location));
             Point pt = dtbParts.PointToScreen(rc.Location);
             Cursor.Position = new Point(pt.X + 10, pt.Y + 10);
-            if (pt.Y + frm.Height > workingArea.Height)
+            if (pt.Y + frm.Height > workingArea.Bottom)
             {
                 pt.Offset(0, -frm.Height + rc.Height);
             }
@@ -824,7 +824,7 @@ namespace CyraDor
                 // ToPlaneXY turns drawing coordinates into picture pixels; deltaX and deltaY then
                 // move the point to where the drawing sits on screen.
                 PointF p = ToPlaneXY(dx, dy, false);
-                Point pt = picNesting.PointToScreen(picNesting.Location);
+                Point pt = picNesting.PointToScreen(Point.Empty);
                 pt.X += (int)deltaX;
                 pt.Y += (int)deltaY;
                 Cursor.Position = new Point(pt.X + (int)p.X, pt.Y + (int)p.Y);

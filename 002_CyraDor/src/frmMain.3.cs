@@ -110,6 +110,7 @@ namespace CyraDor
                     // Each contour is added as a separate figure (connect is false), so holes and
                     // outer edges are not joined by stray lines.
                     sheetPath.AddPath(path, false);
+                    path.Dispose();
                     // Move to the next contour and start again at its entity 0.
                     contourID++;
                     entityID = 0;
@@ -132,6 +133,8 @@ namespace CyraDor
                 Brush sheetBrush = new SolidBrush(Color.FromArgb(130, 131, 131));
                 gfx.FillPath(sheetBrush, sheetPath);
                 gfx.DrawPath(Pens.Black, sheetPath);
+                sheetBrush.Dispose();
+                sheetPath.Dispose();
             }
         }
 
@@ -226,6 +229,7 @@ namespace CyraDor
                         pOne = new PointF((float)nestGeoInR.X, (float)nestGeoInR.Y);
                     }
                     path.AddPath(pathInR, false);
+                    pathInR.Dispose();
                     entityID++;
 
                 }
@@ -372,6 +376,8 @@ namespace CyraDor
                     {
                         gfx.DrawString(shownumber.ToString(), f, sb, rotateP, sf);
                     }
+                    sb.Dispose();
+                    sf.Dispose();
                 }
                 else
                 {
@@ -393,7 +399,9 @@ namespace CyraDor
 
                     gfx.FillPath(b, path);
                     gfx.DrawPath(Pens.Black, path);
+                    b.Dispose();
                 }
+                path.Dispose();
             }
         }
 
@@ -502,7 +510,9 @@ namespace CyraDor
                 new PointF(width,
                            horvar - (float)(CommonSet.picOffset * 0.5)));
             }
-
+            penDarkGray.Dispose();
+            penCurrX.Dispose();
+            penCurrY.Dispose();
         }
 
         /// <summary>
@@ -515,9 +525,11 @@ namespace CyraDor
             PointF sourceV = new PointF(width, CommonSet.sizeRule);
             PointF sourceQ = new PointF(CommonSet.sizeRule, height);
             Rectangle sourceHRect = new Rectangle((int)sourceH.X, (int)sourceH.Y, (int)sourceV.X, (int)sourceV.Y);
-            grf.FillRectangle(new LinearGradientBrush(sourceHRect, Color.WhiteSmoke, Color.LightGray, LinearGradientMode.Vertical), sourceHRect);
+            using (LinearGradientBrush brush = new LinearGradientBrush(sourceHRect, Color.WhiteSmoke, Color.LightGray, LinearGradientMode.Vertical))
+                grf.FillRectangle(brush, sourceHRect);
             sourceHRect = new Rectangle((int)sourceH.X, (int)sourceH.Y, (int)sourceQ.X, (int)sourceQ.Y);
-            grf.FillRectangle(new LinearGradientBrush(sourceHRect, Color.WhiteSmoke, Color.LightGray, LinearGradientMode.Horizontal), sourceHRect);
+            using (LinearGradientBrush brush = new LinearGradientBrush(sourceHRect, Color.WhiteSmoke, Color.LightGray, LinearGradientMode.Horizontal))
+                grf.FillRectangle(brush, sourceHRect);
             grf.DrawLine(Pens.Black, CommonSet.sizeRule, CommonSet.sizeRule, width, sourceV.Y);
             grf.DrawLine(Pens.Black, CommonSet.sizeRule, CommonSet.sizeRule, CommonSet.sizeRule, sourceQ.Y);
             float space_mm = 1.0f;
@@ -631,7 +643,8 @@ namespace CyraDor
                 grf.EndContainer(c);
             }
             sourceHRect = new Rectangle((int)sourceH.X, (int)sourceH.Y, (int)CommonSet.sizeRule, (int)CommonSet.sizeRule);
-            grf.FillRectangle(new LinearGradientBrush(sourceHRect, Color.WhiteSmoke, Color.LightGray, 45f), sourceHRect);
+            using (LinearGradientBrush brush = new LinearGradientBrush(sourceHRect, Color.WhiteSmoke, Color.LightGray, 45f))
+                grf.FillRectangle(brush, sourceHRect);
 
             // Display current
             Pen navy = new Pen(SystemColors.WindowFrame);
@@ -660,6 +673,7 @@ namespace CyraDor
                 string strCoordinate = "X:" + curX.ToString("0.00") + "  Y:" + curY.ToString("0.00");
                 this.tCoordinate.Text = strCoordinate;
             }
+            navy.Dispose();
         }
 
         /// <summary>

@@ -149,7 +149,7 @@ namespace CyraDor
                     dlgImport.Multiselect = true;
                     dlgImport.DefaultExt = ".TXT";
                     dlgImport.Filter = fil;
-                    dlgImport.InitialDirectory = Application.ExecutablePath;
+                    dlgImport.InitialDirectory = Application.StartupPath;
                     dlgImport.FilterIndex = 0;
                     dlgImport.FileName = String.Empty;
                     //

@@ -731,6 +731,7 @@ namespace CyraDor
                 ChangedP = true;
                 CommonSet.bdataChanged = true;
             }
+            dlg.Dispose();
         }
 
         private void btnClearP_Click(object sender, EventArgs e)
@@ -867,6 +868,7 @@ namespace CyraDor
                 ChangedS = true;
                 CommonSet.bdataChanged = true;
             }
+            dlg.Dispose();
         }
 
         private void btnClearS_Click(object sender, EventArgs e)

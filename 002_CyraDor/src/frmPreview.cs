@@ -151,12 +151,15 @@ namespace CyraDor
                     // SetMarkers keeps each geometry a separate subpath within the combined path.
                     graphPath.SetMarkers();
                 }
+                path2d.Dispose();
             });
 
             // Fill first, then outline. The yellow pen is drawn over the black one.
-            gfx.FillPath(new SolidBrush(Color.FromArgb(61, 61, 61)), graphPath);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(61, 61, 61)))
+                gfx.FillPath(brush, graphPath);
             gfx.DrawPath(Pens.Black, graphPath);
             gfx.DrawPath(Pens.Yellow, graphPath);
+            graphPath.Dispose();
         }
 
         private void DrawCurrentItem(Graphics gfx)

@@ -186,10 +186,12 @@ namespace CyraDor
                     // 형상 구분 마커 설정
                     path.SetMarkers();
                 }
+                partPath.Dispose();
             });
 
             // 형상 출력
-            g.FillPath(new SolidBrush(Color.FromArgb(61, 61, 61)), path);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(61, 61, 61)))
+                g.FillPath(brush, path);
             g.DrawPath(Pens.Black, path);
 
             #region 선택 라인 처리
@@ -209,6 +211,8 @@ namespace CyraDor
             DrawGrid(g, pOffset, picProfile.Size.Width, picProfile.Size.Height);
 
             g.DrawPath(Pens.Yellow, path);
+            pathIter.Dispose();
+            path.Dispose();
 
             // Drawn last so the segment highlight sits on top of the grid and the outline.
             DrawCurrentItem(pOffset, g);
@@ -661,7 +665,7 @@ namespace CyraDor
                     dlgImport.Multiselect = false;
                     dlgImport.DefaultExt = ".dxf";
                     dlgImport.Filter = filter;
-                    dlgImport.InitialDirectory = Application.ExecutablePath;
+                    dlgImport.InitialDirectory = Application.StartupPath;
                     dlgImport.FilterIndex = 0;
                     dlgImport.FileName = string.Empty;
 
@@ -854,6 +858,7 @@ namespace CyraDor
                 PointF pOne = ToPlaneXY(prev.X + offset.X, prev.Y + offset.Y);
                 // first line : point (green)
                 gfx.FillPie(Brushes.Green, pOne.X - 2.5f, pOne.Y - 2.5f, 5, 5, 0, 360);
+                bIsSelect = false;
                 return;
             }
 
@@ -977,6 +982,9 @@ namespace CyraDor
                     }
                 }
             }
+            penGray.Dispose();
+            penRed.Dispose();
+            penGreen.Dispose();
         }
         /// <summary>
         /// 담아진 데이터 그리드뷰를 유효성 체크 하는 function

@@ -92,8 +92,7 @@ namespace CyraDor
             set
             {
                 _StatusInfo = value;
-                // Before Load the value is only stored; frmWorker_Load does not push it to the
-                // label, so it shows once the next status is set.
+                // Before Load the value is only stored; frmWorker_Load then shows it.
                 if (bIsLoad)
                 {
                     ChangeStatusText(value);
@@ -187,6 +186,8 @@ namespace CyraDor
         private void frmWorker_Load(object sender, EventArgs e)
         {
             prbProcess.Value = 0;
+            if (!string.IsNullOrEmpty(_StatusInfo))
+                ChangeStatusText(_StatusInfo);
             // Only after this flag is set do the property setters touch the controls.
             bIsLoad = true;
         }

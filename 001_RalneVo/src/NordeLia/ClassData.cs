@@ -1168,7 +1168,7 @@ namespace NordeLia
                         Item.X -= rct.LX - _lstParts_opti[idx].rctPoints.LX;
                         Item.Y -= rct.LY - _lstParts_opti[idx].rctPoints.LY;
                     }
-                    if (_lstParts_opti[idx].nSlave > 0) {
+                    if (idx >= 0 && _lstParts_opti[idx].nSlave > 0) {
                         Item.CountSlave = _lstParts_opti[idx].nSlave;
                         arrUserCluster = new NestBox[Item.CountSlave];
                         for (int k = 0; k < Item.CountSlave; k++) arrUserCluster[k].Initialize();

@@ -803,7 +803,8 @@ namespace NordeLia
             cfo.NumberFormat.NumberGroupSeparator = string.Empty;
             Thread.CurrentThread.CurrentCulture = cfo;
 
-            //Assembly DLLs of library 
+            //Assembly DLLs of library: one handler for the whole domain, whatever the number of instances
+            AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
             AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 
             LastError = NestErrors.ErrorNone;
@@ -854,7 +855,7 @@ namespace NordeLia
         /// Maps a requested assembly name to an embedded resource by substring. Names that are not
         /// listed return null, so normal probing continues.
         /// </summary>
-        private System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
+        private static System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
             //Load assembly used by library to Stream
             byte[] bDll;
@@ -2307,6 +2308,7 @@ namespace NordeLia
         {
             //CHECK OK.
             Item.Initialize();
+            ItemSize.Initialize();
             LastError = NestErrors.ErrorNone;
             if (_data._isInCompute)
                 LastError = NestErrors.ErrorBusy;

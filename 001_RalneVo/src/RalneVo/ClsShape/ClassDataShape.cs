@@ -1009,8 +1009,9 @@ namespace RalneVo.ClsShape
                                         }
                                         else if (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_90 && _pjData.m_partsPolygon[nItem].Angle0(false) == 0)
                                         {
-                                            if (_pjData.m_binPolygon[nb]._bounds.Width < _pjData.m_partsPolygon[nItem]._bounds0.Width && _pjData.m_binPolygon[nb]._bounds.Height < _pjData.m_partsPolygon[nItem]._bounds0.Width ||
-                                                _pjData.m_binPolygon[nb]._bounds.Height < _pjData.m_partsPolygon[nItem]._bounds0.Height && _pjData.m_binPolygon[nb]._bounds.Width < _pjData.m_partsPolygon[nItem]._bounds0.Height)
+                                            // The part is skipped when it fits the sheet in neither orientation.
+                                            if (!(_pjData.m_binPolygon[nb]._bounds.Width >= _pjData.m_partsPolygon[nItem]._bounds0.Width && _pjData.m_binPolygon[nb]._bounds.Height >= _pjData.m_partsPolygon[nItem]._bounds0.Height ||
+                                                _pjData.m_binPolygon[nb]._bounds.Width >= _pjData.m_partsPolygon[nItem]._bounds0.Height && _pjData.m_binPolygon[nb]._bounds.Height >= _pjData.m_partsPolygon[nItem]._bounds0.Width))
                                             {
                                                 goto FINE_NB;
                                             }
@@ -1225,9 +1226,8 @@ namespace RalneVo.ClsShape
 
                             if (_pjData.m_parts[IDpart]._num != 1)
                             {
-                                // This counts polygons in the group of the first bin only, not in
-                                // this part's own group.
-                                nc = _pjData.m_partsPolygon.Count(r => r._group == _pjData.m_bin[0]._group);
+                                // This counts polygons in this part's own group.
+                                nc = _pjData.m_partsPolygon.Count(r => r._group == _pjData.m_parts[IDpart]._group);
                                 _pjData.m_partsPolygon[nItem].DataSet(ref _pjData);
                                 if (nc > 1)
                                 {
@@ -1354,7 +1354,7 @@ namespace RalneVo.ClsShape
                             {
                                 _pjData.m_allGroup[idxGroup]._singlePart = true;
                                 nItem = _pjData.m_partsPolygon.FindIndex(p => p._group == np);
-                                IDpart = _pjData.m_parts.FindIndex(p => p._group == np);
+                                IDpart = _pjData.m_parts.FindIndex(p => p.id == _pjData.m_partsPolygon[nItem].source);
                                 // In a single-part group, free rotation is reduced to 90° when
                                 // there is only one piece to place, or when the part fills at
                                 // least 90% of its box.

@@ -38,7 +38,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             }
 
             // разделитель потоков для каждой группы
-            int num = !bCanRetry? _pjData.m_allGroup.Count : _pjData.m_allGroup.Count(r => r.GA == null || !r._stopRetry);
+            int num = !bCanRetry? _pjData.m_allGroup.Count : _pjData.m_allGroup.Count(r => r.GA != null && !r._stopRetry);
             if (!bone)
 			{
                 num = 1;

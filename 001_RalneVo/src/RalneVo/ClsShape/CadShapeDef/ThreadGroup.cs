@@ -56,10 +56,12 @@ namespace RalneVo.ClsShape.CadShapeDef
                 return;
             }
 
-            if (lstThreadMulti != null && lstThreadMulti.Count > 0)
+            // The list is read once: the worker thread may set the field to null meanwhile.
+            List<ThreadWork> workers = lstThreadMulti;
+            if (workers != null && workers.Count > 0)
             {
                 // The abort is refused while any worker reports CanKillThread above zero.
-                if (lstThreadMulti.FindIndex(x => x.CanKillThread > 0) >= 0)
+                if (workers.FindIndex(x => x.CanKillThread > 0) >= 0)
                 {
                     return;
                 }

@@ -639,7 +639,9 @@ namespace RalneVo.ClsSquare.CadSquareDef {
         // StateClosed becomes true only if the whole run finishes without an exception.
         StateClosed = true;
       } catch {
-
+        // An exception ends the run as a failure, with the progress handler detached.
+        if (_mainData.m_CadShape != null) _mainData.m_CadShape.Progres -= M_CadShape_Progres;
+        if (LastError == NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE) LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_UNEXPECTED;
       }
     }
 
@@ -962,6 +964,8 @@ namespace RalneVo.ClsSquare.CadSquareDef {
         // starts.
         if (TimeStop) {
           LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_RESET;
+          ClassUtily.EliminaFile(tmpFile);
+          ClassUtily.EliminaFile(oFile);
           return;
         }
 
