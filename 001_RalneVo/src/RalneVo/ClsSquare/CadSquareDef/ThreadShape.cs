@@ -640,7 +640,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
         StateClosed = true;
       } catch {
         // An exception ends the run as a failure, with the progress handler detached.
-        if (_mainData.m_CadShape != null) _mainData.m_CadShape.Progres -= M_CadShape_Progres;
+        _mainData.m_CadShape.Progres -= M_CadShape_Progres;
         if (LastError == NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE) LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_UNEXPECTED;
       }
     }
