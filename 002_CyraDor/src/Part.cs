@@ -39,7 +39,7 @@ namespace CyraDor {
         public ushort PlaceGrid;
         public int Parent;
         public Color PenColor;
-        // Dati del pezzo inseriti dai campi di frmMain.6
+        // Dati del pezzo inseriti dai campi di frmMain.Entry
         public string PartID;
         public int APriority;
         public int MaxOverMaterialAllowed;

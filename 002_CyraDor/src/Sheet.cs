@@ -28,7 +28,7 @@ namespace CyraDor {
         public uint Material_ID;
         public ushort Grain;
         public uint Priority;
-        // Dati del foglio inseriti dai campi di frmMain.6
+        // Dati del foglio inseriti dai campi di frmMain.Entry
         public bool IsFirst;
         public bool IsLast;
         public bool TextureFeedDenied;

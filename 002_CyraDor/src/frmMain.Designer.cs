@@ -1258,7 +1258,7 @@ namespace CyraDor
 
         private System.Windows.Forms.ToolStripMenuItem smiAbout;
 
-        // Campi di inserimento di fogli e pezzi usati da frmMain.6 (mnuAdd*, mnuEdit*): questa
+        // Campi di inserimento di fogli e pezzi usati da frmMain.Entry (mnuAdd*, mnuEdit*): questa
         // finestra inserisce fogli e pezzi dalle griglie, per cui non li crea.
         private System.Windows.Forms.CheckBox chkFisrt;
         private System.Windows.Forms.CheckBox chkLast;
