@@ -14,6 +14,7 @@ using NordeLia;
 
 namespace RalneVo.ClsShape.CadShapeDef
 {
+    /// <summary> А class of operation with one shape </summary>
     internal partial class ClassDataShape {
         private string pathSource; // pathname origine 
         private string pathResult; // pathname xml di destinazione 
