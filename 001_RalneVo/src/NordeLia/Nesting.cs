@@ -2950,144 +2950,144 @@ namespace NordeLia
 
             try
             {
-                System.Xml.XmlNode errOne, errTwo;
+                System.Xml.XmlNode nodeSection, nodeItem;
 
                 NestSheet oItems = new NestSheet();
                 NestPart oItemp = new NestPart();
                 NestGeometry oItemg = new NestGeometry();
-                for (errOne = nodeJob.FirstChild; errOne != null; errOne = errOne.NextSibling)
+                for (nodeSection = nodeJob.FirstChild; nodeSection != null; nodeSection = nodeSection.NextSibling)
                 {
-                    if (errOne.NodeType != System.Xml.XmlNodeType.Element)
+                    if (nodeSection.NodeType != System.Xml.XmlNodeType.Element)
                         continue;
-                    if (errOne.Name == "Settings" && bMode)
+                    if (nodeSection.Name == "Settings" && bMode)
                     {
                         // The settings are opened without clearing and with automatic conversion.
                         // Values not in the file keep their current value.
                         IniSettings(0, false, true);
-                        for (errTwo = errOne.FirstChild; errTwo != null; errTwo = errTwo.NextSibling)
+                        for (nodeItem = nodeSection.FirstChild; nodeItem != null; nodeItem = nodeItem.NextSibling)
                         {
-                            if (errTwo.NodeType != System.Xml.XmlNodeType.Element)
+                            if (nodeItem.NodeType != System.Xml.XmlNodeType.Element)
                                 continue;
-                            if (string.IsNullOrEmpty(errTwo.InnerText))
+                            if (string.IsNullOrEmpty(nodeItem.InnerText))
                                 continue;
-                            if (errTwo.Name == "timeout")
-                                TimeNesting = CadType.CastToInt(errTwo.InnerText, 30);
-                            else if (errTwo.Name == "unitLen")
-                                Unit = CadType.CastToInt(errTwo.InnerText, 0);
-                            else if (errTwo.Name == "resolution")
-                                MinResolution = CadType.CastToDbl(errTwo.InnerText, 0.1);
-                            else if (errTwo.Name == "maxScrap")
-                                SolutionMaxScrap = CadType.CastToDbl(errTwo.InnerText);
-                            else if (errTwo.Name == "expected")
-                                SolutionExpected = CadType.CastToDbl(errTwo.InnerText);
-                            else if (errTwo.Name == "overrunPoly")
-                                OverrunPolygon = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "overrunSheet")
-                                OverrunSheet = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "overrunMargin")
-                                OverrunSecurity = CadType.CastToDbl(errTwo.InnerText);
-                            else if (errTwo.Name == "extraFiller")
-                                ExtraFiller = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "useOrderPart")
-                                UseOrderPart = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "useOrderSheet")
-                                UseOrderSheet = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "matchType")
-                                MatchType = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "matchColor")
-                                MatchColor = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "cutterDiameter")
-                                CutterDiameter = CadType.CastToDbl(errTwo.InnerText);
-                            else if (errTwo.Name == "rctMinimize")
-                                RctMinimize = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "marginLeft")
-                                MarginLeft = CadType.CastToDbl(errTwo.InnerText);
-                            else if (errTwo.Name == "marginRight")
-                                MarginRight = CadType.CastToDbl(errTwo.InnerText);
-                            else if (errTwo.Name == "marginBottom")
-                                MarginBottom = CadType.CastToDbl(errTwo.InnerText);
-                            else if (errTwo.Name == "marginTop")
-                                MarginTop = CadType.CastToDbl(errTwo.InnerText);
-                            else if (errTwo.Name == "marginInner")
-                                MarginInner = CadType.CastToDbl(errTwo.InnerText);
-                            else if (errTwo.Name == "direction")
-                                Direction = (short)CadType.CastToInt(errTwo.InnerText, 0);
-                            else if (errTwo.Name == "corner")
-                                Corner = (short)CadType.CastToInt(errTwo.InnerText, 0);
-                            else if (errTwo.Name == "sortparts")
-                                PartSortMode = (short)CadType.CastToInt(errTwo.InnerText, 0);
-                            else if (errTwo.Name == "stepAngle")
-                                StepAngle = CadType.CastToDbl(errTwo.InnerText);
-                            else if (errTwo.Name == "autoGrid")
-                                AutomaticGrid = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "partHole")
-                                PartInHole = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "partMulti")
-                                PartInHoleMulti = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "partBefore")
-                                PartInHoleBefore = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "autoCluster")
-                                AutomaticCluster = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "clusterExpected")
-                                ClustersExpected = CadType.CastToDbl(errTwo.InnerText, 50.0);
-                            else if (errTwo.Name == "clusterAbsolute")
-                                ClustersAbsolute = CadType.CastToDbl(errTwo.InnerText, 95.0);
-                            else if (errTwo.Name == "exploreConcave")
-                                ExploreConcave = CadType.CastToBool(errTwo.InnerText);
-                            else if (errTwo.Name == "concaveDimension")
-                                ConcaveDimension = CadType.CastToDbl(errTwo.InnerText);
+                            if (nodeItem.Name == "timeout")
+                                TimeNesting = CadType.CastToInt(nodeItem.InnerText, 30);
+                            else if (nodeItem.Name == "unitLen")
+                                Unit = CadType.CastToInt(nodeItem.InnerText, 0);
+                            else if (nodeItem.Name == "resolution")
+                                MinResolution = CadType.CastToDbl(nodeItem.InnerText, 0.1);
+                            else if (nodeItem.Name == "maxScrap")
+                                SolutionMaxScrap = CadType.CastToDbl(nodeItem.InnerText);
+                            else if (nodeItem.Name == "expected")
+                                SolutionExpected = CadType.CastToDbl(nodeItem.InnerText);
+                            else if (nodeItem.Name == "overrunPoly")
+                                OverrunPolygon = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "overrunSheet")
+                                OverrunSheet = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "overrunMargin")
+                                OverrunSecurity = CadType.CastToDbl(nodeItem.InnerText);
+                            else if (nodeItem.Name == "extraFiller")
+                                ExtraFiller = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "useOrderPart")
+                                UseOrderPart = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "useOrderSheet")
+                                UseOrderSheet = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "matchType")
+                                MatchType = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "matchColor")
+                                MatchColor = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "cutterDiameter")
+                                CutterDiameter = CadType.CastToDbl(nodeItem.InnerText);
+                            else if (nodeItem.Name == "rctMinimize")
+                                RctMinimize = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "marginLeft")
+                                MarginLeft = CadType.CastToDbl(nodeItem.InnerText);
+                            else if (nodeItem.Name == "marginRight")
+                                MarginRight = CadType.CastToDbl(nodeItem.InnerText);
+                            else if (nodeItem.Name == "marginBottom")
+                                MarginBottom = CadType.CastToDbl(nodeItem.InnerText);
+                            else if (nodeItem.Name == "marginTop")
+                                MarginTop = CadType.CastToDbl(nodeItem.InnerText);
+                            else if (nodeItem.Name == "marginInner")
+                                MarginInner = CadType.CastToDbl(nodeItem.InnerText);
+                            else if (nodeItem.Name == "direction")
+                                Direction = (short)CadType.CastToInt(nodeItem.InnerText, 0);
+                            else if (nodeItem.Name == "corner")
+                                Corner = (short)CadType.CastToInt(nodeItem.InnerText, 0);
+                            else if (nodeItem.Name == "sortparts")
+                                PartSortMode = (short)CadType.CastToInt(nodeItem.InnerText, 0);
+                            else if (nodeItem.Name == "stepAngle")
+                                StepAngle = CadType.CastToDbl(nodeItem.InnerText);
+                            else if (nodeItem.Name == "autoGrid")
+                                AutomaticGrid = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "partHole")
+                                PartInHole = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "partMulti")
+                                PartInHoleMulti = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "partBefore")
+                                PartInHoleBefore = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "autoCluster")
+                                AutomaticCluster = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "clusterExpected")
+                                ClustersExpected = CadType.CastToDbl(nodeItem.InnerText, 50.0);
+                            else if (nodeItem.Name == "clusterAbsolute")
+                                ClustersAbsolute = CadType.CastToDbl(nodeItem.InnerText, 95.0);
+                            else if (nodeItem.Name == "exploreConcave")
+                                ExploreConcave = CadType.CastToBool(nodeItem.InnerText);
+                            else if (nodeItem.Name == "concaveDimension")
+                                ConcaveDimension = CadType.CastToDbl(nodeItem.InnerText);
                         }
                         EndSettings();
                     }
-                    else if (errOne.Name == "Sheets" || errOne.Name == "Parts")
+                    else if (nodeSection.Name == "Sheets" || nodeSection.Name == "Parts")
                     {
-                        bool isParts = errOne.Name == "Parts";
+                        bool isParts = nodeSection.Name == "Parts";
                         if (isParts)
                             IniSetPart(true);
                         else
                             IniSetSheet(true);
 
-                        for (errTwo = errOne.FirstChild; errTwo != null; errTwo = errTwo.NextSibling)
+                        for (nodeItem = nodeSection.FirstChild; nodeItem != null; nodeItem = nodeItem.NextSibling)
                         {
-                            if (errTwo.NodeType != System.Xml.XmlNodeType.Element)
+                            if (nodeItem.NodeType != System.Xml.XmlNodeType.Element)
                                 continue;
-                            if (errTwo.Attributes == null || errTwo.Attributes.Count == 0 || errTwo.Name != "Item")
+                            if (nodeItem.Attributes == null || nodeItem.Attributes.Count == 0 || nodeItem.Name != "Item")
                                 continue;
                             // The same element fills both a sheet and a part structure. Part-only
                             // attributes are read only inside the Parts list.
-                            oItems.ID = CadType.CastToInt(ClassUtily.LeggiAttributo(errTwo, "pId"), 0);
+                            oItems.ID = CadType.CastToInt(ClassUtily.LeggiAttributo(nodeItem, "pId"), 0);
                             if (oItems.ID <= 0)
                                 continue;
                             oItems.Initialize(oItems.ID);
                             oItemp.Initialize(oItems.ID);
                             oItemp.Enable = oItems.Enable
-                                = CadType.CastToBool(ClassUtily.LeggiAttributo(errTwo, "pEnable"), true);
-                            oItemp.Label = oItems.Label = ClassUtily.LeggiAttributo(errTwo, "pLabel");
+                                = CadType.CastToBool(ClassUtily.LeggiAttributo(nodeItem, "pEnable"), true);
+                            oItemp.Label = oItems.Label = ClassUtily.LeggiAttributo(nodeItem, "pLabel");
                             oItemp.L = oItems.L
-                                = CadType.CastToDbl(ClassUtily.LeggiAttributo(errTwo, "pDimX"), 0.0);
+                                = CadType.CastToDbl(ClassUtily.LeggiAttributo(nodeItem, "pDimX"), 0.0);
                             oItemp.H = oItems.H
-                                = CadType.CastToDbl(ClassUtily.LeggiAttributo(errTwo, "pDimY"), 0.0);
+                                = CadType.CastToDbl(ClassUtily.LeggiAttributo(nodeItem, "pDimY"), 0.0);
                             oItemp.S = oItems.S
-                                = CadType.CastToDbl(ClassUtily.LeggiAttributo(errTwo, "pThick"), 0.0);
+                                = CadType.CastToDbl(ClassUtily.LeggiAttributo(nodeItem, "pThick"), 0.0);
                             oItemp.N = oItems.N
-                                = CadType.CastToInt(ClassUtily.LeggiAttributo(errTwo, "pNum"), 0);
+                                = CadType.CastToInt(ClassUtily.LeggiAttributo(nodeItem, "pNum"), 0);
                             oItemp.Fiber = oItems.Fiber
-                                = (short)CadType.CastToInt(ClassUtily.LeggiAttributo(errTwo, "pFiber"), 0);
+                                = (short)CadType.CastToInt(ClassUtily.LeggiAttributo(nodeItem, "pFiber"), 0);
                             oItemp.Colour = oItems.Colour
-                                = CadType.CastToInt(ClassUtily.LeggiAttributo(errTwo, "pColor"), -1);
+                                = CadType.CastToInt(ClassUtily.LeggiAttributo(nodeItem, "pColor"), -1);
                             oItemp.Order = oItems.Order
-                                = (short)CadType.CastToInt(ClassUtily.LeggiAttributo(errTwo, "pOrder"), 0);
+                                = (short)CadType.CastToInt(ClassUtily.LeggiAttributo(nodeItem, "pOrder"), 0);
                             oItemp.Grain = oItems.Grain
-                                = (short)CadType.CastToInt(ClassUtily.LeggiAttributo(errTwo, "pGrain"), 0);
+                                = (short)CadType.CastToInt(ClassUtily.LeggiAttributo(nodeItem, "pGrain"), 0);
                             if (isParts)
                             {
-                                oItemp.ID_parent = CadType.CastToInt(ClassUtily.LeggiAttributo(errTwo, "pParent"), 0);
-                                oItemp.Nmax = CadType.CastToInt(ClassUtily.LeggiAttributo(errTwo, "pMax"), 0);
-                                oItemp.Rotate = (short)CadType.CastToInt(ClassUtily.LeggiAttributo(errTwo, "pRotate"), 0);
-                                oItemp.Mirror = (short)CadType.CastToInt(ClassUtily.LeggiAttributo(errTwo, "pMirror"), 0);
-                                oItemp.UseIsle = CadType.CastToBool(ClassUtily.LeggiAttributo(errTwo, "pUseIsle"), oItemp.UseIsle);
-                                oItemp.AutoPair = CadType.CastToBool(ClassUtily.LeggiAttributo(errTwo, "pAutoPair"), oItemp.AutoPair);
-                                oItemp.AutoGrid = CadType.CastToBool(ClassUtily.LeggiAttributo(errTwo, "pAutoGrid"), oItemp.AutoGrid);
+                                oItemp.ID_parent = CadType.CastToInt(ClassUtily.LeggiAttributo(nodeItem, "pParent"), 0);
+                                oItemp.Nmax = CadType.CastToInt(ClassUtily.LeggiAttributo(nodeItem, "pMax"), 0);
+                                oItemp.Rotate = (short)CadType.CastToInt(ClassUtily.LeggiAttributo(nodeItem, "pRotate"), 0);
+                                oItemp.Mirror = (short)CadType.CastToInt(ClassUtily.LeggiAttributo(nodeItem, "pMirror"), 0);
+                                oItemp.UseIsle = CadType.CastToBool(ClassUtily.LeggiAttributo(nodeItem, "pUseIsle"), oItemp.UseIsle);
+                                oItemp.AutoPair = CadType.CastToBool(ClassUtily.LeggiAttributo(nodeItem, "pAutoPair"), oItemp.AutoPair);
+                                oItemp.AutoGrid = CadType.CastToBool(ClassUtily.LeggiAttributo(nodeItem, "pAutoGrid"), oItemp.AutoGrid);
                                 Error = AddPart(oItemp);
                             }
                             else
@@ -3097,18 +3097,18 @@ namespace NordeLia
                             if (Error != NestErrors.ErrorNone)
                                 continue;
 
-                            System.Xml.XmlNode errThr;
-                            for (errThr = errTwo.FirstChild; errThr != null; errThr = errThr.NextSibling)
+                            System.Xml.XmlNode nodePoints;
+                            for (nodePoints = nodeItem.FirstChild; nodePoints != null; nodePoints = nodePoints.NextSibling)
                             {
-                                if (errThr.NodeType != System.Xml.XmlNodeType.Element || errThr.Name != "Points")
+                                if (nodePoints.NodeType != System.Xml.XmlNodeType.Element || nodePoints.Name != "Points")
                                     continue;
                                 oItemg.Initialize();
                                 int isSkipElem = 0;
-                                for (System.Xml.XmlNode errFor = errThr.FirstChild; errFor != null; errFor = errFor.NextSibling)
+                                for (System.Xml.XmlNode nodePoint = nodePoints.FirstChild; nodePoint != null; nodePoint = nodePoint.NextSibling)
                                 {
-                                    if (errFor.NodeType != System.Xml.XmlNodeType.Element || errFor.Name != "Point")
+                                    if (nodePoint.NodeType != System.Xml.XmlNodeType.Element || nodePoint.Name != "Point")
                                         continue;
-                                    oItemg.Type = CadType.CastToInt(ClassUtily.LeggiAttributo(errFor, "pType"), 0);
+                                    oItemg.Type = CadType.CastToInt(ClassUtily.LeggiAttributo(nodePoint, "pType"), 0);
                                     // An unknown point type ends the whole Points list for this
                                     // item.
                                     if (oItemg.Type < 0 || oItemg.Type > 3)
@@ -3118,13 +3118,13 @@ namespace NordeLia
                                         // Only the first start point may be an outline. Every
                                         // later start point in the same list is forced to be a
                                         // hole.
-                                        oItemg.Isle = (isSkipElem == 0) ? CadType.CastToBool(ClassUtily.LeggiAttributo(errFor, "pIsle"), false) : true;
+                                        oItemg.Isle = (isSkipElem == 0) ? CadType.CastToBool(ClassUtily.LeggiAttributo(nodePoint, "pIsle"), false) : true;
                                         ++isSkipElem;
                                     }
-                                    oItemg.X = CadType.CastToDbl(ClassUtily.LeggiAttributo(errFor, "pX"), 0.0);
-                                    oItemg.Y = CadType.CastToDbl(ClassUtily.LeggiAttributo(errFor, "pY"), 0.0);
-                                    oItemg.Xc = CadType.CastToDbl(ClassUtily.LeggiAttributo(errFor, "pXc"), 0.0);
-                                    oItemg.Yc = CadType.CastToDbl(ClassUtily.LeggiAttributo(errFor, "pYc"), 0.0);
+                                    oItemg.X = CadType.CastToDbl(ClassUtily.LeggiAttributo(nodePoint, "pX"), 0.0);
+                                    oItemg.Y = CadType.CastToDbl(ClassUtily.LeggiAttributo(nodePoint, "pY"), 0.0);
+                                    oItemg.Xc = CadType.CastToDbl(ClassUtily.LeggiAttributo(nodePoint, "pXc"), 0.0);
+                                    oItemg.Yc = CadType.CastToDbl(ClassUtily.LeggiAttributo(nodePoint, "pYc"), 0.0);
 
                                     // Points are replayed through the public geometry calls, so
                                     // the same checks apply as for caller-built geometry, and
