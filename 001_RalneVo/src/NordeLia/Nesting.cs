@@ -268,7 +268,7 @@ namespace NordeLia
                 stream.Flush();
                 stream.Close();
             }
-            catch (Exception e3)
+            catch (Exception e)
             {
                 // On any failure the writer is closed before the file is deleted. Deleting a file
                 // that is still open would not succeed.
@@ -744,7 +744,7 @@ namespace NordeLia
                     sw.WriteLine("EOF");
                     sw.Close();
                 }
-                catch (Exception e3)
+                catch (Exception e)
                 {
                     // On a write error the current file is closed and deleted, and export stops.
                     // Files already written for earlier layouts are kept.
@@ -2875,7 +2875,7 @@ namespace NordeLia
                 stream.Flush();
                 stream.Close();
             }
-            catch (Exception e3)
+            catch (Exception e)
             {
                 if (stream != null)
                     stream.Close();
@@ -2884,7 +2884,7 @@ namespace NordeLia
                 RalneVo.ClassCommon.ClassUtily.EliminaFile(PathName, false);
                 Error = NestErrors.ErrorIOfile;
                 if (IsTrace)
-                    Trace.WriteLine("#Nesting#SaveProject # " + e3.ToString() + " ->", "	");
+                    Trace.WriteLine("#Nesting#SaveProject # " + e.ToString() + " ->", "	");
             }
 
             return Error;
@@ -2916,7 +2916,7 @@ namespace NordeLia
                 fs = new FileStream(PathName, FileMode.Open, FileAccess.Read, FileShare.Read);
                 docXml.Load(fs);
             }
-            catch (Exception e3)
+            catch (Exception e)
             {
                 docXml.RemoveAll();
                 docXml = null;
