@@ -1316,7 +1316,7 @@ namespace NordeLia
                     _data.MarginInner = Math.Max(0.0, value);
             }
         }
-        [System.ComponentModel.DefaultValue((int)0)]
+        [System.ComponentModel.DefaultValue(0)]
         public short Direction
         {
             get { return (short)(_data._square != null ? _data._square.Direction : 0); }
@@ -1329,7 +1329,7 @@ namespace NordeLia
                     _data._square.Direction = Math.Abs(value);
             }
         }
-        [System.ComponentModel.DefaultValue((int)0)]
+        [System.ComponentModel.DefaultValue(0)]
         public short Corner
         {
             get { return (short)(_data._square != null ? _data._square.Corner : 0); }
@@ -2407,7 +2407,7 @@ namespace NordeLia
                     _data._tmpResult = RalneVo.ClassCommon.ClassUtily.GetTempFile("CLIPPER", _data.DirectoryTempReal);
                     _data._shape.StepByStep = _data.StepByStep;
                     _data._shape.RetryBest = _data.RetryBest;
-                    NestingError = (NordeLia.Nesting.TYPE_ERROR_NEST)_data._shape.Start(_data._tmpProject, _data._tmpResult);
+                    NestingError = _data._shape.Start(_data._tmpProject, _data._tmpResult);
                 }
                 catch
                 {
@@ -2527,7 +2527,7 @@ namespace NordeLia
                 _data._tmpResult = RalneVo.ClassCommon.ClassUtily.GetTempFile("CLIPPER", _data.DirectoryTempReal);
                 _data._shape.StepByStep = _data.StepByStep;
                 _data._shape.RetryBest = _data.RetryBest;
-                NestingError = (NordeLia.Nesting.TYPE_ERROR_NEST)_data._shape.Retry(_data._tmpResult, false);
+                NestingError = _data._shape.Retry(_data._tmpResult, false);
             }
             catch
             {
