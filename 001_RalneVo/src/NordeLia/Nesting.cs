@@ -100,12 +100,12 @@ namespace NordeLia
             TimerProgres = 8;
 
             Unit = _unit;
-            MinResolution = Unit == 0 ? 0.1 : 0.1 / 25.4;
+            MinResolution = Unit == 0 ? 0.1 : 0.1 / RalneVo.CadGeos.MyMath.InchMM;
             SolutionMaxScrap = 2.5;
             SolutionExpected = 75.0;
             OverrunPolygon = false;
             OverrunSheet = true;
-            OverrunSecurity = Unit == 0 ? 0.1 : 0.1 / 25.4;
+            OverrunSecurity = Unit == 0 ? 0.1 : 0.1 / RalneVo.CadGeos.MyMath.InchMM;
             ExtraFiller = false;
             UseOrderPart = true;
             UseOrderSheet = true;
@@ -128,7 +128,7 @@ namespace NordeLia
             ClustersExpected = 50.0;
             ClustersAbsolute = 50.0;
             ExploreConcave = true;
-            ConcaveDimension = Unit == 0 ? 1.0 : 1.0 / 25.4;
+            ConcaveDimension = Unit == 0 ? 1.0 : 1.0 / RalneVo.CadGeos.MyMath.InchMM;
         }
         /// <summary>
         /// Converts the stored lengths in place when the unit changes. Any nonzero input counts as
@@ -143,7 +143,7 @@ namespace NordeLia
             Unit = new_unit; //NOW metri(0) or inch(1), Unit is 0 or 1
             // The factor is 25.4 when moving to millimetres and 1/25.4 when moving to inches. For
             // example, a 0.1/25.4 in resolution times 25.4 gives 0.1 mm.
-            double dConv = Unit == 0 ? 25.4 : 1.0 / 25.4; //Convertor
+            double dConv = Unit == 0 ? RalneVo.CadGeos.MyMath.InchMM : 1.0 / RalneVo.CadGeos.MyMath.InchMM; //Convertor
             // Only length values are scaled. Percentages, angles and counts keep their value
             // across units. Any new length setting must be added here too, or it will keep the old
             // unit's number.
