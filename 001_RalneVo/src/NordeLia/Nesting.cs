@@ -324,7 +324,7 @@ namespace NordeLia
             RalneVo.CadGeos.v2.CAD_PNT2D cad_point = new RalneVo.CadGeos.v2.CAD_PNT2D();
             double ang = 0.0, rrr = 0.0;
             bool bCloseTo = false;
-            bool bIsSheet = false;
+            bool bIsCircle = false;
             string s = "F5";
             // ciclo nei multisheet
             int ki = 0, kj = 0, kn = 0, kp = 0, kc = 0; double ex = 0.0;
@@ -452,12 +452,12 @@ namespace NordeLia
                                         // When the arc ends where it starts, within MinResolution,
                                         // it is a full circle. A single bulge cannot describe
                                         // that, so it is split into two half circles.
-                                        bIsSheet = (Math.Abs(item.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(item.Y - cad_arc.sp.y) <= _data.MinResolution);
+                                        bIsCircle = (Math.Abs(item.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(item.Y - cad_arc.sp.y) <= _data.MinResolution);
                                         //CALC ANGLE
                                         if (CadGeo.GeoAngleArc(CAD_ANGLE.RADIANT, cad_arc, ref ang) != 0)
                                         {
                                             ang = Math.Abs(ang);
-                                            if (bIsSheet)
+                                            if (bIsCircle)
                                             {
                                                 //CIRCLE
                                                 rrr = (cad_arc.sr == 0) ? -1.0 : 1.0;
@@ -567,12 +567,12 @@ namespace NordeLia
                                     // convention the sheet outline takes from CCW.
                                     cad_arc.sr = (oGeo.Type == 2) ? (short)0 : (short)1; //NON SONO INVERTITI
                                     rrr = 0.0;
-                                    bIsSheet = (Math.Abs(oGeo.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(oGeo.Y - cad_arc.sp.y) <= _data.MinResolution);
+                                    bIsCircle = (Math.Abs(oGeo.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(oGeo.Y - cad_arc.sp.y) <= _data.MinResolution);
                                     //CALC ANGLE
                                     if (CadGeo.GeoAngleArc(CAD_ANGLE.RADIANT, cad_arc, ref ang) != 0)
                                     {
                                         ang = Math.Abs(ang);
-                                        if (bIsSheet)
+                                        if (bIsCircle)
                                         {
                                             //CIRCLE
                                             rrr = (cad_arc.sr == 0) ? -1.0 : 1.0;
@@ -663,12 +663,12 @@ namespace NordeLia
                                             cad_arc.cp.PntSet(oGeo.Xc, oGeo.Yc);
                                             cad_arc.sr = (oGeo.Type == 2) ? (short)0 : (short)1; //NON SONO INVERTITI
                                             rrr = 0.0;
-                                            bIsSheet = (Math.Abs(oGeo.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(oGeo.Y - cad_arc.sp.y) <= _data.MinResolution);
+                                            bIsCircle = (Math.Abs(oGeo.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(oGeo.Y - cad_arc.sp.y) <= _data.MinResolution);
                                             //CALC ANGLE
                                             if (CadGeo.GeoAngleArc(CAD_ANGLE.RADIANT, cad_arc, ref ang) != 0)
                                             {
                                                 ang = Math.Abs(ang);
-                                                if (bIsSheet)
+                                                if (bIsCircle)
                                                 {
                                                     //CIRCLE
                                                     rrr = (cad_arc.sr == 0) ? -1.0 : 1.0;
