@@ -1881,10 +1881,10 @@ namespace NordeLia
             // When the end equals the last point, this is a full circle, and only the radius must
             // exceed MinResolution. Otherwise both radii must agree within MinResolution, so the
             // end and start lie on the same circle.
-            bool isConcentric = Math.Abs(Xend - _data._Xlast) <= _data.MinResolution && Math.Abs(Yend - _data._Ylast) <= _data.MinResolution;
+            bool isFullCircle = Math.Abs(Xend - _data._Xlast) <= _data.MinResolution && Math.Abs(Yend - _data._Ylast) <= _data.MinResolution;
             double distanceEnd = CadGeo.GeoDistancePntToPnt(Xend, Yend, Xcentre, Ycentre);
             double distanceLast = CadGeo.GeoDistancePntToPnt(_data._Xlast, _data._Ylast, Xcentre, Ycentre);
-            if (!isConcentric)
+            if (!isFullCircle)
             {
                 if (Math.Abs(distanceEnd - distanceLast) > _data.MinResolution || distanceEnd <= _data.MinResolution || distanceLast <= _data.MinResolution)
                     LastError = NestErrors.ErrorInGeometry;
