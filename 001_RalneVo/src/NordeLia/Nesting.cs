@@ -2648,14 +2648,14 @@ namespace NordeLia
         /// </summary>
         public bool ReadGeoInResult(int IndexItem, int IndexElement, ref NestGeometry Item)
         {
-            bool bError = true;
+            bool bOk = true;
 
             //Assign Geo OPTI
-            if (bError && IndexItem == 0 && IndexElement == 0)
-                bError = _data.AssignGeosInResult();
-            if (bError && _data._actPlaced_opti == null)
-                bError = false;
-            if (!bError)
+            if (bOk && IndexItem == 0 && IndexElement == 0)
+                bOk = _data.AssignGeosInResult();
+            if (bOk && _data._actPlaced_opti == null)
+                bOk = false;
+            if (!bOk)
             {
                 Item.Initialize();
                 return false;
