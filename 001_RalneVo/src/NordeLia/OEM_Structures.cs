@@ -111,8 +111,8 @@ namespace NordeLia
             if (!this.IsMainProfile)
                 return false;
             // -----
-            CAD_ARC3D a = new CAD_ARC3D();
-            CAD_RECT2D x = new CAD_RECT2D();
+            CAD_ARC3D arc3d = new CAD_ARC3D();
+            CAD_RECT2D rctArc = new CAD_RECT2D();
             // The box starts on the first point. An arc entry always takes the previous entry as
             // its start, so the first entry only adds its own position.
             this.rctPoints.RectSet(this.points[0].X, this.points[0].Y, this.points[0].X, this.points[0].Y);            
@@ -123,11 +123,11 @@ namespace NordeLia
                 // as well as its end point.
                 if (this.points[i] is EntityARC)
                 {
-                    a.ArcSet(this.points[i - 1].X, this.points[i - 1].Y, 0.0,
+                    arc3d.ArcSet(this.points[i - 1].X, this.points[i - 1].Y, 0.0,
                             this.points[i].X, this.points[i].Y, 0.0,
                             ((EntityARC)this.points[i]).Xc, ((EntityARC)this.points[i]).Yc, (short)(((EntityARC)this.points[i]).CCW ? 1 : 0));
-                    CadArc.ArcToRect(a, ref x);
-                    this.rctPoints.RectAdd(x);
+                    CadArc.ArcToRect(arc3d, ref rctArc);
+                    this.rctPoints.RectAdd(rctArc);
                 }
             }
             return true;
