@@ -313,7 +313,7 @@ namespace NordeLia
                 return rect;
             }
             double oldAngle = 0.0;
-            CAD_PNT2D ptCenter = new CAD_PNT2D();
+            CAD_PNT2D ptVertex = new CAD_PNT2D();
             CAD_ARC3D arc3d = new CAD_ARC3D();
             CAD_RECT2D rctArc = new CAD_RECT2D();
             // Each vertex is rotated about the centre and added to the box. Each arc is rebuilt
@@ -321,12 +321,12 @@ namespace NordeLia
             // counted at the new angle.
             for (int i = 0; i < this.points.Count; ++i)
             {
-                ptCenter.PntSet(this.points[i].X, this.points[i].Y);
-                CadPnt.PntRotate(CAD_ANGLE.DEGREE, ptCenter, center, 1, _angle, ref ptCenter, ref oldAngle);
+                ptVertex.PntSet(this.points[i].X, this.points[i].Y);
+                CadPnt.PntRotate(CAD_ANGLE.DEGREE, ptVertex, center, 1, _angle, ref ptVertex, ref oldAngle);
                 if (i == 0)
-                    rect.RectSet(ptCenter, ptCenter);
+                    rect.RectSet(ptVertex, ptVertex);
                 else
-                    rect.RectAdd(ptCenter);    
+                    rect.RectAdd(ptVertex);    
                 if(this.points[i] is EntityARC)
                 {                    
                     arc3d.ArcSet(this.points[i - 1].X, this.points[i - 1].Y, 0.0,
