@@ -85,14 +85,14 @@ namespace NordeLia
             this.Nmax = Math.Max(itemFrom.Nmax, 0);
             // The short is widened to int for Math.Max and narrowed back; the result is never
             // below 0.
-            this.Fiber = (short)Math.Max((int)itemFrom.Fiber, (int)0);
+            this.Fiber = (short)Math.Max((int)itemFrom.Fiber, 0);
             this.Colour = Math.Max(itemFrom.Colour, -1);
-            this.Order = (short)Math.Max((int)itemFrom.Order, (int)0);
+            this.Order = (short)Math.Max((int)itemFrom.Order, 0);
             // Grain and Rotate go through ClassUtily.MinMax with bounds 0 and 2, and Mirror with
             // bounds 0 and 3.
-            this.Grain = (short)ClassUtily.MinMax((int)itemFrom.Grain, 0, 2);
-            this.Rotate = (short)ClassUtily.MinMax((int)itemFrom.Rotate, 0, 2);
-            this.Mirror = (short)ClassUtily.MinMax((int)itemFrom.Mirror, 0, 3);
+            this.Grain = (short)ClassUtily.MinMax(itemFrom.Grain, 0, 2);
+            this.Rotate = (short)ClassUtily.MinMax(itemFrom.Rotate, 0, 2);
+            this.Mirror = (short)ClassUtily.MinMax(itemFrom.Mirror, 0, 3);
             this.UseIsle = itemFrom.UseIsle;
             this.AutoPair = itemFrom.AutoPair;
             this.AutoGrid = itemFrom.AutoGrid;

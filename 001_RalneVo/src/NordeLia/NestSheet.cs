@@ -64,10 +64,10 @@ namespace NordeLia
             this.H = Math.Max(itemFrom.H, 0.0);
             this.S = Math.Max(itemFrom.S, 0.0);
             this.N = Math.Max(itemFrom.N, 0);
-            this.Fiber = (short)Math.Max((int)itemFrom.Fiber, (int)0);
+            this.Fiber = (short)Math.Max((int)itemFrom.Fiber, 0);
             this.Colour = Math.Max(itemFrom.Colour, -1);
-            this.Order = (short)Math.Max((int)itemFrom.Order, (int)0);
-            this.Grain = (short)ClassUtily.MinMax((int)itemFrom.Grain, 0, 2);
+            this.Order = (short)Math.Max((int)itemFrom.Order, 0);
+            this.Grain = (short)ClassUtily.MinMax(itemFrom.Grain, 0, 2);
         }
 
         /// <summary>
