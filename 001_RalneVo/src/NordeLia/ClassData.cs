@@ -649,8 +649,8 @@ namespace NordeLia
         private NestErrors SetJobSquare() {
             _square.FileNew(false);
             _square.UnitPiece = (short)Unit;
-            _square.FiTool = Unit == 0 ? CutterDiameter : CutterDiameter * 25.4;
-            _square.OverrunBorder = Unit == 0 ? OverrunSecurity : OverrunSecurity * 25.4;
+            _square.FiTool = Unit == 0 ? CutterDiameter : CutterDiameter * RalneVo.CadGeos.MyMath.InchMM;
+            _square.OverrunBorder = Unit == 0 ? OverrunSecurity : OverrunSecurity * RalneVo.CadGeos.MyMath.InchMM;
             double margin = MarginInner;
             // Without polygon overrun, the gap between parts is increased by the cutter diameter.
             // With it, the gap is at least OverrunSecurity. For example, inner 2 and cutter 10
@@ -779,8 +779,8 @@ namespace NordeLia
         /// deleted and _tmpProject is emptied.
         /// </summary>
         private NestErrors SetJobShape() {
-            _shape.OverrunBorder = Unit == 0 ? OverrunSecurity : OverrunSecurity * 25.4;
-            _shape.ConcaveDimension = Unit == 0 ? ConcaveDimension : ConcaveDimension * 25.4;
+            _shape.OverrunBorder = Unit == 0 ? OverrunSecurity : OverrunSecurity * RalneVo.CadGeos.MyMath.InchMM;
+            _shape.ConcaveDimension = Unit == 0 ? ConcaveDimension : ConcaveDimension * RalneVo.CadGeos.MyMath.InchMM;
             _shape.ComputeEvo = ComputeEvo;
             NestErrors iRet = NestErrors.ErrorNone;
             // The project path is set before the writer opens, so the error branch can delete a
