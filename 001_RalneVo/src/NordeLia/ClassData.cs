@@ -710,7 +710,7 @@ namespace NordeLia
                         // by angleMinimize, and ReadPartInResult later uses it to shift the
                         // placement back onto the part's own origin.
                         if (RalneVo.CadGeos.v2.CadGeo.GeometryToRect(geo, ref rctGeo, ref part.angleMinimize, ref pntGeo) == 1) {
-                            part.rctMinimize.RectSet(default(RalneVo.CadGeos.v2.CAD_PLANE), rctGeo);
+                            part.rctMinimize.RectSet(RalneVo.CadGeos.v2.CAD_PLANE.XY, rctGeo);
                             part.rctAmin = part.ComputeRect(part.rctPoints.LX, part.rctPoints.LY, part.angleMinimize);
                         } else {
                             part.angleMinimize = 0d;
@@ -1163,7 +1163,7 @@ namespace NordeLia
                         Item.X -= _lstParts_opti[idx].rctAmin.LX - _lstParts_opti[idx].rctPoints.LX;
                         Item.Y -= _lstParts_opti[idx].rctAmin.LY - _lstParts_opti[idx].rctPoints.LY;
                     } else {
-                        Item.A = RalneVo.CadGeos.v2.CadGeo.GeoRiduceAngle(default(RalneVo.CadGeos.v2.CAD_ANGLE), _lstParts_opti[idx].angleMinimize + 90d, true);
+                        Item.A = RalneVo.CadGeos.v2.CadGeo.GeoRiduceAngle(RalneVo.CadGeos.v2.CAD_ANGLE.DEGREE, _lstParts_opti[idx].angleMinimize + 90d, true);
                         RalneVo.CadGeos.v2.CAD_RECT2D rct = _lstParts_opti[idx].ComputeRect(_lstParts_opti[idx].rctPoints.LX, _lstParts_opti[idx].rctPoints.LY, Item.A);
                         Item.X -= rct.LX - _lstParts_opti[idx].rctPoints.LX;
                         Item.Y -= rct.LY - _lstParts_opti[idx].rctPoints.LY;
@@ -1234,7 +1234,7 @@ namespace NordeLia
                         // rotated by the angle and added to it. Angles below 0.5 are treated as no
                         // rotation.
                         if (Math.Abs(Item.A) >= 0.5)
-                            RalneVo.CadGeos.v2.CadPnt.PntRotate(default(RalneVo.CadGeos.v2.CAD_ANGLE), pnt, origin, (short)1, Item.A, ref pnt, ref angle);
+                            RalneVo.CadGeos.v2.CadPnt.PntRotate(RalneVo.CadGeos.v2.CAD_ANGLE.DEGREE, pnt, origin, (short)1, Item.A, ref pnt, ref angle);
                         if (_lstParts_opti[idx].nSlave == 0) {
                             pnt.x += Item.X;
                             pnt.y += Item.Y;
@@ -1256,7 +1256,7 @@ namespace NordeLia
                                 arrUserCluster[nSlave].InIsle = Item.InIsle;
                                 pnt.PntSet(_lstParts_opti[k].rctPoints.LX, _lstParts_opti[k].rctPoints.LY);
                                 if (Math.Abs(Item.A) >= 0.5)
-                                    RalneVo.CadGeos.v2.CadPnt.PntRotate(default(RalneVo.CadGeos.v2.CAD_ANGLE), pnt, origin, (short)1, Item.A, ref pnt, ref angle);
+                                    RalneVo.CadGeos.v2.CadPnt.PntRotate(RalneVo.CadGeos.v2.CAD_ANGLE.DEGREE, pnt, origin, (short)1, Item.A, ref pnt, ref angle);
                                 arrUserCluster[nSlave].X = xBase + pnt.x;
                                 arrUserCluster[nSlave].Y = yBase + pnt.y;
                                 nSlave++;
