@@ -1234,7 +1234,7 @@ namespace NordeLia
                         // rotated by the angle and added to it. Angles below 0.5 are treated as no
                         // rotation.
                         if (Math.Abs(Item.A) >= 0.5)
-                            RalneVo.CadGeos.v2.CadPnt.PntRotate(RalneVo.CadGeos.v2.CAD_ANGLE.DEGREE, pnt, origin, (short)1, Item.A, ref pnt, ref angle);
+                            RalneVo.CadGeos.v2.CadPnt.PntRotate(RalneVo.CadGeos.v2.CAD_ANGLE.DEGREE, pnt, origin, 1, Item.A, ref pnt, ref angle);
                         if (_lstParts_opti[idx].nSlave == 0) {
                             pnt.x += Item.X;
                             pnt.y += Item.Y;
@@ -1256,7 +1256,7 @@ namespace NordeLia
                                 arrUserCluster[nSlave].InIsle = Item.InIsle;
                                 pnt.PntSet(_lstParts_opti[k].rctPoints.LX, _lstParts_opti[k].rctPoints.LY);
                                 if (Math.Abs(Item.A) >= 0.5)
-                                    RalneVo.CadGeos.v2.CadPnt.PntRotate(RalneVo.CadGeos.v2.CAD_ANGLE.DEGREE, pnt, origin, (short)1, Item.A, ref pnt, ref angle);
+                                    RalneVo.CadGeos.v2.CadPnt.PntRotate(RalneVo.CadGeos.v2.CAD_ANGLE.DEGREE, pnt, origin, 1, Item.A, ref pnt, ref angle);
                                 arrUserCluster[nSlave].X = xBase + pnt.x;
                                 arrUserCluster[nSlave].Y = yBase + pnt.y;
                                 nSlave++;
