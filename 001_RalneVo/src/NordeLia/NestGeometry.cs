@@ -29,8 +29,7 @@ namespace NordeLia
 
         public override string ToString()
         {
-            string str = base.ToString() + ", LX=";
-            return ((((((str + ", Isle=" + this.Isle.ToString()) + ", Type=" + this.Type.ToString()) + ", X=" + this.X.ToString("F") + ", Y=" + this.Y.ToString("F")) + ", Xc=" + this.Xc.ToString("F") + ", Yc=" + this.Yc.ToString("F"))));
+            return ((((((base.ToString() + ", LX=" + ", Isle=" + this.Isle.ToString()) + ", Type=" + this.Type.ToString()) + ", X=" + this.X.ToString("F") + ", Y=" + this.Y.ToString("F")) + ", Xc=" + this.Xc.ToString("F") + ", Yc=" + this.Yc.ToString("F"))));
         }
     }
 }
