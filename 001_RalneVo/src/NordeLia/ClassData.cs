@@ -847,12 +847,12 @@ namespace NordeLia
                     // Child parts take quantity, rotation, mirror, group, grain and pairing from
                     // their parent. Only the ID, parent link and geometry are their own.
                     int idParent = part.ID_Parent;
-                    int idMaster;
+                    int idxMaster;
                     if (idParent > 0) {
                         xw.WriteAttributeString(StringLib.lr.tr(2106), idParent.ToString());
-                        idMaster = _lstParts.FindIndex(x => x.onePart.ID == idParent);
-                    } else idMaster = e;
-                    OneNestPart master = _lstParts[idMaster];
+                        idxMaster = _lstParts.FindIndex(x => x.onePart.ID == idParent);
+                    } else idxMaster = e;
+                    OneNestPart master = _lstParts[idxMaster];
                     xw.WriteAttributeString(StringLib.lr.tr(396), master.onePart.N.ToString());
                     if (master.onePart.N > 0 && master.onePart.Nmax > master.onePart.N)
                         xw.WriteAttributeString(StringLib.lr.tr(1352), master.onePart.Nmax.ToString());
