@@ -32,29 +32,29 @@ namespace RalneVo.ClsShape
             {
                 // Lock-free subscribe: retry the compare-exchange until no other thread changed
                 // the list between the read and the swap, so no handler is lost.
-                ProgresDelegate delegate2;
+                ProgresDelegate expected;
                 ProgresDelegate progres = this._progres;
                 do
                 {
-                    delegate2 = progres;
-                    ProgresDelegate delegate4 = (ProgresDelegate) Delegate.Combine((Delegate) delegate2, (Delegate) value);
-                    progres = Interlocked.CompareExchange<ProgresDelegate>(ref this._progres, delegate4, delegate2);
+                    expected = progres;
+                    ProgresDelegate updated = (ProgresDelegate) Delegate.Combine(expected, value);
+                    progres = Interlocked.CompareExchange<ProgresDelegate>(ref this._progres, updated, expected);
                 }
-                while (progres != delegate2);
+                while (progres != expected);
             }
             remove
             {
                 // Same lock-free loop as add; removing a handler that was never added leaves the
                 // list unchanged.
-                ProgresDelegate delegate2;
+                ProgresDelegate expected;
                 ProgresDelegate progres = this._progres;
                 do
                 {
-                    delegate2 = progres;
-                    ProgresDelegate delegate4 = (ProgresDelegate) Delegate.Remove((Delegate) delegate2, (Delegate) value);
-                    progres = Interlocked.CompareExchange<ProgresDelegate>(ref this._progres, delegate4, delegate2);
+                    expected = progres;
+                    ProgresDelegate updated = (ProgresDelegate) Delegate.Remove(expected, value);
+                    progres = Interlocked.CompareExchange<ProgresDelegate>(ref this._progres, updated, expected);
                 }
-                while (progres != delegate2);
+                while (progres != expected);
             }
         }
 
