@@ -631,8 +631,8 @@ namespace RalneVo.ClsShape
             // Deletes any old output first, so a failed run never leaves a stale result that looks
             // current.
             ClassUtily.EliminaFile(pathSTORE, false);
-            bool flag = this._data.Load(pathXML);
-            if (!flag)
+            bool ok = this._data.Load(pathXML);
+            if (!ok)
             {
                 return this.LastError;
             }
@@ -640,24 +640,24 @@ namespace RalneVo.ClsShape
             {
                 // An exception from the engine is reported as LastError rather than thrown to the
                 // caller.
-                flag = this._data.Start();
+                ok = this._data.Start();
             }
             catch
             {
-                flag = false;
+                ok = false;
             }
-            if (!flag)
+            if (!ok)
             {
                 return this.LastError;
             }
-            flag = this._data.StoreResult(pathSTORE, this.ExplodeSheetRepetition);
+            ok = this._data.StoreResult(pathSTORE, this.ExplodeSheetRepetition);
             // The project is kept only when a retry is allowed and the store succeeded; otherwise
             // it is dropped to free it.
-            if (!this._data.CanRetry || !flag)
+            if (!this._data.CanRetry || !ok)
             {
                 this._data.ClearProject(!this._data.KeepSettings);
             }
-            if (!flag)
+            if (!ok)
             {
                 return this.LastError;
             }
