@@ -142,7 +142,7 @@ namespace RalneVo.ClsShape.GeometryUtil
         /// </summary>
         internal bool INVALID_RECT()
         {
-            return (((Math.Abs((double) (this.x - double.MaxValue)) < 0.01) && (Math.Abs((double) (this.y - double.MaxValue)) < 0.01)) && ((Math.Abs((double) (this.width - double.MaxValue)) < 0.01) && (Math.Abs((double) (this.height - double.MaxValue)) < 0.01)));
+            return (((Math.Abs(this.x - double.MaxValue) < 0.01) && (Math.Abs(this.y - double.MaxValue) < 0.01)) && ((Math.Abs(this.width - double.MaxValue) < 0.01) && (Math.Abs(this.height - double.MaxValue) < 0.01)));
         }
     }
 }
