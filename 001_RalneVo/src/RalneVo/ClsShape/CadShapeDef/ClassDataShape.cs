@@ -41,7 +41,7 @@ namespace RalneVo.ClsShape.CadShapeDef
         /// <summary>
         /// definition of passive event 
         /// </summary>
-        public delegate void ProgresDelegate(int nValue, ref bool showProgress,ref bool bPause);
+        public delegate void ProgresDelegate(int nValue, ref bool bCancel,ref bool bPause);
 
         internal event ProgresDelegate Progres;
 
