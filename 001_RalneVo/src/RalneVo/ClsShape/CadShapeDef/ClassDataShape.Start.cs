@@ -618,7 +618,7 @@ namespace RalneVo.ClsShape
                             _pjData.m_binPolygon[nItem].chIsOriginal = true;
                             bDone = false;
                             ChClipper0 = new Clipper(0);
-                            List<List<IntPoint>> solution2 = new List<List<IntPoint>>();
+                            List<List<IntPoint>> holesUnion = new List<List<IntPoint>>();
 
                             bAddChild = false;
                             nc = 0;
@@ -634,11 +634,11 @@ namespace RalneVo.ClsShape
                             ChPath1.Clear();
                             if (bAddChild)
                             {
-                                if (ChClipper0.Execute(ClipType.ctUnion, solution2, PolyFillType.pftNonZero, PolyFillType.pftNonZero, false))
+                                if (ChClipper0.Execute(ClipType.ctUnion, holesUnion, PolyFillType.pftNonZero, PolyFillType.pftNonZero, false))
                                 {
-                                    List<List<IntPoint>> solution3 = new List<List<IntPoint>>();
+                                    List<List<IntPoint>> freeRegions = new List<List<IntPoint>>();
                                     ChClipper0 = new Clipper(0);
-                                    bAddChild = ChClipper0.AddPaths(solution2, PolyType.ptClip, true);
+                                    bAddChild = ChClipper0.AddPaths(holesUnion, PolyType.ptClip, true);
                                     if (bAddChild)
                                     {
                                         bAddChild = ChClipper0.AddPath(_pjData.m_binPolygon[nItem].points, PolyType.ptSubject, true);
@@ -647,15 +647,15 @@ namespace RalneVo.ClsShape
                                     {
                                         bAddChild = ChClipper0.AddPaths(_pjData.m_binPolygon[nItem].pointsAdded, PolyType.ptSubject, true);
                                     }
-                                    if (bAddChild && ChClipper0.Execute(ClipType.ctDifference, solution3, PolyFillType.pftNonZero, PolyFillType.pftNonZero, false))
+                                    if (bAddChild && ChClipper0.Execute(ClipType.ctDifference, freeRegions, PolyFillType.pftNonZero, PolyFillType.pftNonZero, false))
                                     {
-                                        if (solution3 != null && solution3.Count > 0)
+                                        if (freeRegions != null && freeRegions.Count > 0)
                                         {
                                             qx = 0;
                                             nc = 0;
-                                            while (nc < solution3.Count)
+                                            while (nc < freeRegions.Count)
                                             {
-                                                r1 = Clipper.Area(solution3[nc], false);
+                                                r1 = Clipper.Area(freeRegions[nc], false);
                                                 if (r1 > 0)
                                                 {
                                                     qx -= Math.Abs(r1);
@@ -667,11 +667,11 @@ namespace RalneVo.ClsShape
                                                 }
                                                 else
                                                 {
-                                                    solution3[nc].Clear();
+                                                    freeRegions[nc].Clear();
                                                 }
                                                 nc++;
                                             }
-                                            solution3.RemoveAll(p => p.Count == 0);
+                                            freeRegions.RemoveAll(p => p.Count == 0);
                                             // The sheet is rejected if its net usable area falls
                                             // below the smallest part.
                                             if (bDone && qx < _pjData.m_allGroup[idxGroup].areaMinPart)
@@ -688,22 +688,22 @@ namespace RalneVo.ClsShape
                                                 // largest becomes the main outline. The other usable
                                                 // regions become added paths, and the positive rings
                                                 // become children again.
-                                                if (solution3.Count == 1)
+                                                if (freeRegions.Count == 1)
                                                 {
-                                                    if (Clipper.Area(solution3[0], false) > 0)
+                                                    if (Clipper.Area(freeRegions[0], false) > 0)
                                                     {
-                                                        solution3[0].Reverse(1, solution3[0].Count - 1);
+                                                        freeRegions[0].Reverse(1, freeRegions[0].Count - 1);
                                                     }
-                                                    _pjData.m_binPolygon[nItem].points = new List<IntPoint>(solution3[0]);
+                                                    _pjData.m_binPolygon[nItem].points = new List<IntPoint>(freeRegions[0]);
                                                 }
                                                 else
                                                 {
                                                     qx = 0;
                                                     np = 0;
                                                     nc = 0;
-                                                    while (nc < solution3.Count)
+                                                    while (nc < freeRegions.Count)
                                                     {
-                                                        r1 = Clipper.Area(solution3[nc], false);
+                                                        r1 = Clipper.Area(freeRegions[nc], false);
                                                         if (r1 < 0 && Math.Abs(r1) > qx)
                                                         {
                                                             qx = Math.Abs(r1);
@@ -712,24 +712,24 @@ namespace RalneVo.ClsShape
                                                         nc++;
                                                     }
                                                     nc = np;
-                                                    if (Clipper.Area(solution3[nc], false) > 0)
+                                                    if (Clipper.Area(freeRegions[nc], false) > 0)
                                                     {
-                                                        solution3[nc].Reverse(1, solution3[nc].Count - 1);
+                                                        freeRegions[nc].Reverse(1, freeRegions[nc].Count - 1);
                                                     }
-                                                    _pjData.m_binPolygon[nItem].points = new List<IntPoint>(solution3[nc]);
-                                                    solution3.RemoveAt(nc);
+                                                    _pjData.m_binPolygon[nItem].points = new List<IntPoint>(freeRegions[nc]);
+                                                    freeRegions.RemoveAt(nc);
                                                     nc = 0;
-                                                    while (nc < solution3.Count)
+                                                    while (nc < freeRegions.Count)
                                                     {
-                                                        r1 = Clipper.Area(solution3[nc], false);
+                                                        r1 = Clipper.Area(freeRegions[nc], false);
                                                         if (r1 < 0 && Math.Abs(r1) >= _pjData.m_allGroup[idxGroup].areaMinPart)
                                                         {
                                                             _pjData.m_binPolygon[nItem].AssignAdded(false);
-                                                            _pjData.m_binPolygon[nItem].pointsAdded.Add(new List<IntPoint>(solution3[nc]));
+                                                            _pjData.m_binPolygon[nItem].pointsAdded.Add(new List<IntPoint>(freeRegions[nc]));
                                                         }
                                                         else if (r1 > 0)
                                                         {
-                                                            _pjData.m_binPolygon[nItem].children.Add(new List<IntPoint>(solution3[nc]));
+                                                            _pjData.m_binPolygon[nItem].children.Add(new List<IntPoint>(freeRegions[nc]));
                                                         }
                                                         nc++;
                                                     }
@@ -759,10 +759,10 @@ namespace RalneVo.ClsShape
                                                 }
                                                 chDone = true;
                                             }
-                                            solution3.Clear();
+                                            freeRegions.Clear();
                                         }
                                     }
-                                    solution3 = null;
+                                    freeRegions = null;
                                 }
                             }
                         }
