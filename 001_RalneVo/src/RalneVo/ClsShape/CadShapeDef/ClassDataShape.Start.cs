@@ -557,12 +557,7 @@ namespace RalneVo.ClsShape
                     _timeLoc.StartTime(0);
 
 
-                    double dimBorder = 0;
-
-                    dimBorder = _pjData.config.border;
-
-
-                    areamin = dimBorder;
+                    areamin = _pjData.config.border;
                     // Sheets are offset by the border width, and then each sheet's usable area is
                     // derived.
                     OffsetTree(ref _pjData.m_binPolygon, areamin);
