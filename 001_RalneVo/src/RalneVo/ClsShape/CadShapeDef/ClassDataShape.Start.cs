@@ -1169,7 +1169,7 @@ namespace RalneVo.ClsShape
                             // sheet loop. The requested and extra counts are clamped to the
                             // estimated capacity. For example, num 5 with extra 4 against a
                             // capacity of 7 leaves extra at 2.
-                            np = (int)partNum0;
+                            np = partNum0;
                             if (np == 0)
                             {
                                 _pjData.m_parts[IDpart]._num = 0;
