@@ -412,7 +412,7 @@ namespace RalneVo.ClsShape
                                 // 0, which converts millimetres to inches.
                                 if (_pjData.config.unit > 0)
                                 {
-                                    areaToll /= 25.4;
+                                    areaToll /= CadGeos.MyMath.InchMM;
                                 }
                                 qx = Math.Max(qx, areaToll);
                                 // A part's minLoaded can raise the radius, but never past twice
