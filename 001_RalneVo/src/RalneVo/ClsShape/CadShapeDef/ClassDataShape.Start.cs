@@ -329,7 +329,7 @@ namespace RalneVo.ClsShape
                             }
                             _pjData.m_partsPolygon[nItem].ang0 = GeometryUtil.ClassGeometry._angDoubleToInt(qx, true);
                             _pjData.m_partsPolygon[nItem].area0 = _pjData.m_partsPolygon[nItem]._bounds0.Area;
-                            if ((short)_pjData.m_parts[IDpart]._rotate != 0)
+                            if (_pjData.m_parts[IDpart]._rotate != OnePart_rot.ROT_NO)
                             {
                                 // outDone is reused here as a flag passed to AdapteToDirection. It
                                 // is set for an unknown shape that fills less than 90% of its box.
@@ -340,7 +340,7 @@ namespace RalneVo.ClsShape
                         // The grain direction is matched to the sheets in the group. When no sheet
                         // shares the part's grain, the part is rotated 90° and its box recomputed.
                         // Either way, the part is then fixed at 90° with 180° allowed.
-                        if ((short)_pjData.m_parts[IDpart]._rotate != 0 && _pjData.m_parts[IDpart]._grain > 0 && _pjData.m_allGroup[idxGroup].m_binGrainX + _pjData.m_allGroup[idxGroup].m_binGrainY > 0)
+                        if (_pjData.m_parts[IDpart]._rotate != OnePart_rot.ROT_NO && _pjData.m_parts[IDpart]._grain > 0 && _pjData.m_allGroup[idxGroup].m_binGrainX + _pjData.m_allGroup[idxGroup].m_binGrainY > 0)
                         {
                             if (_pjData.m_parts[IDpart]._grain == 1 && _pjData.m_allGroup[idxGroup].m_binGrain0 + _pjData.m_allGroup[idxGroup].m_binGrainX == 0 ||
                                 _pjData.m_parts[IDpart]._grain == 2 && _pjData.m_allGroup[idxGroup].m_binGrain0 + _pjData.m_allGroup[idxGroup].m_binGrainY == 0)
@@ -367,7 +367,7 @@ namespace RalneVo.ClsShape
                         // A circle, or a rectangle with sides equal within tolerance such as a
                         // square, gains nothing from rotation unless rotate180 was forced. Known
                         // shapes and quads are reduced to 90° steps.
-                        if ((short)_pjData.m_parts[IDpart]._rotate != 0)
+                        if (_pjData.m_parts[IDpart]._rotate != OnePart_rot.ROT_NO)
                         {
                             if (_pjData.m_parts[IDpart]._isCircle && !_pjData.m_parts[IDpart]._rotate180)
                             {
@@ -475,7 +475,7 @@ namespace RalneVo.ClsShape
                         // be placed.
                         _pjData.m_parts[IDpart]._numRes = _pjData.m_parts[IDpart]._num;
                         _pjData.m_parts[IDpart]._numResEx = _pjData.m_parts[IDpart]._numExtra;
-                        if ((short)_pjData.m_parts[IDpart]._rotate == 0 && _pjData.m_allGroup[idxGroup].m_binGrain0 == 0)
+                        if (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_NO && _pjData.m_allGroup[idxGroup].m_binGrain0 == 0)
                         {
                             //for 90° case, already resetted
                             if (_pjData.m_parts[IDpart]._grain == 1 && _pjData.m_allGroup[idxGroup].m_binGrainX == 0 ||
@@ -990,7 +990,7 @@ namespace RalneVo.ClsShape
                                     if(r1 >= qx)
                                     {
                                         np = 0;
-                                        if ((short)_pjData.m_parts[IDpart]._rotate == 0 ||
+                                        if (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_NO ||
                                         (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_90 && _pjData.m_parts[IDpart]._rotate180))
                                         {
                                             if (_pjData.m_binPolygon[nb]._bounds.Width >= _pjData.m_partsPolygon[nItem]._bounds0.Width &&
@@ -1116,7 +1116,7 @@ namespace RalneVo.ClsShape
                                 nb = _pjData.m_bin.FindIndex(p => p.id == _pjData.m_binPolygon[np].source);
                                 if (_pjData.m_parts[IDpart]._grain > 0 && _pjData.m_bin[nb]._grain > 0 && _pjData.m_parts[IDpart]._grain != _pjData.m_bin[nb]._grain)
                                 {
-                                    if ((short)_pjData.m_parts[IDpart]._rotate == 0)
+                                    if (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_NO)
                                     {
                                         partNum0 = 0;
                                     }
@@ -1132,7 +1132,7 @@ namespace RalneVo.ClsShape
                                         _pjData.m_parts[IDpart]._rotate180 = true;
                                     }
                                 }
-                                else if ((short)_pjData.m_parts[IDpart]._rotate != 0)
+                                else if (_pjData.m_parts[IDpart]._rotate != OnePart_rot.ROT_NO)
                                 {
                                     if (_pjData.m_parts[IDpart]._grain > 0 && _pjData.m_bin[nb]._grain > 0 && _pjData.m_parts[IDpart]._grain == _pjData.m_bin[nb]._grain)
                                     {
@@ -1145,7 +1145,7 @@ namespace RalneVo.ClsShape
                                 // Otherwise the part is dropped.
                                 if (_pjData.m_binPolygon[np]._bounds.Width < _pjData.m_partsPolygon[nItem]._bounds0.Width || _pjData.m_binPolygon[np]._bounds.Height < _pjData.m_partsPolygon[nItem]._bounds0.Height)
                                 {
-                                    if ((short)_pjData.m_parts[IDpart]._rotate == 0 ||
+                                    if (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_NO ||
                                     (_pjData.m_parts[IDpart]._rotate180))
                                     {
                                         partNum0 = 0;
