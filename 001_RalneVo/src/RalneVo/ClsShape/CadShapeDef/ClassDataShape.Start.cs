@@ -82,7 +82,7 @@ namespace RalneVo.ClsShape
                     }
                     // A cluster error stops this pass immediately, so the polygons after it are
                     // never resolved.
-                    if (m_lastError != 0)
+                    if (m_lastError != Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     {
                         return false;
                     }
@@ -170,7 +170,7 @@ namespace RalneVo.ClsShape
                                         break;
                                     }
                                 }
-                                if (m_lastError != 0)
+                                if (m_lastError != Nesting.TYPE_ERROR_NEST.ERR_NONE)
                                 {
                                     break;
                                 }
@@ -178,7 +178,7 @@ namespace RalneVo.ClsShape
                         }
                         nItem++;
                     }
-                    if (m_lastError != 0)
+                    if (m_lastError != Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     {
                         return false;
                     }
@@ -914,15 +914,15 @@ namespace RalneVo.ClsShape
                         idxGroup++;
                     }
                     // If no sheet survived with a count, there is nothing to nest into.
-                    if (!outDone && m_lastError == 0)
+                    if (!outDone && m_lastError == Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     {
                         m_lastError = Nesting.TYPE_ERROR_NEST.ERR_NONE_SOLUTION;
                     }
-                    else if (m_lastError == 0 && _pjData.m_binPolygon.Count == 0)
+                    else if (m_lastError == Nesting.TYPE_ERROR_NEST.ERR_NONE && _pjData.m_binPolygon.Count == 0)
                     {
                         m_lastError = Nesting.TYPE_ERROR_NEST.ERR_NONE_SOLUTION;
                     }
-                    if (m_lastError != 0)
+                    if (m_lastError != Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     {
                         ClearProject(!KeepSettings);
                         return false;
@@ -1287,7 +1287,7 @@ namespace RalneVo.ClsShape
                         }
                         nItem++;
                     }
-                    if (m_lastError == 0 && _timeLoc.StopTime() > 5)
+                    if (m_lastError == Nesting.TYPE_ERROR_NEST.ERR_NONE && _timeLoc.StopTime() > 5)
                     {
                         OnProgres((int)_timeAbs.StopTime(), ref bComputeCancel, ref bComputePause);
                         _timeLoc.StartTime(0);
@@ -1297,9 +1297,9 @@ namespace RalneVo.ClsShape
                         }
                     }
 
-                    if (_pjData.m_partsPolygon.Count == 0 || m_lastError != 0)
+                    if (_pjData.m_partsPolygon.Count == 0 || m_lastError != Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     {
-                        if (m_lastError == 0)
+                        if (m_lastError == Nesting.TYPE_ERROR_NEST.ERR_NONE)
                         {
                             m_lastError = Nesting.TYPE_ERROR_NEST.ERR_NONE_SOLUTION;
                         }
