@@ -82,7 +82,7 @@ namespace RalneVo.ClsShape
                     }
                     // A cluster error stops this pass immediately, so the polygons after it are
                     // never resolved.
-                    if (m_lastError != 0)
+                    if (m_lastError != Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     {
                         return false;
                     }
@@ -170,7 +170,7 @@ namespace RalneVo.ClsShape
                                         break;
                                     }
                                 }
-                                if (m_lastError != 0)
+                                if (m_lastError != Nesting.TYPE_ERROR_NEST.ERR_NONE)
                                 {
                                     break;
                                 }
@@ -178,7 +178,7 @@ namespace RalneVo.ClsShape
                         }
                         nItem++;
                     }
-                    if (m_lastError != 0)
+                    if (m_lastError != Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     {
                         return false;
                     }
@@ -329,7 +329,7 @@ namespace RalneVo.ClsShape
                             }
                             _pjData.m_partsPolygon[nItem].ang0 = GeometryUtil.ClassGeometry._angDoubleToInt(qx, true);
                             _pjData.m_partsPolygon[nItem].area0 = _pjData.m_partsPolygon[nItem]._bounds0.Area;
-                            if ((short)_pjData.m_parts[IDpart]._rotate != 0)
+                            if (_pjData.m_parts[IDpart]._rotate != OnePart_rot.ROT_NO)
                             {
                                 // outDone is reused here as a flag passed to AdapteToDirection. It
                                 // is set for an unknown shape that fills less than 90% of its box.
@@ -340,7 +340,7 @@ namespace RalneVo.ClsShape
                         // The grain direction is matched to the sheets in the group. When no sheet
                         // shares the part's grain, the part is rotated 90° and its box recomputed.
                         // Either way, the part is then fixed at 90° with 180° allowed.
-                        if ((short)_pjData.m_parts[IDpart]._rotate != 0 && _pjData.m_parts[IDpart]._grain > 0 && _pjData.m_allGroup[idxGroup].m_binGrainX + _pjData.m_allGroup[idxGroup].m_binGrainY > 0)
+                        if (_pjData.m_parts[IDpart]._rotate != OnePart_rot.ROT_NO && _pjData.m_parts[IDpart]._grain > 0 && _pjData.m_allGroup[idxGroup].m_binGrainX + _pjData.m_allGroup[idxGroup].m_binGrainY > 0)
                         {
                             if (_pjData.m_parts[IDpart]._grain == 1 && _pjData.m_allGroup[idxGroup].m_binGrain0 + _pjData.m_allGroup[idxGroup].m_binGrainX == 0 ||
                                 _pjData.m_parts[IDpart]._grain == 2 && _pjData.m_allGroup[idxGroup].m_binGrain0 + _pjData.m_allGroup[idxGroup].m_binGrainY == 0)
@@ -367,7 +367,7 @@ namespace RalneVo.ClsShape
                         // A circle, or a rectangle with sides equal within tolerance such as a
                         // square, gains nothing from rotation unless rotate180 was forced. Known
                         // shapes and quads are reduced to 90° steps.
-                        if ((short)_pjData.m_parts[IDpart]._rotate != 0)
+                        if (_pjData.m_parts[IDpart]._rotate != OnePart_rot.ROT_NO)
                         {
                             if (_pjData.m_parts[IDpart]._isCircle && !_pjData.m_parts[IDpart]._rotate180)
                             {
@@ -412,7 +412,7 @@ namespace RalneVo.ClsShape
                                 // 0, which converts millimetres to inches.
                                 if (_pjData.config.unit > 0)
                                 {
-                                    areaToll /= 25.4;
+                                    areaToll /= CadGeos.MyMath.InchMM;
                                 }
                                 qx = Math.Max(qx, areaToll);
                                 // A part's minLoaded can raise the radius, but never past twice
@@ -475,7 +475,7 @@ namespace RalneVo.ClsShape
                         // be placed.
                         _pjData.m_parts[IDpart]._numRes = _pjData.m_parts[IDpart]._num;
                         _pjData.m_parts[IDpart]._numResEx = _pjData.m_parts[IDpart]._numExtra;
-                        if ((short)_pjData.m_parts[IDpart]._rotate == 0 && _pjData.m_allGroup[idxGroup].m_binGrain0 == 0)
+                        if (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_NO && _pjData.m_allGroup[idxGroup].m_binGrain0 == 0)
                         {
                             //for 90° case, already resetted
                             if (_pjData.m_parts[IDpart]._grain == 1 && _pjData.m_allGroup[idxGroup].m_binGrainX == 0 ||
@@ -557,12 +557,7 @@ namespace RalneVo.ClsShape
                     _timeLoc.StartTime(0);
 
 
-                    double dimBorder = 0;
-
-                    dimBorder = _pjData.config.border;
-
-
-                    areamin = dimBorder;
+                    areamin = _pjData.config.border;
                     // Sheets are offset by the border width, and then each sheet's usable area is
                     // derived.
                     OffsetTree(ref _pjData.m_binPolygon, areamin);
@@ -618,7 +613,7 @@ namespace RalneVo.ClsShape
                             _pjData.m_binPolygon[nItem].chIsOriginal = true;
                             bDone = false;
                             ChClipper0 = new Clipper(0);
-                            List<List<IntPoint>> solution2 = new List<List<IntPoint>>();
+                            List<List<IntPoint>> holesUnion = new List<List<IntPoint>>();
 
                             bAddChild = false;
                             nc = 0;
@@ -634,11 +629,11 @@ namespace RalneVo.ClsShape
                             ChPath1.Clear();
                             if (bAddChild)
                             {
-                                if (ChClipper0.Execute(ClipType.ctUnion, solution2, PolyFillType.pftNonZero, PolyFillType.pftNonZero, false))
+                                if (ChClipper0.Execute(ClipType.ctUnion, holesUnion, PolyFillType.pftNonZero, PolyFillType.pftNonZero, false))
                                 {
-                                    List<List<IntPoint>> solution3 = new List<List<IntPoint>>();
+                                    List<List<IntPoint>> freeRegions = new List<List<IntPoint>>();
                                     ChClipper0 = new Clipper(0);
-                                    bAddChild = ChClipper0.AddPaths(solution2, PolyType.ptClip, true);
+                                    bAddChild = ChClipper0.AddPaths(holesUnion, PolyType.ptClip, true);
                                     if (bAddChild)
                                     {
                                         bAddChild = ChClipper0.AddPath(_pjData.m_binPolygon[nItem].points, PolyType.ptSubject, true);
@@ -647,15 +642,15 @@ namespace RalneVo.ClsShape
                                     {
                                         bAddChild = ChClipper0.AddPaths(_pjData.m_binPolygon[nItem].pointsAdded, PolyType.ptSubject, true);
                                     }
-                                    if (bAddChild && ChClipper0.Execute(ClipType.ctDifference, solution3, PolyFillType.pftNonZero, PolyFillType.pftNonZero, false))
+                                    if (bAddChild && ChClipper0.Execute(ClipType.ctDifference, freeRegions, PolyFillType.pftNonZero, PolyFillType.pftNonZero, false))
                                     {
-                                        if (solution3 != null && solution3.Count > 0)
+                                        if (freeRegions != null && freeRegions.Count > 0)
                                         {
                                             qx = 0;
                                             nc = 0;
-                                            while (nc < solution3.Count)
+                                            while (nc < freeRegions.Count)
                                             {
-                                                r1 = Clipper.Area(solution3[nc], false);
+                                                r1 = Clipper.Area(freeRegions[nc], false);
                                                 if (r1 > 0)
                                                 {
                                                     qx -= Math.Abs(r1);
@@ -667,11 +662,11 @@ namespace RalneVo.ClsShape
                                                 }
                                                 else
                                                 {
-                                                    solution3[nc].Clear();
+                                                    freeRegions[nc].Clear();
                                                 }
                                                 nc++;
                                             }
-                                            solution3.RemoveAll(p => p.Count == 0);
+                                            freeRegions.RemoveAll(p => p.Count == 0);
                                             // The sheet is rejected if its net usable area falls
                                             // below the smallest part.
                                             if (bDone && qx < _pjData.m_allGroup[idxGroup].areaMinPart)
@@ -688,22 +683,22 @@ namespace RalneVo.ClsShape
                                                 // largest becomes the main outline. The other usable
                                                 // regions become added paths, and the positive rings
                                                 // become children again.
-                                                if (solution3.Count == 1)
+                                                if (freeRegions.Count == 1)
                                                 {
-                                                    if (Clipper.Area(solution3[0], false) > 0)
+                                                    if (Clipper.Area(freeRegions[0], false) > 0)
                                                     {
-                                                        solution3[0].Reverse(1, solution3[0].Count - 1);
+                                                        freeRegions[0].Reverse(1, freeRegions[0].Count - 1);
                                                     }
-                                                    _pjData.m_binPolygon[nItem].points = new List<IntPoint>(solution3[0]);
+                                                    _pjData.m_binPolygon[nItem].points = new List<IntPoint>(freeRegions[0]);
                                                 }
                                                 else
                                                 {
                                                     qx = 0;
                                                     np = 0;
                                                     nc = 0;
-                                                    while (nc < solution3.Count)
+                                                    while (nc < freeRegions.Count)
                                                     {
-                                                        r1 = Clipper.Area(solution3[nc], false);
+                                                        r1 = Clipper.Area(freeRegions[nc], false);
                                                         if (r1 < 0 && Math.Abs(r1) > qx)
                                                         {
                                                             qx = Math.Abs(r1);
@@ -712,24 +707,24 @@ namespace RalneVo.ClsShape
                                                         nc++;
                                                     }
                                                     nc = np;
-                                                    if (Clipper.Area(solution3[nc], false) > 0)
+                                                    if (Clipper.Area(freeRegions[nc], false) > 0)
                                                     {
-                                                        solution3[nc].Reverse(1, solution3[nc].Count - 1);
+                                                        freeRegions[nc].Reverse(1, freeRegions[nc].Count - 1);
                                                     }
-                                                    _pjData.m_binPolygon[nItem].points = new List<IntPoint>(solution3[nc]);
-                                                    solution3.RemoveAt(nc);
+                                                    _pjData.m_binPolygon[nItem].points = new List<IntPoint>(freeRegions[nc]);
+                                                    freeRegions.RemoveAt(nc);
                                                     nc = 0;
-                                                    while (nc < solution3.Count)
+                                                    while (nc < freeRegions.Count)
                                                     {
-                                                        r1 = Clipper.Area(solution3[nc], false);
+                                                        r1 = Clipper.Area(freeRegions[nc], false);
                                                         if (r1 < 0 && Math.Abs(r1) >= _pjData.m_allGroup[idxGroup].areaMinPart)
                                                         {
                                                             _pjData.m_binPolygon[nItem].AssignAdded(false);
-                                                            _pjData.m_binPolygon[nItem].pointsAdded.Add(new List<IntPoint>(solution3[nc]));
+                                                            _pjData.m_binPolygon[nItem].pointsAdded.Add(new List<IntPoint>(freeRegions[nc]));
                                                         }
                                                         else if (r1 > 0)
                                                         {
-                                                            _pjData.m_binPolygon[nItem].children.Add(new List<IntPoint>(solution3[nc]));
+                                                            _pjData.m_binPolygon[nItem].children.Add(new List<IntPoint>(freeRegions[nc]));
                                                         }
                                                         nc++;
                                                     }
@@ -759,10 +754,10 @@ namespace RalneVo.ClsShape
                                                 }
                                                 chDone = true;
                                             }
-                                            solution3.Clear();
+                                            freeRegions.Clear();
                                         }
                                     }
-                                    solution3 = null;
+                                    freeRegions = null;
                                 }
                             }
                         }
@@ -919,15 +914,15 @@ namespace RalneVo.ClsShape
                         idxGroup++;
                     }
                     // If no sheet survived with a count, there is nothing to nest into.
-                    if (!outDone && m_lastError == 0)
+                    if (!outDone && m_lastError == Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     {
                         m_lastError = Nesting.TYPE_ERROR_NEST.ERR_NONE_SOLUTION;
                     }
-                    else if (m_lastError == 0 && _pjData.m_binPolygon.Count == 0)
+                    else if (m_lastError == Nesting.TYPE_ERROR_NEST.ERR_NONE && _pjData.m_binPolygon.Count == 0)
                     {
                         m_lastError = Nesting.TYPE_ERROR_NEST.ERR_NONE_SOLUTION;
                     }
-                    if (m_lastError != 0)
+                    if (m_lastError != Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     {
                         ClearProject(!KeepSettings);
                         return false;
@@ -995,7 +990,7 @@ namespace RalneVo.ClsShape
                                     if(r1 >= qx)
                                     {
                                         np = 0;
-                                        if ((short)_pjData.m_parts[IDpart]._rotate == 0 ||
+                                        if (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_NO ||
                                         (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_90 && _pjData.m_parts[IDpart]._rotate180))
                                         {
                                             if (_pjData.m_binPolygon[nb]._bounds.Width >= _pjData.m_partsPolygon[nItem]._bounds0.Width &&
@@ -1121,7 +1116,7 @@ namespace RalneVo.ClsShape
                                 nb = _pjData.m_bin.FindIndex(p => p.id == _pjData.m_binPolygon[np].source);
                                 if (_pjData.m_parts[IDpart]._grain > 0 && _pjData.m_bin[nb]._grain > 0 && _pjData.m_parts[IDpart]._grain != _pjData.m_bin[nb]._grain)
                                 {
-                                    if ((short)_pjData.m_parts[IDpart]._rotate == 0)
+                                    if (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_NO)
                                     {
                                         partNum0 = 0;
                                     }
@@ -1137,7 +1132,7 @@ namespace RalneVo.ClsShape
                                         _pjData.m_parts[IDpart]._rotate180 = true;
                                     }
                                 }
-                                else if ((short)_pjData.m_parts[IDpart]._rotate != 0)
+                                else if (_pjData.m_parts[IDpart]._rotate != OnePart_rot.ROT_NO)
                                 {
                                     if (_pjData.m_parts[IDpart]._grain > 0 && _pjData.m_bin[nb]._grain > 0 && _pjData.m_parts[IDpart]._grain == _pjData.m_bin[nb]._grain)
                                     {
@@ -1150,7 +1145,7 @@ namespace RalneVo.ClsShape
                                 // Otherwise the part is dropped.
                                 if (_pjData.m_binPolygon[np]._bounds.Width < _pjData.m_partsPolygon[nItem]._bounds0.Width || _pjData.m_binPolygon[np]._bounds.Height < _pjData.m_partsPolygon[nItem]._bounds0.Height)
                                 {
-                                    if ((short)_pjData.m_parts[IDpart]._rotate == 0 ||
+                                    if (_pjData.m_parts[IDpart]._rotate == OnePart_rot.ROT_NO ||
                                     (_pjData.m_parts[IDpart]._rotate180))
                                     {
                                         partNum0 = 0;
@@ -1174,7 +1169,7 @@ namespace RalneVo.ClsShape
                             // sheet loop. The requested and extra counts are clamped to the
                             // estimated capacity. For example, num 5 with extra 4 against a
                             // capacity of 7 leaves extra at 2.
-                            np = (int)partNum0;
+                            np = partNum0;
                             if (np == 0)
                             {
                                 _pjData.m_parts[IDpart]._num = 0;
@@ -1292,7 +1287,7 @@ namespace RalneVo.ClsShape
                         }
                         nItem++;
                     }
-                    if (m_lastError == 0 && _timeLoc.StopTime() > 5)
+                    if (m_lastError == Nesting.TYPE_ERROR_NEST.ERR_NONE && _timeLoc.StopTime() > 5)
                     {
                         OnProgres((int)_timeAbs.StopTime(), ref bComputeCancel, ref bComputePause);
                         _timeLoc.StartTime(0);
@@ -1302,9 +1297,9 @@ namespace RalneVo.ClsShape
                         }
                     }
 
-                    if (_pjData.m_partsPolygon.Count == 0 || m_lastError != 0)
+                    if (_pjData.m_partsPolygon.Count == 0 || m_lastError != Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     {
-                        if (m_lastError == 0)
+                        if (m_lastError == Nesting.TYPE_ERROR_NEST.ERR_NONE)
                         {
                             m_lastError = Nesting.TYPE_ERROR_NEST.ERR_NONE_SOLUTION;
                         }
