@@ -28,7 +28,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             // earlier run. In that case the population is reused instead of built again.
             bCanRetry = _pjData.m_allGroup[0].GA!=null;
 
-            bool bone = true;
+            bool bThreading = true;
             iGroup = _pjData.m_allGroup.Count;
             // On a retry with several groups, only the groups that still have a population count
             // as solutions. That count is used below to decide plusNesting.
@@ -39,7 +39,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
             // разделитель потоков для каждой группы
             int num = !bCanRetry? _pjData.m_allGroup.Count : _pjData.m_allGroup.Count(r => r.GA != null && !r._stopRetry);
-            if (!bone)
+            if (!bThreading)
 			{
                 num = 1;
             }
@@ -303,7 +303,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                     {
                         try
                         {
-                            oneJob = new ThreadGroup(bone, ref _pjData);
+                            oneJob = new ThreadGroup(bThreading, ref _pjData);
                         }
                         catch
                         {
