@@ -40,9 +40,9 @@ namespace RalneVo.ClsShape.CadShapeDef
             Rect            boundsSheet     = new Rect (0.0, 0.0, 0.0, 0.0);
             XmlNode		    node_list, node_item, node;
             double          fiTemp_min, dx, dy, width, height;
-            double          max_fitool, max_fitool2;
+            double          fiTool_min, fiToolHole_min;
 
-            max_fitool = max_fitool2 = -10.0;
+            fiTool_min = fiToolHole_min = -10.0;
             double fiTool_max = 0.0;
 
             int num_total = 0;
@@ -213,7 +213,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                         if (!isSheet) {
                             // Tracks the smallest tool diameter over part outer contours. A value
                             // of -10 means none has been seen yet. Sheets are skipped.
-                            if (max_fitool < 0.0 || max_fitool > part.points._pointsTec._fiTool) max_fitool = part.points._pointsTec._fiTool;
+                            if (fiTool_min < 0.0 || fiTool_min > part.points._pointsTec._fiTool) fiTool_min = part.points._pointsTec._fiTool;
                             if (fiTool_max < part.points._pointsTec._fiTool) fiTool_max = part.points._pointsTec._fiTool;
                         }
                         
@@ -354,7 +354,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                                 if (!isSheet) {
                                     // Tracks the smallest tool diameter among holes, separately
                                     // from outer contours. The two are combined after parsing.
-                                    if (max_fitool2 < 0.0 || max_fitool2 > buco._pointsTec._fiTool) max_fitool2 = buco._pointsTec._fiTool;
+                                    if (fiToolHole_min < 0.0 || fiToolHole_min > buco._pointsTec._fiTool) fiToolHole_min = buco._pointsTec._fiTool;
                                     if (fiTool_max < buco._pointsTec._fiTool) fiTool_max = buco._pointsTec._fiTool;
                                 }
                                 // When cJoinType is absent, the hole inherits the part's join
@@ -457,10 +457,10 @@ namespace RalneVo.ClsShape.CadShapeDef
                 }
 
                 // The tool trackers are reset before pass 1, so only values read in pass 1 count.
-                max_fitool = -10.0;
+                fiTool_min = -10.0;
 
                 fiTool_max = 0.0;
-                max_fitool2 = -10.0;
+                fiToolHole_min = -10.0;
             }
 
             // Checks are made in this order: no sheets, then no parts, then more than 10000
@@ -494,15 +494,15 @@ namespace RalneVo.ClsShape.CadShapeDef
             if (_pjData.m_shapeHole) {
                 // The minimum tool is taken over outer contours and, when holes are enabled, over
                 // holes as well. If neither has a value, the sentinel -10 becomes 0.
-                if (max_fitool < -1.0 && max_fitool2 < -1.0)            max_fitool = 0.0;
-                else if (max_fitool < -1.0)                             max_fitool = max_fitool2;
-                else if (max_fitool2 > -1.0 && max_fitool2 < max_fitool) max_fitool = max_fitool2;
+                if (fiTool_min < -1.0 && fiToolHole_min < -1.0)                fiTool_min = 0.0;
+                else if (fiTool_min < -1.0)                                    fiTool_min = fiToolHole_min;
+                else if (fiToolHole_min > -1.0 && fiToolHole_min < fiTool_min) fiTool_min = fiToolHole_min;
             }
             else {
-                if (max_fitool < -1.0)  max_fitool = 0.0;
+                if (fiTool_min < -1.0)  fiTool_min = 0.0;
             }
 
-            _pjData.config.min_fiTool = max_fitool;
+            _pjData.config.min_fiTool = fiTool_min;
             // isPartTool is true when at least one part or hole has a positive tool diameter.
             _pjData.config.isPartTool = fiTool_max > 0.000001;//eps
 
