@@ -49,12 +49,12 @@ namespace RalneVo.ClsShape.CadShapeDef
             int num_pieces = 0;
             bool fOk = true;
 
-            int     sheetNo;
+            int     nPass;
 
             // Two passes are needed because the coordinate factor conv_fat depends on the total
             // sheet size. Pass 0 reads only Unit and the sheet bounds and stops at the first PART.
             // Pass 1 reads options, sheets and parts for real.
-            for (sheetNo = 0; sheetNo < 2; ++sheetNo) {     // primo ciclo si leggono gli ingombri dei fogli, secondo ciclo si leggono fogli e parts
+            for (nPass = 0; nPass < 2; ++nPass) {     // primo ciclo si leggono gli ingombri dei fogli, secondo ciclo si leggono fogli e parts
 
                 short id = 0;
                 short id_max = 0;
@@ -78,7 +78,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
                     // Pass 0 needs nothing from the parts, so it stops here. This also means any
                     // OPTIONS placed after the first PART is read only in pass 1.
-                    if (sheetNo == 0 && node_list.Name == "PART") break;    // primo ciclo del for
+                    if (nPass == 0 && node_list.Name == "PART") break;    // primo ciclo del for
 
                     // A part is accepted only if at least one sheet has already been stored in
                     // pass 1.
@@ -98,7 +98,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                             // options. Distances use fiTemp_min, the absolute double value.
                             width = CadType.CastToInt (node.InnerText, 0);
 
-                            if (sheetNo == 0) {
+                            if (nPass == 0) {
                                 switch (node.Name) {
                                     case "Unit": _pjData.config.unit = (short)((width > 0) ? 1 : 0); break;
                                     default: break;
@@ -416,7 +416,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                                 if (part._num == 0 || part._numExtra <= part._num) num_pieces += part._num;
                                 else                                               num_pieces += part._numExtra;
                             }
-                            else if (sheetNo == 0) {
+                            else if (nPass == 0) {
                                 // Sheets read in pass 0 only widen the common bounds and are not
                                 // stored. Pass 1 reads them again and stores them.
                                 if (boundsSheet.IsNull)  boundsSheet = ClassGeometry.GetBounds(part.points);
@@ -435,7 +435,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                     }
                 }
 
-                if (sheetNo != 0 || !fOk) break;
+                if (nPass != 0 || !fOk) break;
 
                 // adjust conv_fat adesso
                 _pjData.config.conv_fat = 1.0;           // multiplier conv_fat of point // default conv_fat 
