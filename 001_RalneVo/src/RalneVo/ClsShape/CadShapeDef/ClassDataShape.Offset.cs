@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using RalneVo.CadGeos;
 using RalneVo.CadGeos.v2;
 using RalneVo.DxfLibrary.v2;
 using RalneVo.ClassCommon;
@@ -45,7 +46,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             Double borderUt = _pjData.m_overrunBorder * .5;
             
             if (_pjData.config.unit > 0)
-                borderUt = borderUt / 25.4;
+                borderUt = borderUt / MyMath.InchMM;
 
             // The chord error allowed by offsetting is never below curveTolerance; a larger half
             // border replaces it.

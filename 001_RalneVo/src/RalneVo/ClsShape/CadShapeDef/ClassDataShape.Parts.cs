@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using RalneVo.CadGeos;
 using RalneVo.CadGeos.v2;
 using RalneVo.ClassCommon;
 using RalneVo.ClsShape.CadShapeDef;
@@ -441,7 +442,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                 _pjData.config.conv_fat = 1.0;           // multiplier conv_fat of point // default conv_fat 
                 // A unit value of 1 means inches, so the millimetre thresholds are scaled by
                 // 1/25.4. For example the 50 mm limit becomes about 1.97 in.
-                dx = _pjData.config.unit == 0 ? 1.0 : 1.0 / 25.4;        // sono in inches
+                dx = _pjData.config.unit == 0 ? 1.0 : 1.0 / MyMath.InchMM;        // sono in inches
 
                 // Smaller sheets get a larger integer scale for their points. For example 40x30 mm
                 // gives 100, 80x90 gives 50, 300x200 gives 10, and anything larger keeps 1. Both
