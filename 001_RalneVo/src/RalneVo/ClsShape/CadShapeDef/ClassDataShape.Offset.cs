@@ -458,7 +458,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                     // line. Coincident start and end mark a full circle.
                     if (isBulge == 0)
                         verso = -1;
-                    else if (CadGeo.GeoDistancePntToPnt((CAD_PLANE)0, arc.sp, arc.ep) <= _pjData.config.eps_quote)
+                    else if (CadGeo.GeoDistancePntToPnt(CAD_PLANE.XY, arc.sp, arc.ep) <= _pjData.config.eps_quote)
                         isCircle = true; // full circle
                 }
 
@@ -466,9 +466,9 @@ namespace RalneVo.ClsShape.CadShapeDef
                 {
                     lung = CadGeo.GeoLengthCordal(ecordale, arc.rad);
 
-                    CadGeo.GeoAngleArc((CAD_ANGLE)1, arc, ref X1);
+                    CadGeo.GeoAngleArc(CAD_ANGLE.RADIANT, arc, ref X1);
                     Y1 = X1 * arc.rad;
-                    X1 = CadGeo.GeoAngle((CAD_ANGLE)1, (CAD_ANGLE)0, X1);
+                    X1 = CadGeo.GeoAngle(CAD_ANGLE.RADIANT, CAD_ANGLE.DEGREE, X1);
                     // Tells the caller 1 for an arc and 2 for a full circle; it stays 0 for a
                     // straight segment.
                     infoElement = isCircle ? 2 : 1;
