@@ -450,9 +450,9 @@ namespace RalneVo.ClsShape.CadShapeDef
                     
                     isBulge = isBulge == 1 ? 
                         // Bulge is angular
-                        CadArc.ArcTwoPtiAscCentreWise(sp, ep, (Double)qbulge, (short)verso, ref arc) :
+                        CadArc.ArcTwoPtiAscCentreWise(sp, ep, qbulge, (short)verso, ref arc) :
                         // Bulge is height
-                        CadArc.ArcTwoPtiOrdCentreWise(sp, ep, (Double)raggio, (short)verso, ref arc);
+                        CadArc.ArcTwoPtiOrdCentreWise(sp, ep, raggio, (short)verso, ref arc);
                     
                     // A zero return means no arc could be built, so the element is drawn as a
                     // line. Coincident start and end mark a full circle.

@@ -299,7 +299,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                 return false;
 
             // Fisso la prima popolazione
-            _pjData.m_allGroup[idGroup].GA = new ListaPopulation((int)_pjData.m_allGroup[idGroup].config.populationSize, iGroup);
+            _pjData.m_allGroup[idGroup].GA = new ListaPopulation(_pjData.m_allGroup[idGroup].config.populationSize, iGroup);
             if (_pjData.m_allGroup[idGroup].GA == null)
             {
                 m_lastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_MEMORY;
@@ -575,7 +575,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                             firstPop.stName = "_GenSus" + ((susB == 0) ? "F" : "C");
                             firstPop.use_OptiPlace = bPartsMultiRotAny;
                             firstPop.rotation.AddRange(_pjData.m_allGroup[idGroup].GA[susB++].rotation);
-                            firstPop.direction = (short)((firstPop.direction == (short)Nesting.DIRECTION_TYPE.DIP_FRONT) ? (short)Nesting.DIRECTION_TYPE.DIP_BACK : (short)Nesting.DIRECTION_TYPE.DIP_FRONT);
+                            firstPop.direction = (firstPop.direction == (short)Nesting.DIRECTION_TYPE.DIP_FRONT) ? (short)Nesting.DIRECTION_TYPE.DIP_BACK : (short)Nesting.DIRECTION_TYPE.DIP_FRONT;
                             susP--;
                         }
                         else if (pacP > 0 && !_pjData.m_allGroup[idGroup].plusNesting)
