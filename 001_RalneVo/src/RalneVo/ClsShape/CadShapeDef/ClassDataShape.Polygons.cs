@@ -32,7 +32,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             double len_eps_clip = _pjData.config.curveTolerance * _pjData.config.clipperScale;
             double minLoaded = 0.0;
             List<IntPoint> pts;
-            Polygon aCrex = null;
+            Polygon plPart = null;
             IntRect crect = new IntRect();
             string res_reso = "";
 
@@ -120,29 +120,29 @@ namespace RalneVo.ClsShape.CadShapeDef
                         ClassGeometry.GetBounds(_pjData.m_parts[n].points);
 
                 // elementi principali
-                aCrex = new Polygon(ref _pjData.m_parts[n].points, _pjData.config.clipperScale);
-                if (aCrex == null)
+                plPart = new Polygon(ref _pjData.m_parts[n].points, _pjData.config.clipperScale);
+                if (plPart == null)
                 {
                     m_lastError = TYPE_ERROR_NEST.ERR_MEMORY;
                     break;
                 }
-                aCrex.source = _pjData.m_parts[n].id;
-                aCrex._group = _pjData.m_parts[n]._group;
+                plPart.source = _pjData.m_parts[n].id;
+                plPart._group = _pjData.m_parts[n]._group;
 
                 // The outline is treated as implicitly closed, so trailing points that repeat the
                 // first point within eps_clip are dropped. Otherwise the cleaning and the shape
                 // tests would see a zero-length closing edge.
-                while (aCrex.points.Count > 0 &&
-                        ClassGeometry._almostEqual(aCrex.points[0].X, aCrex.points[aCrex.points.Count - 1].X, (long)eps_clip) &&
-                        ClassGeometry._almostEqual(aCrex.points[0].Y, aCrex.points[aCrex.points.Count - 1].Y, (long)eps_clip))
+                while (plPart.points.Count > 0 &&
+                        ClassGeometry._almostEqual(plPart.points[0].X, plPart.points[plPart.points.Count - 1].X, (long)eps_clip) &&
+                        ClassGeometry._almostEqual(plPart.points[0].Y, plPart.points[plPart.points.Count - 1].Y, (long)eps_clip))
                 {
-                    aCrex.points.RemoveAt(aCrex.points.Count - 1);
+                    plPart.points.RemoveAt(plPart.points.Count - 1);
                 }
 
                 // poygon
-                if (!aCrex.CleanPolygon(ref _pjData.config, true) ||
-                    aCrex.points.Count <= 2 ||
-                    aCrex.AreaPoly(false) <= len_eps_clip * len_eps_clip)
+                if (!plPart.CleanPolygon(ref _pjData.config, true) ||
+                    plPart.points.Count <= 2 ||
+                    plPart.AreaPoly(false) <= len_eps_clip * len_eps_clip)
                 {
                     _pjData.m_parts[n].ResetChildren(true);
 
@@ -151,17 +151,17 @@ namespace RalneVo.ClsShape.CadShapeDef
                     // and its hole data is discarded.
                     if (_pjData.m_parts[n].id_master == 0) continue;
 
-                    aCrex.areaChild = 0.0;
-                    aCrex.maxAreaChild = 0.0;
+                    plPart.areaChild = 0.0;
+                    plPart.maxAreaChild = 0.0;
 
 
-                    crect = ClipperBase.GetBounds(aCrex.points);
+                    crect = ClipperBase.GetBounds(plPart.points);
                     crect.RectExpande((long)(len_eps_clip * 0.5), (long)(len_eps_clip * 0.5));
-                    aCrex.points = ClassGeometry.PathFromBound(crect, false);
+                    plPart.points = ClassGeometry.PathFromBound(crect, false);
                     // The rectangle area is stored negated.
-                    aCrex.areaPoints = -crect.Area;
+                    plPart.areaPoints = -crect.Area;
 
-                    aCrex.DeleteAdded();
+                    plPart.DeleteAdded();
                 }
 
                 // holes
@@ -196,7 +196,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                                 pts.RemoveAt(pts.Count - 1);
                             }
 
-                            if (!aCrex.AddChildren(ref _pjData.config, pts, false, true))
+                            if (!plPart.AddChildren(ref _pjData.config, pts, false, true))
                             {
                                 pts = null;
                                 _pjData.m_parts[n].children[n1].Clear();
@@ -208,7 +208,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                         _pjData.m_parts[n].children.RemoveAll(
                             delegate(OneListDoublePoint tt) { return tt.Count == 0; });
 
-                        res_reso = aCrex.ResolChildren();
+                        res_reso = plPart.ResolChildren();
                         if(!string.IsNullOrEmpty(res_reso))
                         {
                             // Each character of res_reso belongs to the hole at the same index,
@@ -239,13 +239,13 @@ namespace RalneVo.ClsShape.CadShapeDef
                     // shape and the rectangle, ellipse, circle and quad test fails.
                     if (!_pjData.m_parts[n].IsKnowShape &&
                         !ClassGeometry.PolygonIsKnow(
-                            aCrex.points, crect, 0.0, 10.0 * _pjData.config.eps_clip,
+                            plPart.points, crect, 0.0, 10.0 * _pjData.config.eps_clip,
                             ref _pjData.m_parts[n]._isRectangle,
                             ref _pjData.m_parts[n]._isEllipse,
                             ref _pjData.m_parts[n]._isCircle,
                             ref _pjData.m_parts[n]._isQuad))
                     {
-                        _pjData.m_parts[n]._isPolygon = ClassGeometry.PolygonIsRegular(aCrex.points, crect,
+                        _pjData.m_parts[n]._isPolygon = ClassGeometry.PolygonIsRegular(plPart.points, crect,
                                 0.0, 10.0 * _pjData.config.eps_clip, 
                                 ref _pjData.m_parts[n]._nPolygonSide,
                                 ref _pjData.m_parts[n]._isStar);
@@ -256,14 +256,14 @@ namespace RalneVo.ClsShape.CadShapeDef
                         _pjData.m_parts[n].points._pointsTec._joinType = true;
                 }
 
-                _pjData.m_partsPolygon.Add(aCrex);
+                _pjData.m_partsPolygon.Add(plPart);
 
-                _pjData.m_parts[n].pointsLoaded = aCrex.points.Count;
-                n1 = aCrex.points.Count - 1;
-                _pjData.m_parts[n].minLoaded = Clipper.DistanceSqrd(aCrex.points[0], aCrex.points[n1]);
-                for (n1 = 1; n1 < aCrex.points.Count; n1++)
+                _pjData.m_parts[n].pointsLoaded = plPart.points.Count;
+                n1 = plPart.points.Count - 1;
+                _pjData.m_parts[n].minLoaded = Clipper.DistanceSqrd(plPart.points[0], plPart.points[n1]);
+                for (n1 = 1; n1 < plPart.points.Count; n1++)
                 {
-                    minLoaded = Clipper.DistanceSqrd(aCrex.points[n1 - 1], aCrex.points[n1]);
+                    minLoaded = Clipper.DistanceSqrd(plPart.points[n1 - 1], plPart.points[n1]);
                     if (minLoaded < _pjData.m_parts[n].minLoaded)
                         _pjData.m_parts[n].minLoaded = minLoaded;
                 }
