@@ -92,13 +92,13 @@ namespace RalneVo.ClsShape.CadShapeDef
                     _pjData.m_parts[n].ResetChildren(true);
             }
 
-            int id_parent;
+            int n_group;
             for (n = 0; n < _pjData.m_parts.Count; n++)
             {
-                id_parent = _pjData.m_parts[n]._group;
+                n_group = _pjData.m_parts[n]._group;
                 // A part whose group has no sheet can never be placed, so it is not converted.
                 if (_pjData.m_bin.FindIndex(delegate(OnePart tt)
-                { return tt._group == id_parent; }) < 0)
+                { return tt._group == n_group; }) < 0)
                     continue;
 
                 // When there is more than one master, a part with _num 0 is skipped if its group
@@ -110,7 +110,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                         if (_pjData.m_parts[n]._num == 0)
                         {
                             int n_num_0 = _pjData.m_parts.Count(delegate(OnePart tt)
-                                    { return tt._group == id_parent; });
+                                    { return tt._group == n_group; });
                             if (n_num_0 > 1) continue;
                         }
                     }
@@ -301,11 +301,11 @@ namespace RalneVo.ClsShape.CadShapeDef
             {
                 Polygon pltmp;
                 int id_group;
-                id_parent = _pjData.m_bin[n]._group;
+                n_group = _pjData.m_bin[n]._group;
 
                 // A sheet whose group has no converted part is skipped.
                 if (_pjData.m_partsPolygon.FindIndex(
-                 delegate(Polygon tt) { return tt._group == id_parent; }) < 0) 
+                 delegate(Polygon tt) { return tt._group == n_group; }) < 0) 
                     continue;
 
                 // The same _num 0 rule as for parts applies to sheets, counted over the sheets of
@@ -315,7 +315,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                     if (_pjData.m_bin[n]._num == 0)
                     {
                         int n_num_0 = _pjData.m_bin.Count(delegate(OnePart tt)
-                                        { return tt._group == id_parent; });
+                                        { return tt._group == n_group; });
                         if (n_num_0 > 1) continue;
                     }
                 }
