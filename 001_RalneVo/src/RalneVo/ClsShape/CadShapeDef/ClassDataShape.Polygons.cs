@@ -228,7 +228,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
                 // An error set while building a polygon stops the part loop. The error is then
                 // reported at the end.
-                if (m_lastError != 0) break;
+                if (m_lastError != TYPE_ERROR_NEST.ERR_NONE) break;
 
                 if (_pjData.m_parts[n].id_master == 0)
                 {
