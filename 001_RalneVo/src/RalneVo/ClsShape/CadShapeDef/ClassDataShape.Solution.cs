@@ -286,7 +286,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             bool bOk, bBin, bBinOne, bPartsGrid, bPartsRotatePrior, bPartsMultiRotAny, bPartsCluster, bAdd, bPlus;
             double dPoly, dArea;
             int i, j, k, ang, jStart;
-            IntRect p;
+            IntRect rctBin;
 
             if (_pjData.m_allGroup == null || idGroup < 0 || idGroup >= _pjData.m_allGroup.Count) return false;
             if (_pjData.m_allGroup[idGroup].adamGA == null) return false;
@@ -317,29 +317,29 @@ namespace RalneVo.ClsShape.CadShapeDef
                 }
             }
             bBinOne = false;
-            // p starts as the group's first sheet and grows to the largest width and height among
+            // rctBin starts as the group's first sheet and grows to the largest width and height among
             // the group's sheets. It is used below as the limit when checking a 90-degree turn.
-            p = new IntRect(_pjData.m_binPolygon[iB]._boundsBig);
+            rctBin = new IntRect(_pjData.m_binPolygon[iB]._boundsBig);
             if (_pjData.m_binPolygon.Count > 1 && !_pjData.m_allGroup[idGroup]._singleSheet)
             {
                 for (ix = iB + 1; ix < _pjData.m_binPolygon.Count; ix++)
                 {
                     if (_pjData.m_binPolygon[ix]._group != iGroup)
                         continue;
-                    if (_pjData.m_binPolygon[ix]._boundsBig.Width > p.Width)
+                    if (_pjData.m_binPolygon[ix]._boundsBig.Width > rctBin.Width)
                     {
-                        p.right = p.left + _pjData.m_binPolygon[ix]._boundsBig.Width;
+                        rctBin.right = rctBin.left + _pjData.m_binPolygon[ix]._boundsBig.Width;
                     }
-                    if (_pjData.m_binPolygon[ix]._boundsBig.Height > p.Height)
+                    if (_pjData.m_binPolygon[ix]._boundsBig.Height > rctBin.Height)
                     {
-                        p.top = p.bottom + _pjData.m_binPolygon[ix]._boundsBig.Height;
+                        rctBin.top = rctBin.bottom + _pjData.m_binPolygon[ix]._boundsBig.Height;
                     }
                 }
             }
             else if (_pjData.m_allGroup[idGroup]._singleSheet && bBin)
             {
                 // foglio rettangolare unico con sole geometri rettangolari
-                if (p.IsSquare((long)_pjData.config.eps_clip))
+                if (rctBin.IsSquare((long)_pjData.config.eps_clip))
                 {
                     bBinOne = true;
                 }
@@ -481,7 +481,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                                     k = _pjData.m_partsPolygon.FindIndex(o => o.source == firstPop.placement[jStart].source);
                                     if (_pjData.m_parts[j]._rotate == OnePart_rot.ROT_NO)
                                         continue;
-                                    if (_pjData.m_partsPolygon[k]._bounds0.Height <= p.Width && _pjData.m_partsPolygon[k]._bounds0.Width <= p.Height)
+                                    if (_pjData.m_partsPolygon[k]._bounds0.Height <= rctBin.Width && _pjData.m_partsPolygon[k]._bounds0.Width <= rctBin.Height)
                                     {
                                         dPoly = ClassGeometry._angIntToDouble(firstPop.rotation[jStart]);
                                         dArea = _pjData.m_partsPolygon[k].RotateToDirection(firstPop.direction, firstPop.corner);
