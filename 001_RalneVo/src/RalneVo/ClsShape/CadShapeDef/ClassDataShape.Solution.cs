@@ -284,7 +284,7 @@ namespace RalneVo.ClsShape.CadShapeDef
         {
             int ix, iGroup;
             bool bOk, bBin, bBinOne, bPartsGrid, bPartsRotatePrior, bPartsMultiRotAny, bPartsCluster, bAdd, bPlus;
-            double dPoly, dArea;
+            double dAngle, dArea;
             int i, j, k, ang, jStart;
             IntRect rctBin;
 
@@ -356,7 +356,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             bOk = true;
             i = 0;
             j = 0;
-            dPoly = 0;
+            dAngle = 0;
             dArea = 0;
             ang = 0;
             bAdd = false;
@@ -483,7 +483,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                                         continue;
                                     if (_pjData.m_partsPolygon[k]._bounds0.Height <= rctBin.Width && _pjData.m_partsPolygon[k]._bounds0.Width <= rctBin.Height)
                                     {
-                                        dPoly = ClassGeometry._angIntToDouble(firstPop.rotation[jStart]);
+                                        dAngle = ClassGeometry._angIntToDouble(firstPop.rotation[jStart]);
                                         dArea = _pjData.m_partsPolygon[k].RotateToDirection(firstPop.direction, firstPop.corner);
 
                                         if (!_pjData.m_parts[j]._onGrid && (_pjData.m_parts[j]._autoPairs & OnePart_pack.PACK_A180) != 0 &&
@@ -501,17 +501,17 @@ namespace RalneVo.ClsShape.CadShapeDef
                                         if (_pjData.m_parts[j]._rotate180 && !_pjData.m_parts[j]._isSimmetric &&
                                             (!_pjData.m_parts[j].IsKnowShape || _pjData.m_parts[j].IsPolygonOdd))
                                         {
-                                            dPoly = 180 + dPoly;
+                                            dAngle = 180 + dAngle;
                                         }
                                         else
                                         {
                                             if (_pjData.m_parts[j]._rotate180 || _pjData.m_parts[j].IsRegularEvenSquare)
                                                 continue;
 
-                                            dPoly = dPoly + dArea;
+                                            dAngle = dAngle + dArea;
                                         }
                                         bRecoveryAdam = true;
-                                        firstPop.rotation[jStart] = _pjData.m_parts[j].AdjustForKnow(ClassGeometry._angDoubleToInt(dPoly));
+                                        firstPop.rotation[jStart] = _pjData.m_parts[j].AdjustForKnow(ClassGeometry._angDoubleToInt(dAngle));
                                     }
                                 }
                                 if (bRecoveryAdam)
