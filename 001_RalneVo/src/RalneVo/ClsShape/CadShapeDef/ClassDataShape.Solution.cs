@@ -28,7 +28,7 @@ namespace RalneVo.ClsShape.CadShapeDef
         {
             double dX;
             double dY;
-            int j;
+            int idBinSource;
             int i;
             int idx;
             int ns;
@@ -53,7 +53,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
             dX = 0; dY = 0;
             i = 0;
-            j = 0;
+            idBinSource = 0;
             idPartSource = 0;
             idx = 0;
             // From here on the error is ERR_NONE unless the write fails, when the catch block sets
@@ -105,8 +105,8 @@ namespace RalneVo.ClsShape.CadShapeDef
                 {
                     // Sheet sources are stored negative; the absolute value is written out as the
                     // "source" attribute.
-                    j = Math.Abs(_pjData.best[ns].source);
-                    idx = _pjData.m_binPolygon.FindIndex(o => o.source == -j);
+                    idBinSource = Math.Abs(_pjData.best[ns].source);
+                    idx = _pjData.m_binPolygon.FindIndex(o => o.source == -idBinSource);
                     // The sheet's point area is divided by ClipScaleArea, taking it out of squared
                     // clipper units. The FindIndex result is used without a check, so every sheet
                     // source in best must have a matching entry in m_binPolygon.
@@ -115,7 +115,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                     for (int numItem = 0; numItem < _pjData.best[ns].numItem; numItem++)
                     {
                         writer.WriteStartElement("NEST_Bin");
-                        writer.WriteAttributeString("source", j.ToString());
+                        writer.WriteAttributeString("source", idBinSource.ToString());
                         // The numItem attribute is written only when the repeat is not expanded
                         // and the count is above one, so a reader should take a missing attribute
                         // as a count of one.
