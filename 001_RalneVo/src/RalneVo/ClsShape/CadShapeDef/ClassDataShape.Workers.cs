@@ -38,22 +38,22 @@ namespace RalneVo.ClsShape.CadShapeDef
             }
 
             // разделитель потоков для каждой группы
-            int num = !bCanRetry? _pjData.m_allGroup.Count : _pjData.m_allGroup.Count(r => r.GA != null && !r._stopRetry);
+            int numWorkers = !bCanRetry? _pjData.m_allGroup.Count : _pjData.m_allGroup.Count(r => r.GA != null && !r._stopRetry);
             if (!bThreading)
 			{
-                num = 1;
+                numWorkers = 1;
             }
-            else if (this.NumProcessor > 1 && num > this.NumProcessor)
+            else if (this.NumProcessor > 1 && numWorkers > this.NumProcessor)
 			{
-				num = this.NumProcessor;
+				numWorkers = this.NumProcessor;
 			}
-			if (num > 5)
+			if (numWorkers > 5)
 			{
-				num = 5;
+				numWorkers = 5;
 			}
             // Processors left over for each group's own search, with at least 2. For example, 8
-            // processors with num = 3 gives 5, and 2 processors with num = 2 gives 2.
-            int procCGA = this.NumProcessor - num;
+            // processors with numWorkers = 3 gives 5, and 2 processors with numWorkers = 2 gives 2.
+            int procCGA = this.NumProcessor - numWorkers;
             if (procCGA < 2)
 			{
                 procCGA = 2;
@@ -288,12 +288,12 @@ namespace RalneVo.ClsShape.CadShapeDef
             iGroup = 0;
             do
             {
-                // Keeps starting group workers until the number still running reaches num. A
+                // Keeps starting group workers until the number still running reaches numWorkers. A
                 // finished worker no longer counts, so its slot can be reused. iGroup of -1 means
                 // every group has been handed out.
                 while (!bComputeCancel && iGroup >= 0 &&
-                    (lstThreadMulti.Count < num
-                        || lstThreadMulti.Count(r => r.LastError == TYPE_ERROR_NEST.ERR_NOT_END_WORK) < num))
+                    (lstThreadMulti.Count < numWorkers
+                        || lstThreadMulti.Count(r => r.LastError == TYPE_ERROR_NEST.ERR_NOT_END_WORK) < numWorkers))
                 {
                     if (bCanRetry && (_pjData.m_allGroup[iGroup].GA == null || _pjData.m_allGroup[iGroup]._stopRetry))
                     {
@@ -404,7 +404,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
                     // Leaves the wait loop to start more workers once a full pass has been made,
                     // groups remain and a slot is free.
-                    if (i >= lstThreadMulti.Count && iGroup >= 0 && lstThreadMulti.Count(r => r.LastError == TYPE_ERROR_NEST.ERR_NOT_END_WORK) < num)
+                    if (i >= lstThreadMulti.Count && iGroup >= 0 && lstThreadMulti.Count(r => r.LastError == TYPE_ERROR_NEST.ERR_NOT_END_WORK) < numWorkers)
                     {
                         break;
                     }
