@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using RalneVo.CadGeos;
 using RalneVo.CadGeos.v2;
 using RalneVo.DxfLibrary.v2;
 using RalneVo.ClassCommon;
@@ -45,7 +46,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             Double borderUt = _pjData.m_overrunBorder * .5;
             
             if (_pjData.config.unit > 0)
-                borderUt = borderUt / 25.4;
+                borderUt = borderUt / MyMath.InchMM;
 
             // The chord error allowed by offsetting is never below curveTolerance; a larger half
             // border replaces it.
@@ -449,15 +450,15 @@ namespace RalneVo.ClsShape.CadShapeDef
                     
                     isBulge = isBulge == 1 ? 
                         // Bulge is angular
-                        CadArc.ArcTwoPtiAscCentreWise(sp, ep, (Double)qbulge, (short)verso, ref arc) :
+                        CadArc.ArcTwoPtiAscCentreWise(sp, ep, qbulge, (short)verso, ref arc) :
                         // Bulge is height
-                        CadArc.ArcTwoPtiOrdCentreWise(sp, ep, (Double)raggio, (short)verso, ref arc);
+                        CadArc.ArcTwoPtiOrdCentreWise(sp, ep, raggio, (short)verso, ref arc);
                     
                     // A zero return means no arc could be built, so the element is drawn as a
                     // line. Coincident start and end mark a full circle.
                     if (isBulge == 0)
                         verso = -1;
-                    else if (CadGeo.GeoDistancePntToPnt((CAD_PLANE)0, arc.sp, arc.ep) <= _pjData.config.eps_quote)
+                    else if (CadGeo.GeoDistancePntToPnt(CAD_PLANE.XY, arc.sp, arc.ep) <= _pjData.config.eps_quote)
                         isCircle = true; // full circle
                 }
 
@@ -465,9 +466,9 @@ namespace RalneVo.ClsShape.CadShapeDef
                 {
                     lung = CadGeo.GeoLengthCordal(ecordale, arc.rad);
 
-                    CadGeo.GeoAngleArc((CAD_ANGLE)1, arc, ref X1);
+                    CadGeo.GeoAngleArc(CAD_ANGLE.RADIANT, arc, ref X1);
                     Y1 = X1 * arc.rad;
-                    X1 = CadGeo.GeoAngle((CAD_ANGLE)1, (CAD_ANGLE)0, X1);
+                    X1 = CadGeo.GeoAngle(CAD_ANGLE.RADIANT, CAD_ANGLE.DEGREE, X1);
                     // Tells the caller 1 for an arc and 2 for a full circle; it stays 0 for a
                     // straight segment.
                     infoElement = isCircle ? 2 : 1;

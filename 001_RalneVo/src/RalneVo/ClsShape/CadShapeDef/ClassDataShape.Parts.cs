@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using RalneVo.CadGeos;
 using RalneVo.CadGeos.v2;
 using RalneVo.ClassCommon;
 using RalneVo.ClsShape.CadShapeDef;
@@ -40,21 +41,21 @@ namespace RalneVo.ClsShape.CadShapeDef
             Rect            boundsSheet     = new Rect (0.0, 0.0, 0.0, 0.0);
             XmlNode		    node_list, node_item, node;
             double          fiTemp_min, dx, dy, width, height;
-            double          max_fitool, max_fitool2;
+            double          fiTool_min, fiToolHole_min;
 
-            max_fitool = max_fitool2 = -10.0;
+            fiTool_min = fiToolHole_min = -10.0;
             double fiTool_max = 0.0;
 
             int num_total = 0;
             int num_pieces = 0;
             bool fOk = true;
 
-            int     sheetNo;
+            int     nPass;
 
             // Two passes are needed because the coordinate factor conv_fat depends on the total
             // sheet size. Pass 0 reads only Unit and the sheet bounds and stops at the first PART.
             // Pass 1 reads options, sheets and parts for real.
-            for (sheetNo = 0; sheetNo < 2; ++sheetNo) {     // primo ciclo si leggono gli ingombri dei fogli, secondo ciclo si leggono fogli e parts
+            for (nPass = 0; nPass < 2; ++nPass) {     // primo ciclo si leggono gli ingombri dei fogli, secondo ciclo si leggono fogli e parts
 
                 short id = 0;
                 short id_max = 0;
@@ -78,7 +79,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
                     // Pass 0 needs nothing from the parts, so it stops here. This also means any
                     // OPTIONS placed after the first PART is read only in pass 1.
-                    if (sheetNo == 0 && node_list.Name == "PART") break;    // primo ciclo del for
+                    if (nPass == 0 && node_list.Name == "PART") break;    // primo ciclo del for
 
                     // A part is accepted only if at least one sheet has already been stored in
                     // pass 1.
@@ -98,7 +99,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                             // options. Distances use fiTemp_min, the absolute double value.
                             width = CadType.CastToInt (node.InnerText, 0);
 
-                            if (sheetNo == 0) {
+                            if (nPass == 0) {
                                 switch (node.Name) {
                                     case "Unit": _pjData.config.unit = (short)((width > 0) ? 1 : 0); break;
                                     default: break;
@@ -213,7 +214,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                         if (!isSheet) {
                             // Tracks the smallest tool diameter over part outer contours. A value
                             // of -10 means none has been seen yet. Sheets are skipped.
-                            if (max_fitool < 0.0 || max_fitool > part.points._pointsTec._fiTool) max_fitool = part.points._pointsTec._fiTool;
+                            if (fiTool_min < 0.0 || fiTool_min > part.points._pointsTec._fiTool) fiTool_min = part.points._pointsTec._fiTool;
                             if (fiTool_max < part.points._pointsTec._fiTool) fiTool_max = part.points._pointsTec._fiTool;
                         }
                         
@@ -354,7 +355,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                                 if (!isSheet) {
                                     // Tracks the smallest tool diameter among holes, separately
                                     // from outer contours. The two are combined after parsing.
-                                    if (max_fitool2 < 0.0 || max_fitool2 > buco._pointsTec._fiTool) max_fitool2 = buco._pointsTec._fiTool;
+                                    if (fiToolHole_min < 0.0 || fiToolHole_min > buco._pointsTec._fiTool) fiToolHole_min = buco._pointsTec._fiTool;
                                     if (fiTool_max < buco._pointsTec._fiTool) fiTool_max = buco._pointsTec._fiTool;
                                 }
                                 // When cJoinType is absent, the hole inherits the part's join
@@ -416,7 +417,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                                 if (part._num == 0 || part._numExtra <= part._num) num_pieces += part._num;
                                 else                                               num_pieces += part._numExtra;
                             }
-                            else if (sheetNo == 0) {
+                            else if (nPass == 0) {
                                 // Sheets read in pass 0 only widen the common bounds and are not
                                 // stored. Pass 1 reads them again and stores them.
                                 if (boundsSheet.IsNull)  boundsSheet = ClassGeometry.GetBounds(part.points);
@@ -435,13 +436,13 @@ namespace RalneVo.ClsShape.CadShapeDef
                     }
                 }
 
-                if (sheetNo != 0 || !fOk) break;
+                if (nPass != 0 || !fOk) break;
 
                 // adjust conv_fat adesso
                 _pjData.config.conv_fat = 1.0;           // multiplier conv_fat of point // default conv_fat 
                 // A unit value of 1 means inches, so the millimetre thresholds are scaled by
                 // 1/25.4. For example the 50 mm limit becomes about 1.97 in.
-                dx = _pjData.config.unit == 0 ? 1.0 : 1.0 / 25.4;        // sono in inches
+                dx = _pjData.config.unit == 0 ? 1.0 : 1.0 / MyMath.InchMM;        // sono in inches
 
                 // Smaller sheets get a larger integer scale for their points. For example 40x30 mm
                 // gives 100, 80x90 gives 50, 300x200 gives 10, and anything larger keeps 1. Both
@@ -457,10 +458,10 @@ namespace RalneVo.ClsShape.CadShapeDef
                 }
 
                 // The tool trackers are reset before pass 1, so only values read in pass 1 count.
-                max_fitool = -10.0;
+                fiTool_min = -10.0;
 
                 fiTool_max = 0.0;
-                max_fitool2 = -10.0;
+                fiToolHole_min = -10.0;
             }
 
             // Checks are made in this order: no sheets, then no parts, then more than 10000
@@ -494,15 +495,15 @@ namespace RalneVo.ClsShape.CadShapeDef
             if (_pjData.m_shapeHole) {
                 // The minimum tool is taken over outer contours and, when holes are enabled, over
                 // holes as well. If neither has a value, the sentinel -10 becomes 0.
-                if (max_fitool < -1.0 && max_fitool2 < -1.0)            max_fitool = 0.0;
-                else if (max_fitool < -1.0)                             max_fitool = max_fitool2;
-                else if (max_fitool2 > -1.0 && max_fitool2 < max_fitool) max_fitool = max_fitool2;
+                if (fiTool_min < -1.0 && fiToolHole_min < -1.0)                fiTool_min = 0.0;
+                else if (fiTool_min < -1.0)                                    fiTool_min = fiToolHole_min;
+                else if (fiToolHole_min > -1.0 && fiToolHole_min < fiTool_min) fiTool_min = fiToolHole_min;
             }
             else {
-                if (max_fitool < -1.0)  max_fitool = 0.0;
+                if (fiTool_min < -1.0)  fiTool_min = 0.0;
             }
 
-            _pjData.config.min_fiTool = max_fitool;
+            _pjData.config.min_fiTool = fiTool_min;
             // isPartTool is true when at least one part or hole has a positive tool diameter.
             _pjData.config.isPartTool = fiTool_max > 0.000001;//eps
 

@@ -28,7 +28,7 @@ namespace RalneVo.ClsShape.CadShapeDef
         {
             double dX;
             double dY;
-            int j;
+            int idBinSource;
             int i;
             int idx;
             int ns;
@@ -53,7 +53,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
             dX = 0; dY = 0;
             i = 0;
-            j = 0;
+            idBinSource = 0;
             idPartSource = 0;
             idx = 0;
             // From here on the error is ERR_NONE unless the write fails, when the catch block sets
@@ -105,8 +105,8 @@ namespace RalneVo.ClsShape.CadShapeDef
                 {
                     // Sheet sources are stored negative; the absolute value is written out as the
                     // "source" attribute.
-                    j = Math.Abs(_pjData.best[ns].source);
-                    idx = _pjData.m_binPolygon.FindIndex(o => o.source == -j);
+                    idBinSource = Math.Abs(_pjData.best[ns].source);
+                    idx = _pjData.m_binPolygon.FindIndex(o => o.source == -idBinSource);
                     // The sheet's point area is divided by ClipScaleArea, taking it out of squared
                     // clipper units. The FindIndex result is used without a check, so every sheet
                     // source in best must have a matching entry in m_binPolygon.
@@ -115,7 +115,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                     for (int numItem = 0; numItem < _pjData.best[ns].numItem; numItem++)
                     {
                         writer.WriteStartElement("NEST_Bin");
-                        writer.WriteAttributeString("source", j.ToString());
+                        writer.WriteAttributeString("source", idBinSource.ToString());
                         // The numItem attribute is written only when the repeat is not expanded
                         // and the count is above one, so a reader should take a missing attribute
                         // as a count of one.
@@ -284,9 +284,9 @@ namespace RalneVo.ClsShape.CadShapeDef
         {
             int ix, iGroup;
             bool bOk, bBin, bBinOne, bPartsGrid, bPartsRotatePrior, bPartsMultiRotAny, bPartsCluster, bAdd, bPlus;
-            double dPoly, dArea;
+            double dAngle, dArea;
             int i, j, k, ang, jStart;
-            IntRect p;
+            IntRect rctBin;
 
             if (_pjData.m_allGroup == null || idGroup < 0 || idGroup >= _pjData.m_allGroup.Count) return false;
             if (_pjData.m_allGroup[idGroup].adamGA == null) return false;
@@ -299,7 +299,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                 return false;
 
             // Fisso la prima popolazione
-            _pjData.m_allGroup[idGroup].GA = new ListaPopulation((int)_pjData.m_allGroup[idGroup].config.populationSize, iGroup);
+            _pjData.m_allGroup[idGroup].GA = new ListaPopulation(_pjData.m_allGroup[idGroup].config.populationSize, iGroup);
             if (_pjData.m_allGroup[idGroup].GA == null)
             {
                 m_lastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_MEMORY;
@@ -317,29 +317,29 @@ namespace RalneVo.ClsShape.CadShapeDef
                 }
             }
             bBinOne = false;
-            // p starts as the group's first sheet and grows to the largest width and height among
+            // rctBin starts as the group's first sheet and grows to the largest width and height among
             // the group's sheets. It is used below as the limit when checking a 90-degree turn.
-            p = new IntRect(_pjData.m_binPolygon[iB]._boundsBig);
+            rctBin = new IntRect(_pjData.m_binPolygon[iB]._boundsBig);
             if (_pjData.m_binPolygon.Count > 1 && !_pjData.m_allGroup[idGroup]._singleSheet)
             {
                 for (ix = iB + 1; ix < _pjData.m_binPolygon.Count; ix++)
                 {
                     if (_pjData.m_binPolygon[ix]._group != iGroup)
                         continue;
-                    if (_pjData.m_binPolygon[ix]._boundsBig.Width > p.Width)
+                    if (_pjData.m_binPolygon[ix]._boundsBig.Width > rctBin.Width)
                     {
-                        p.right = p.left + _pjData.m_binPolygon[ix]._boundsBig.Width;
+                        rctBin.right = rctBin.left + _pjData.m_binPolygon[ix]._boundsBig.Width;
                     }
-                    if (_pjData.m_binPolygon[ix]._boundsBig.Height > p.Height)
+                    if (_pjData.m_binPolygon[ix]._boundsBig.Height > rctBin.Height)
                     {
-                        p.top = p.bottom + _pjData.m_binPolygon[ix]._boundsBig.Height;
+                        rctBin.top = rctBin.bottom + _pjData.m_binPolygon[ix]._boundsBig.Height;
                     }
                 }
             }
             else if (_pjData.m_allGroup[idGroup]._singleSheet && bBin)
             {
                 // foglio rettangolare unico con sole geometri rettangolari
-                if (p.IsSquare((long)_pjData.config.eps_clip))
+                if (rctBin.IsSquare((long)_pjData.config.eps_clip))
                 {
                     bBinOne = true;
                 }
@@ -356,7 +356,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             bOk = true;
             i = 0;
             j = 0;
-            dPoly = 0;
+            dAngle = 0;
             dArea = 0;
             ang = 0;
             bAdd = false;
@@ -481,9 +481,9 @@ namespace RalneVo.ClsShape.CadShapeDef
                                     k = _pjData.m_partsPolygon.FindIndex(o => o.source == firstPop.placement[jStart].source);
                                     if (_pjData.m_parts[j]._rotate == OnePart_rot.ROT_NO)
                                         continue;
-                                    if (_pjData.m_partsPolygon[k]._bounds0.Height <= p.Width && _pjData.m_partsPolygon[k]._bounds0.Width <= p.Height)
+                                    if (_pjData.m_partsPolygon[k]._bounds0.Height <= rctBin.Width && _pjData.m_partsPolygon[k]._bounds0.Width <= rctBin.Height)
                                     {
-                                        dPoly = ClassGeometry._angIntToDouble(firstPop.rotation[jStart]);
+                                        dAngle = ClassGeometry._angIntToDouble(firstPop.rotation[jStart]);
                                         dArea = _pjData.m_partsPolygon[k].RotateToDirection(firstPop.direction, firstPop.corner);
 
                                         if (!_pjData.m_parts[j]._onGrid && (_pjData.m_parts[j]._autoPairs & OnePart_pack.PACK_A180) != 0 &&
@@ -501,17 +501,17 @@ namespace RalneVo.ClsShape.CadShapeDef
                                         if (_pjData.m_parts[j]._rotate180 && !_pjData.m_parts[j]._isSimmetric &&
                                             (!_pjData.m_parts[j].IsKnowShape || _pjData.m_parts[j].IsPolygonOdd))
                                         {
-                                            dPoly = 180 + dPoly;
+                                            dAngle = 180 + dAngle;
                                         }
                                         else
                                         {
                                             if (_pjData.m_parts[j]._rotate180 || _pjData.m_parts[j].IsRegularEvenSquare)
                                                 continue;
 
-                                            dPoly = dPoly + dArea;
+                                            dAngle = dAngle + dArea;
                                         }
                                         bRecoveryAdam = true;
-                                        firstPop.rotation[jStart] = _pjData.m_parts[j].AdjustForKnow(ClassGeometry._angDoubleToInt(dPoly));
+                                        firstPop.rotation[jStart] = _pjData.m_parts[j].AdjustForKnow(ClassGeometry._angDoubleToInt(dAngle));
                                     }
                                 }
                                 if (bRecoveryAdam)
@@ -575,7 +575,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                             firstPop.stName = "_GenSus" + ((susB == 0) ? "F" : "C");
                             firstPop.use_OptiPlace = bPartsMultiRotAny;
                             firstPop.rotation.AddRange(_pjData.m_allGroup[idGroup].GA[susB++].rotation);
-                            firstPop.direction = (short)((firstPop.direction == (short)Nesting.DIRECTION_TYPE.DIP_FRONT) ? (short)Nesting.DIRECTION_TYPE.DIP_BACK : (short)Nesting.DIRECTION_TYPE.DIP_FRONT);
+                            firstPop.direction = (firstPop.direction == (short)Nesting.DIRECTION_TYPE.DIP_FRONT) ? (short)Nesting.DIRECTION_TYPE.DIP_BACK : (short)Nesting.DIRECTION_TYPE.DIP_FRONT;
                             susP--;
                         }
                         else if (pacP > 0 && !_pjData.m_allGroup[idGroup].plusNesting)
