@@ -138,9 +138,9 @@ namespace RalneVo.ClsShape.CadShapeDef
 				else if (cycle > 0 && IdkAngle > 0)
 				{
 					--IdkAngle;
-					var												aaa1				= ClassGeometry._angIntToDouble(anglesMulti[++IdkAngleLoop]);
-					aaa1																				= ClassGeometry._angDoubleToInt(aaa1, true, false);
-					rotAct																				= (Integer)(aaa1);											// current angle (labeld startAngle)
+					var												angMulti				= ClassGeometry._angIntToDouble(anglesMulti[++IdkAngleLoop]);
+					angMulti																				= ClassGeometry._angDoubleToInt(angMulti, true, false);
+					rotAct																				= (Integer)(angMulti);											// current angle (labeld startAngle)
 					rotAct																				= (Integer)this._mainData.m_parts[this.IDXpart].AdjustForKnow(rotAct);
 					trovati																				+= rotAct + "\n";
 				}
@@ -170,8 +170,8 @@ namespace RalneVo.ClsShape.CadShapeDef
 						{
 							/*	rotate path if user don't required specific angle */
 
-							var												aaa2			= ClassGeometry._angIntToDouble(rotAct + System.Math.Abs(stepAngle));
-							rotAct																		= ClassGeometry._angDoubleToInt(aaa2, true, false);
+							var												angStep			= ClassGeometry._angIntToDouble(rotAct + System.Math.Abs(stepAngle));
+							rotAct																		= ClassGeometry._angDoubleToInt(angStep, true, false);
 							giroMulti																	+= System.Math.Abs(stepAngle);
 							cicliPossibili++;
 							Integer						IZrot				= trovati.IndexOf("\n" + rotAct.ToString() + "\n");
@@ -382,8 +382,8 @@ namespace RalneVo.ClsShape.CadShapeDef
 					{
 						while (true)
 						{
-							var											aaa2				= ClassGeometry._angIntToDouble(rotAct + System.Math.Abs(stepAngle));
-							rotAct																		= ClassGeometry._angDoubleToInt(aaa2, true, false);
+							var											angStep				= ClassGeometry._angIntToDouble(rotAct + System.Math.Abs(stepAngle));
+							rotAct																		= ClassGeometry._angDoubleToInt(angStep, true, false);
 							giroMulti																	+= System.Math.Abs(stepAngle);
 							cicliPossibili++;
 							Integer							IZrot			= trovati.IndexOf("\n" + rotAct.ToString() + "\n");
@@ -399,19 +399,19 @@ namespace RalneVo.ClsShape.CadShapeDef
 
 					if (!RecoverProblem)
 					{
-						double							aaa69				= ClassGeometry._angDoubleToInt(360d, false, false);
+						double							angFullTurn				= ClassGeometry._angDoubleToInt(360d, false, false);
 
-						if (giroMulti >= aaa69)
+						if (giroMulti >= angFullTurn)
 							RecoverProblem																= true;
 						else
 						{
-							double							aaa70			= ClassGeometry._angDoubleToInt(180d, false, false);
+							double							angHalfTurn			= ClassGeometry._angDoubleToInt(180d, false, false);
 
 							// A symmetric non-cluster part repeats after half a turn, so 180
 							// degrees covers every distinct orientation.
-							if (giroMulti >= aaa70 && !CLpart && this._mainData.m_parts[this.IDXpart]._isSimmetric)
+							if (giroMulti >= angHalfTurn && !CLpart && this._mainData.m_parts[this.IDXpart]._isSimmetric)
 								RecoverProblem															= true;
-							else if ((maxSteps > 0 && cicliPossibili >= maxSteps - 1) || ((this.TimeOut || giroMulti >= aaa70) && placementUknow.source > 0))
+							else if ((maxSteps > 0 && cicliPossibili >= maxSteps - 1) || ((this.TimeOut || giroMulti >= angHalfTurn) && placementUknow.source > 0))
 							{
 								RecoverProblem															= true;
 								giroMulti																= 0;
@@ -431,7 +431,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 								// With small steps (≤ 45°), past half a turn and fewer than two
 								// successes, the search gives up. For single parts this applies
 								// only when AreaPerc(false) > 0.9.
-								if (giroMulti > aaa70 && System.Math.Abs(stepAngle) <= ClassGeometry._angDoubleToInt(45d, false, false) && nOKplace < 2)
+								if (giroMulti > angHalfTurn && System.Math.Abs(stepAngle) <= ClassGeometry._angDoubleToInt(45d, false, false) && nOKplace < 2)
 								{
 									if (!this.useSinglePart || CLpart || this._mainData.m_partsPolygon[this.IDXpartPoly].AreaPerc(false) > 0.9)
 										RecoverProblem												= true;
