@@ -77,10 +77,10 @@ namespace RalneVo.ClsShape.CadShapeDef
 			giroMulti																					= 0;
 
 			Integer											IDXlastOK			= 0;
-			Integer											IDXBin				= 0;
+			Integer											IDXpath				= 0;
 			bool											isBestOfRec			= false;
 			Integer											posInBest			= idk_bin;
-			Integer											kkb					= idk_bin;
+			Integer											idkAct					= idk_bin;
 
 			ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, (Integer)(rotAct), false, CLpart);						
 
@@ -219,15 +219,15 @@ namespace RalneVo.ClsShape.CadShapeDef
 						break;
 
 					ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, (Integer)(rotAct), false, CLpart);
-					kkb																					= GetOneKey(ok);
+					idkAct																					= GetOneKey(ok);
 				}
 
 				// An unplaceable angle gets no key. A missing key is computed on demand only after
 				// the first cycle.
 				if (!IsPlaceb)
-					kkb																					= -1;
-				else if (kkb < 0 && cycle > 0 && ResolOneNfpPair(ok, this._idxBin, this.IDXpart, 0))
-					kkb																					= GetOneKey(ok);
+					idkAct																					= -1;
+				else if (idkAct < 0 && cycle > 0 && ResolOneNfpPair(ok, this._idxBin, this.IDXpart, 0))
+					idkAct																					= GetOneKey(ok);
 
 				if (this.TimeStop)
 																															break;
@@ -250,16 +250,16 @@ namespace RalneVo.ClsShape.CadShapeDef
 				{
 					/* fase processo parallelo */
 
-					if (kkb >= 0 || (useStepAngle && IdxPlacement > 0))
+					if (idkAct >= 0 || (useStepAngle && IdxPlacement > 0))
 					{
 						/* Parallelo */
 						this.arrFor_placement[counterplacement].Initialize							();
 						this.arrFor_placement[counterplacement].pathSource							= i_pathSource;
 						this.arrFor_placement[counterplacement].rotUsed								= rotAct;
 
-						if (kkb >= 0)
+						if (idkAct >= 0)
 						{
-							this.arrFor_placement[counterplacement].idk_bin							= kkb;
+							this.arrFor_placement[counterplacement].idk_bin							= idkAct;
 							this.arrFor_placement[counterplacement].pZero							= new IntPoint(pathUno);
 							this.arrFor_placement[counterplacement].CLpart							= CLpart;
 							this.arrFor_placement[counterplacement].path							= new ONE_ADAM(path, true);
@@ -270,7 +270,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 																											resultOk																									= this.placements.Count == 0 ? this.FirstPlacement(counterplacement) : this.NextPlacement(counterplacement);
 						else
 						{
-							if (kkb >= 0)
+							if (idkAct >= 0)
 							{
 								this.arrFor_placement[counterplacement].inThread						= true;
 								this.arrFor_placement[counterplacement].inNfp							= true;
@@ -354,8 +354,8 @@ namespace RalneVo.ClsShape.CadShapeDef
 									if (this.arrFor_placement[counterplacement].finalNfp != null && this.arrFor_placement[counterplacement].finalNfp.Count > 0)
 									{
 										finalNfpBest													= new List<List<IntPoint>>();
-										for (IDXBin = 0; IDXBin < this.arrFor_placement[counterplacement].finalNfp.Count; IDXBin++)
-											finalNfpBest.Add								(new List<IntPoint>(this.arrFor_placement[counterplacement].finalNfp[IDXBin]));
+										for (IDXpath = 0; IDXpath < this.arrFor_placement[counterplacement].finalNfp.Count; IDXpath++)
+											finalNfpBest.Add								(new List<IntPoint>(this.arrFor_placement[counterplacement].finalNfp[IDXpath]));
 										indexNfpBest											= this.arrFor_placement[counterplacement].indexInNfp;
 									}
 
@@ -553,8 +553,8 @@ namespace RalneVo.ClsShape.CadShapeDef
 											if (this.arrFor_placement[nItemMulti].finalNfp != null && this.arrFor_placement[nItemMulti].finalNfp.Count > 0)
 											{
 												finalNfpBest						= new List<List<IntPoint>>();
-												for (IDXBin = 0; IDXBin < this.arrFor_placement[nItemMulti].finalNfp.Count; IDXBin++)
-													finalNfpBest.Add		(new List<IntPoint>(this.arrFor_placement[nItemMulti].finalNfp[IDXBin]));
+												for (IDXpath = 0; IDXpath < this.arrFor_placement[nItemMulti].finalNfp.Count; IDXpath++)
+													finalNfpBest.Add		(new List<IntPoint>(this.arrFor_placement[nItemMulti].finalNfp[IDXpath]));
 												indexNfpBest						= this.arrFor_placement[nItemMulti].indexInNfp;
 											}
 
@@ -665,13 +665,13 @@ namespace RalneVo.ClsShape.CadShapeDef
 				// arrFor_placement; they are waited on before the slots are reset.
 				if (useStepAngle)
 				{
-                    Integer							nns;
+                    Integer							qualcuno;
                     while (true)
 					{
-						nns																				= 0;
+						qualcuno																				= 0;
 						lock (this.locker)
-							nns																			= System.Array.FindIndex(this.arrFor_placement, w_ => w_.inThread == true);
-						if (nns < 0)
+							qualcuno																			= System.Array.FindIndex(this.arrFor_placement, w_ => w_.inThread == true);
+						if (qualcuno < 0)
 							break;
 						System.Threading.Thread.Sleep(50);
 					}
