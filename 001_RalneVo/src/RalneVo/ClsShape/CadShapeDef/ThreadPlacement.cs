@@ -82,7 +82,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 			Integer											posInBest			= idk_bin;
 			Integer											idkAct					= idk_bin;
 
-			ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, (Integer)(rotAct), false, CLpart);						
+			ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, rotAct, false, CLpart);						
 
 			// IdkAngle is the number of anglesMulti entries up to the last one that does not
 			// normalise to zero. A value > 0 enables the explicit-angle list, which is walked from
@@ -141,7 +141,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 					var												angMulti				= ClassGeometry._angIntToDouble(anglesMulti[++IdkAngleLoop]);
 					angMulti																				= ClassGeometry._angDoubleToInt(angMulti, true, false);
 					rotAct																				= (Integer)(angMulti);											// current angle (labeld startAngle)
-					rotAct																				= (Integer)this._mainData.m_parts[this.IDXpart].AdjustForKnow(rotAct);
+					rotAct																				= this._mainData.m_parts[this.IDXpart].AdjustForKnow(rotAct);
 					trovati																				+= rotAct + "\n";
 				}
 				#endregion angle
@@ -156,12 +156,12 @@ namespace RalneVo.ClsShape.CadShapeDef
 					if (stepAngle == 0 || (maxResult > 0 && nOKplace >= maxResult))													// NO stepAngle o nOKplace >= maxResult
 					{
 						giroMulti																		= (0);
-						rotAct																			= (Integer)(placementUknow.source > 0 ? placementUknow.rotation : rotUsed);
+						rotAct																			= placementUknow.source > 0 ? placementUknow.rotation : rotUsed;
 						RecoverProblem																	= true;
 					}
 					else
 					{
-						rotAct																			= (Integer)(rotUsed);
+						rotAct																			= rotUsed;
 						
 						// Keep stepping until the angle is one not already tried from the explicit
 						// list (trovati) or a full turn is swept; the 36000 bound assumes the
@@ -211,14 +211,14 @@ namespace RalneVo.ClsShape.CadShapeDef
 							}
 						}
 					}
-					path.source																			= (Integer)System.Math.Abs(path.source);
+					path.source																			= System.Math.Abs(path.source);
 
 					// In recovery with no pending threaded results, path is now at the best
 					// rotation and the loop can end.
 					if (RecoverProblem && (!useStepAngle || IdxMultiItem == 0))
 						break;
 
-					ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, (Integer)(rotAct), false, CLpart);
+					ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, rotAct, false, CLpart);
 					idkAct																					= GetOneKey(ok);
 				}
 
@@ -453,7 +453,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
 					if (RecoverProblem)
 					{
-						rotAct																			= (Integer)(placementUknow.source > 0 ? placementUknow.rotation : rotUsed);
+						rotAct																			= placementUknow.source > 0 ? placementUknow.rotation : rotUsed;
 					}
 
 					if (!useStepAngle || IdxMultiItem == 0)
@@ -649,7 +649,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
 				if (RecoverProblem)
 				{
-					rotAct																				= (Integer)(placementUknow.source > 0 ? placementUknow.rotation : rotUsed);
+					rotAct																				= placementUknow.source > 0 ? placementUknow.rotation : rotUsed;
 				}
 				#endregion finalFit
 				continue;
