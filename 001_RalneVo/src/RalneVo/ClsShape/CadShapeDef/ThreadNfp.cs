@@ -141,14 +141,14 @@ namespace RalneVo.ClsShape.CadShapeDef
             A = null;
             B = null;
             StateClosed = _ok;
-            if (LastError != 0 || !StateClosed)
+            if (LastError != NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE || !StateClosed)
             {
                 if (_NFPsolution != null)
                 {
                     _NFPsolution.Clear();
                     _NFPsolution = null;
                 }
-                if (LastError == 0)
+                if (LastError == NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE)
                     LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_RESET;
             }
         }
