@@ -273,18 +273,18 @@ namespace RalneVo.ClsShape.CadShapeDef
                 // Pairs use their combined cluster outline instead of the single polygon. A sheet
                 // never uses a cluster.
                 List<IntPoint> Apoint = (_key.A < 0 || !_key.Apair) ? A.points : A.userCluster[0];
-                bool isArect = false;
+                bool isAconcave = false;
                 // Flags a concave shape, or a sheet marked chIsOriginal, so that
                 // MinkowskiDifference may explore concavities when m_exploreConcave is set.
                 if (_key.A < 0)
                 {
                     if (iA >= 0 && (!_mainData.m_bin[iA]._convex || _mainData.m_binPolygon[pA].chIsOriginal))
-                        isArect = true;
+                        isAconcave = true;
                 }
                 else
                 {
                     if (iA >= 0 && !_mainData.m_parts[iA]._convex)
-                        isArect = true;
+                        isAconcave = true;
                 }
 
                 List<IntPoint> Bpoint;
@@ -318,7 +318,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                         _NFPsolution =
                             (Apoint.Count < 6 && RalneVo.ClsShape.GeometryUtil.ClassGeometry.PolygonIsRectangle(Apoint, polyBoundA, _mainData.config.eps_clip)) ?
                             RalneVo.ClsShape.GeometryUtil.ClassGeometry.NoFitPolygonRectangle(Apoint, Bpoint, polyBoundA, polyBoundB) :
-                            RalneVo.ClsShape.GeometryUtil.ClassGeometry.MinkowskiDifference(Apoint, Bpoint, reorient, (exploreConcave && isArect), 0);
+                            RalneVo.ClsShape.GeometryUtil.ClassGeometry.MinkowskiDifference(Apoint, Bpoint, reorient, (exploreConcave && isAconcave), 0);
                         IsComputing = false;
                     }
                     if (TimeStop)
@@ -498,7 +498,7 @@ namespace RalneVo.ClsShape.CadShapeDef
                         // Outside mode: rectangle-bound handling only for two different parts when
                         // A's bounds cover B's bounds.
                         rectBounds = (_key.A != _key.B && polyBoundA.Width >= polyBoundB.Width && polyBoundA.Height >= polyBoundB.Height) ? 2 : 0;
-                        _NFPsolution = RalneVo.ClsShape.GeometryUtil.ClassGeometry.MinkowskiDifference(Apoint, Bpoint, false, (exploreConcave && isArect), rectBounds);
+                        _NFPsolution = RalneVo.ClsShape.GeometryUtil.ClassGeometry.MinkowskiDifference(Apoint, Bpoint, false, (exploreConcave && isAconcave), rectBounds);
                     }
                     IsComputing = false;
 
