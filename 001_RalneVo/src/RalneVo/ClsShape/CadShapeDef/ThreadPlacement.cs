@@ -77,12 +77,12 @@ namespace RalneVo.ClsShape.CadShapeDef
 			giroMulti																					= 0;
 
 			Integer											IDXlastOK			= 0;
-			Integer											IDXBin				= 0;
+			Integer											IDXpath				= 0;
 			bool											isBestOfRec			= false;
 			Integer											posInBest			= idk_bin;
-			Integer											kkb					= idk_bin;
+			Integer											idkAct					= idk_bin;
 
-			ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, (Integer)(rotAct), false, CLpart);						
+			ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, rotAct, false, CLpart);						
 
 			// IdkAngle is the number of anglesMulti entries up to the last one that does not
 			// normalise to zero. A value > 0 enables the explicit-angle list, which is walked from
@@ -138,10 +138,10 @@ namespace RalneVo.ClsShape.CadShapeDef
 				else if (cycle > 0 && IdkAngle > 0)
 				{
 					--IdkAngle;
-					var												aaa1				= ClassGeometry._angIntToDouble(anglesMulti[++IdkAngleLoop]);
-					aaa1																				= ClassGeometry._angDoubleToInt(aaa1, true, false);
-					rotAct																				= (Integer)(aaa1);											// current angle (labeld startAngle)
-					rotAct																				= (Integer)this._mainData.m_parts[this.IDXpart].AdjustForKnow(rotAct);
+					var												angMulti				= ClassGeometry._angIntToDouble(anglesMulti[++IdkAngleLoop]);
+					angMulti																				= ClassGeometry._angDoubleToInt(angMulti, true, false);
+					rotAct																				= (Integer)(angMulti);											// current angle (labeld startAngle)
+					rotAct																				= this._mainData.m_parts[this.IDXpart].AdjustForKnow(rotAct);
 					trovati																				+= rotAct + "\n";
 				}
 				#endregion angle
@@ -156,12 +156,12 @@ namespace RalneVo.ClsShape.CadShapeDef
 					if (stepAngle == 0 || (maxResult > 0 && nOKplace >= maxResult))													// NO stepAngle o nOKplace >= maxResult
 					{
 						giroMulti																		= (0);
-						rotAct																			= (Integer)(placementUknow.source > 0 ? placementUknow.rotation : rotUsed);
+						rotAct																			= placementUknow.source > 0 ? placementUknow.rotation : rotUsed;
 						RecoverProblem																	= true;
 					}
 					else
 					{
-						rotAct																			= (Integer)(rotUsed);
+						rotAct																			= rotUsed;
 						
 						// Keep stepping until the angle is one not already tried from the explicit
 						// list (trovati) or a full turn is swept; the 36000 bound assumes the
@@ -170,8 +170,8 @@ namespace RalneVo.ClsShape.CadShapeDef
 						{
 							/*	rotate path if user don't required specific angle */
 
-							var												aaa2			= ClassGeometry._angIntToDouble(rotAct + System.Math.Abs(stepAngle));
-							rotAct																		= ClassGeometry._angDoubleToInt(aaa2, true, false);
+							var												angStep			= ClassGeometry._angIntToDouble(rotAct + System.Math.Abs(stepAngle));
+							rotAct																		= ClassGeometry._angDoubleToInt(angStep, true, false);
 							giroMulti																	+= System.Math.Abs(stepAngle);
 							cicliPossibili++;
 							Integer						IZrot				= trovati.IndexOf("\n" + rotAct.ToString() + "\n");
@@ -211,23 +211,23 @@ namespace RalneVo.ClsShape.CadShapeDef
 							}
 						}
 					}
-					path.source																			= (Integer)System.Math.Abs(path.source);
+					path.source																			= System.Math.Abs(path.source);
 
 					// In recovery with no pending threaded results, path is now at the best
 					// rotation and the loop can end.
 					if (RecoverProblem && (!useStepAngle || IdxMultiItem == 0))
 						break;
 
-					ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, (Integer)(rotAct), false, CLpart);
-					kkb																					= GetOneKey(ok);
+					ok.Initialize(this._mainData.m_bin[this._idxBin].id, i_pathSource, true, 0, rotAct, false, CLpart);
+					idkAct																					= GetOneKey(ok);
 				}
 
 				// An unplaceable angle gets no key. A missing key is computed on demand only after
 				// the first cycle.
 				if (!IsPlaceb)
-					kkb																					= -1;
-				else if (kkb < 0 && cycle > 0 && ResolOneNfpPair(ok, this._idxBin, this.IDXpart, 0))
-					kkb																					= GetOneKey(ok);
+					idkAct																					= -1;
+				else if (idkAct < 0 && cycle > 0 && ResolOneNfpPair(ok, this._idxBin, this.IDXpart, 0))
+					idkAct																					= GetOneKey(ok);
 
 				if (this.TimeStop)
 																															break;
@@ -250,16 +250,16 @@ namespace RalneVo.ClsShape.CadShapeDef
 				{
 					/* fase processo parallelo */
 
-					if (kkb >= 0 || (useStepAngle && IdxPlacement > 0))
+					if (idkAct >= 0 || (useStepAngle && IdxPlacement > 0))
 					{
 						/* Parallelo */
 						this.arrFor_placement[counterplacement].Initialize							();
 						this.arrFor_placement[counterplacement].pathSource							= i_pathSource;
 						this.arrFor_placement[counterplacement].rotUsed								= rotAct;
 
-						if (kkb >= 0)
+						if (idkAct >= 0)
 						{
-							this.arrFor_placement[counterplacement].idk_bin							= kkb;
+							this.arrFor_placement[counterplacement].idk_bin							= idkAct;
 							this.arrFor_placement[counterplacement].pZero							= new IntPoint(pathUno);
 							this.arrFor_placement[counterplacement].CLpart							= CLpart;
 							this.arrFor_placement[counterplacement].path							= new ONE_ADAM(path, true);
@@ -270,7 +270,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 																											resultOk																									= this.placements.Count == 0 ? this.FirstPlacement(counterplacement) : this.NextPlacement(counterplacement);
 						else
 						{
-							if (kkb >= 0)
+							if (idkAct >= 0)
 							{
 								this.arrFor_placement[counterplacement].inThread						= true;
 								this.arrFor_placement[counterplacement].inNfp							= true;
@@ -354,8 +354,8 @@ namespace RalneVo.ClsShape.CadShapeDef
 									if (this.arrFor_placement[counterplacement].finalNfp != null && this.arrFor_placement[counterplacement].finalNfp.Count > 0)
 									{
 										finalNfpBest													= new List<List<IntPoint>>();
-										for (IDXBin = 0; IDXBin < this.arrFor_placement[counterplacement].finalNfp.Count; IDXBin++)
-											finalNfpBest.Add								(new List<IntPoint>(this.arrFor_placement[counterplacement].finalNfp[IDXBin]));
+										for (IDXpath = 0; IDXpath < this.arrFor_placement[counterplacement].finalNfp.Count; IDXpath++)
+											finalNfpBest.Add								(new List<IntPoint>(this.arrFor_placement[counterplacement].finalNfp[IDXpath]));
 										indexNfpBest											= this.arrFor_placement[counterplacement].indexInNfp;
 									}
 
@@ -382,8 +382,8 @@ namespace RalneVo.ClsShape.CadShapeDef
 					{
 						while (true)
 						{
-							var											aaa2				= ClassGeometry._angIntToDouble(rotAct + System.Math.Abs(stepAngle));
-							rotAct																		= ClassGeometry._angDoubleToInt(aaa2, true, false);
+							var											angStep				= ClassGeometry._angIntToDouble(rotAct + System.Math.Abs(stepAngle));
+							rotAct																		= ClassGeometry._angDoubleToInt(angStep, true, false);
 							giroMulti																	+= System.Math.Abs(stepAngle);
 							cicliPossibili++;
 							Integer							IZrot			= trovati.IndexOf("\n" + rotAct.ToString() + "\n");
@@ -399,19 +399,19 @@ namespace RalneVo.ClsShape.CadShapeDef
 
 					if (!RecoverProblem)
 					{
-						double							aaa69				= ClassGeometry._angDoubleToInt(360d, false, false);
+						double							angFullTurn				= ClassGeometry._angDoubleToInt(360d, false, false);
 
-						if (giroMulti >= aaa69)
+						if (giroMulti >= angFullTurn)
 							RecoverProblem																= true;
 						else
 						{
-							double							aaa70			= ClassGeometry._angDoubleToInt(180d, false, false);
+							double							angHalfTurn			= ClassGeometry._angDoubleToInt(180d, false, false);
 
 							// A symmetric non-cluster part repeats after half a turn, so 180
 							// degrees covers every distinct orientation.
-							if (giroMulti >= aaa70 && !CLpart && this._mainData.m_parts[this.IDXpart]._isSimmetric)
+							if (giroMulti >= angHalfTurn && !CLpart && this._mainData.m_parts[this.IDXpart]._isSimmetric)
 								RecoverProblem															= true;
-							else if ((maxSteps > 0 && cicliPossibili >= maxSteps - 1) || ((this.TimeOut || giroMulti >= aaa70) && placementUknow.source > 0))
+							else if ((maxSteps > 0 && cicliPossibili >= maxSteps - 1) || ((this.TimeOut || giroMulti >= angHalfTurn) && placementUknow.source > 0))
 							{
 								RecoverProblem															= true;
 								giroMulti																= 0;
@@ -431,7 +431,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 								// With small steps (≤ 45°), past half a turn and fewer than two
 								// successes, the search gives up. For single parts this applies
 								// only when AreaPerc(false) > 0.9.
-								if (giroMulti > aaa70 && System.Math.Abs(stepAngle) <= ClassGeometry._angDoubleToInt(45d, false, false) && nOKplace < 2)
+								if (giroMulti > angHalfTurn && System.Math.Abs(stepAngle) <= ClassGeometry._angDoubleToInt(45d, false, false) && nOKplace < 2)
 								{
 									if (!this.useSinglePart || CLpart || this._mainData.m_partsPolygon[this.IDXpartPoly].AreaPerc(false) > 0.9)
 										RecoverProblem												= true;
@@ -453,7 +453,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
 					if (RecoverProblem)
 					{
-						rotAct																			= (Integer)(placementUknow.source > 0 ? placementUknow.rotation : rotUsed);
+						rotAct																			= placementUknow.source > 0 ? placementUknow.rotation : rotUsed;
 					}
 
 					if (!useStepAngle || IdxMultiItem == 0)
@@ -553,8 +553,8 @@ namespace RalneVo.ClsShape.CadShapeDef
 											if (this.arrFor_placement[nItemMulti].finalNfp != null && this.arrFor_placement[nItemMulti].finalNfp.Count > 0)
 											{
 												finalNfpBest						= new List<List<IntPoint>>();
-												for (IDXBin = 0; IDXBin < this.arrFor_placement[nItemMulti].finalNfp.Count; IDXBin++)
-													finalNfpBest.Add		(new List<IntPoint>(this.arrFor_placement[nItemMulti].finalNfp[IDXBin]));
+												for (IDXpath = 0; IDXpath < this.arrFor_placement[nItemMulti].finalNfp.Count; IDXpath++)
+													finalNfpBest.Add		(new List<IntPoint>(this.arrFor_placement[nItemMulti].finalNfp[IDXpath]));
 												indexNfpBest						= this.arrFor_placement[nItemMulti].indexInNfp;
 											}
 
@@ -649,7 +649,7 @@ namespace RalneVo.ClsShape.CadShapeDef
 
 				if (RecoverProblem)
 				{
-					rotAct																				= (Integer)(placementUknow.source > 0 ? placementUknow.rotation : rotUsed);
+					rotAct																				= placementUknow.source > 0 ? placementUknow.rotation : rotUsed;
 				}
 				#endregion finalFit
 				continue;
@@ -665,13 +665,13 @@ namespace RalneVo.ClsShape.CadShapeDef
 				// arrFor_placement; they are waited on before the slots are reset.
 				if (useStepAngle)
 				{
-                    Integer							nns;
+                    Integer							qualcuno;
                     while (true)
 					{
-						nns																				= 0;
+						qualcuno																				= 0;
 						lock (this.locker)
-							nns																			= System.Array.FindIndex(this.arrFor_placement, w_ => w_.inThread == true);
-						if (nns < 0)
+							qualcuno																			= System.Array.FindIndex(this.arrFor_placement, w_ => w_.inThread == true);
+						if (qualcuno < 0)
 							break;
 						System.Threading.Thread.Sleep(50);
 					}
