@@ -125,7 +125,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
     /// al primo di un gruppo ne fanno parte, ogni riga va nel gruppo del primo foglio compatibile.
     /// </summary>
     internal TYPE_ERROR_NEST SetGroups() {
-      epsQuote = 0.1 * (unit == 0 ? 1.0 : 1 / 25.4);
+      epsQuote = 0.1 * (unit == 0 ? 1.0 : 1 / CadGeos.MyMath.InchMM);
       short nGroups = 0;
       foreach (var r in listRect) r.nGroup = -1;
       foreach (var s in listSheet) s.nGroup = -1;

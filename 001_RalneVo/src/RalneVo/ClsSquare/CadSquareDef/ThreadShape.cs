@@ -436,7 +436,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
       short nGroup = 0;
       // Dimensions are converted to inches when the piece unit is not zero; for example a 0.1
       // tolerance becomes about 0.0039.
-      double dm = _mainData.UnitPiece == 0 ? 1.0 : 1 / 25.4;
+      double dm = _mainData.UnitPiece == 0 ? 1.0 : 1 / CadGeos.MyMath.InchMM;
 
       LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE;
       m_strError = String.Empty;
@@ -755,7 +755,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
                   if (listSheet[nIdxSheet].nItem.grain > 0) writer.WriteAttributeString("grain", listSheet[nIdxSheet].nItem.grain.ToString());
 
                   // Tool offset in inches when the unit is not zero.
-                  qOffset = _mainData.unit == 0 ? _mainData.qfiTool : _mainData.qfiTool / 25.4;
+                  qOffset = _mainData.unit == 0 ? _mainData.qfiTool : _mainData.qfiTool / CadGeos.MyMath.InchMM;
 
                   // TS memo
                   _stTsMemoBin += idxPallet.ToString() + ";" + nIdxSheet.ToString() + ";" + nRepetition + "|";
