@@ -119,7 +119,7 @@ namespace RalneVo.ClsShape.CadShapeDef
             if (sg == null) return false;
             List<ONE_POPULATION> old = this.OrderBy(Rank).ToList();
             List<ONE_POPULATION> next = new List<ONE_POPULATION> { old[0] };
-            int n = Math.Max(Count, (int)sg.config.populationSize);
+            int n = Math.Max(Count, sg.config.populationSize);
             // il generatore del progetto è comune ai gruppi, che lavorano in parallelo
             rdn = data.config.rdn;
             lock (rdn)

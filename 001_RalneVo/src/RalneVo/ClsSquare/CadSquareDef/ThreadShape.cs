@@ -478,7 +478,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
 
         // Sheets keep their group only when all groups are processed; a single group is renumbered
         // to 0.
-        listSheet.Add(new ClassSquare.SingleSheet(strSheet, Group < 0 ? (short)nGroup : (short)0));
+        listSheet.Add(new ClassSquare.SingleSheet(strSheet, Group < 0 ? nGroup : (short)0));
       }
       if (listSheet.Count == 0) {
         LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_SHEET_EMPTY;
@@ -512,7 +512,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
         // Escludo eventuali angolture se è attiva la esclusione:
         if ((strRow.mask_Nogeo & (short)ClassSquare.TYPE_ROW_NO_GEO.NO_ROTATE) > 0) strRow.rotate = 0;
 
-        listRect.Add(new ClassSquare.SingleRow(strRow, Group < 0 ? (short)nGroup : (short)0));
+        listRect.Add(new ClassSquare.SingleRow(strRow, Group < 0 ? nGroup : (short)0));
       }
       // No pezzi Errore critico Uscita
       if (listRect.Count == 0) {
@@ -655,7 +655,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
       short nIdxSheet;        // Posizione del foglio in lista
       int nID_Foglio;         // ID del foglio
       int nRepetition;        // Qte di ripetizioni foglio corrente
-      short nAnyAngle = (short)_mainData.qAnyAngle;   // 0=Disabilitato; 4,8,10=abilitato, 5 slope
+      short nAnyAngle = _mainData.qAnyAngle;   // 0=Disabilitato; 4,8,10=abilitato, 5 slope
       double qx, qy, qOffset;
       double rX;              // Misura rect x xfig
       double rY;              // Misura rect y yfig
