@@ -650,8 +650,8 @@ namespace RalneVo.ClsSquare.CadSquareDef {
     /// </summary>
     void NestingOne() {
       int i, j;
-      int nRectID_update;     // Tipo del segmento letto
-      int nIdxPallet;         // ID del rect posizionato nel pallet
+      int nSegmType;          // Tipo del segmento letto
+      int nRectID;            // ID del rect posizionato nel pallet
       short nIdxSheet;        // Posizione del foglio in lista
       int nID_Foglio;         // ID del foglio
       int nRepetition;        // Qte di ripetizioni foglio corrente
@@ -659,7 +659,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
       double qx, qy, qOffset;
       double rX;              // Misura rect x xfig
       double rY;              // Misura rect y yfig
-      double SL, SB;          // Punto medio degli archi
+      double qMidX, qMidY;    // Punto medio degli archi
 
       string oFile = String.Empty;
 
@@ -764,8 +764,8 @@ namespace RalneVo.ClsSquare.CadSquareDef {
                   if (idxPallet >= 0) {
                     int nBoxes = _mainData.listNestPallet[idxPallet].listBox.Count;
                     for (i = 0; i < nBoxes; i++) {
-                      nIdxPallet = _mainData.listNestPallet[idxPallet].listBox[i].nItem.nID;
-                      rect.Initialize(_mainData.listRect.GetItem(nIdxPallet));
+                      nRectID = _mainData.listNestPallet[idxPallet].listBox[i].nItem.nID;
+                      rect.Initialize(_mainData.listRect.GetItem(nRectID));
 
                       // Compenso la bordatura sulla misura dei rect
                       if (rect.nItem.rowTipo == ClassSquare.TYPE_ROW_NEST.KNT) {
@@ -869,10 +869,10 @@ namespace RalneVo.ClsSquare.CadSquareDef {
                         // A line with fewer than three fields ends reading of this outline.
                         if (temp == null || temp.Length < 3) break;
 
-                        nRectID_update = (short)CadGeos.v2.CadType.CastToInt(temp[0], 0);
+                        nSegmType = (short)CadGeos.v2.CadType.CastToInt(temp[0], 0);
                         // Type 0 starts a contour: the first one is the outer profile, later ones
                         // are islands, each wrapped in its own box element.
-                        if (nRectID_update == 0) {
+                        if (nSegmType == 0) {
                           if (i > 0) {
                             // If the part does not use islands, reading stops after the outer
                             // contour.
@@ -891,8 +891,8 @@ namespace RalneVo.ClsSquare.CadSquareDef {
                           }
                           if (temp.Length > 6) qx = CadGeos.v2.CadType.CastToDbl(temp[6], qx);
                           writer.WriteAttributeString("quote", qx.ToString(rFormat));
-                          nRectID_update = temp.Length > 7 ? CadGeos.v2.CadType.CastToInt(temp[7], 0) : 0;
-                          writer.WriteAttributeString("rotated", nRectID_update > 0 ? "1" : "0");
+                          nSegmType = temp.Length > 7 ? CadGeos.v2.CadType.CastToInt(temp[7], 0) : 0;
+                          writer.WriteAttributeString("rotated", nSegmType > 0 ? "1" : "0");
                           i++;
                         } else {
                           qx = CadGeos.v2.CadType.CastToDbl(temp[1], 0);
@@ -903,17 +903,17 @@ namespace RalneVo.ClsSquare.CadSquareDef {
                           writer.WriteStartElement("segm");
                           writer.WriteAttributeString("qX", qx.ToString(rFormat));
                           writer.WriteAttributeString("qY", qy.ToString(rFormat));
-                          if (nRectID_update == 2 || nRectID_update == 3) { // ArcTang o Arc
+                          if (nSegmType == 2 || nSegmType == 3) { // ArcTang o Arc
                             if (temp.Length >= 5) {
-                              SL = CadGeos.v2.CadType.CastToDbl(temp[3], 0);
-                              SB = CadGeos.v2.CadType.CastToDbl(temp[4], 0);
-                              SL -= fRect.nItem.rctMaster.LX;
-                              SB -= fRect.nItem.rctMaster.LY;
-                              writer.WriteAttributeString("midx", SL.ToString(rFormat));
-                              writer.WriteAttributeString("midy", SB.ToString(rFormat));
+                              qMidX = CadGeos.v2.CadType.CastToDbl(temp[3], 0);
+                              qMidY = CadGeos.v2.CadType.CastToDbl(temp[4], 0);
+                              qMidX -= fRect.nItem.rctMaster.LX;
+                              qMidY -= fRect.nItem.rctMaster.LY;
+                              writer.WriteAttributeString("midx", qMidX.ToString(rFormat));
+                              writer.WriteAttributeString("midy", qMidY.ToString(rFormat));
                               // Segment types 2 and 3 are written as arc types 0 and 1 together
                               // with their midpoint.
-                              writer.WriteAttributeString("type", (nRectID_update - 2).ToString());
+                              writer.WriteAttributeString("type", (nSegmType - 2).ToString());
                             }
                           }
                           writer.WriteEndElement();
