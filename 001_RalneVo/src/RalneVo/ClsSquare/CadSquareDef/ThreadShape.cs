@@ -1150,15 +1150,15 @@ namespace RalneVo.ClsSquare.CadSquareDef {
       int idxPal = 0;           // idx del pallet memorizzato
       int nRes;                 // Residuo di lavoro
       double qLx, qLy;          // Lunghezza foglio meno bordi
-      int hpIdx = 0;            // Ultimo Id foglio letto
-      int hpId = 0;             // Ultimo idx pallet letto
+      int hpSheetId = 0;        // Ultimo Id foglio letto
+      int hpPalletIdx = 0;      // Ultimo idx pallet letto
       int hsIdx = 0;            // Idx del foglio in lista
       int hsId = 0;             // Id del foglio
       int hsItem = 0;           // Progressivo del foglio
       // The memo holds one "idxPallet;nIdxSheet;repetition|" entry per Sheet element written, so
       // splitting on '|' gives an array indexed by Sheet Id minus one, with an empty trailing item
       // after the last separator.
-      string[] idxPallet = _stTsMemoBin.Split('|');
+      string[] memoSheets = _stTsMemoBin.Split('|');
       ClassSquare.SinglePallet sgPallet = null;   // Pallet corrente
       ClassSquare.NEST_BOX acceptBox = new(); // Dati di uscita
 
@@ -1193,19 +1193,19 @@ namespace RalneVo.ClsSquare.CadSquareDef {
             // Each Sheet Id written to the job file is 1-based and was appended to _stTsMemoBin in
             // the same order, so Id-1 indexes the matching "idxPallet;nIdxSheet;repetition" entry
             // recorded while writing.
-            string[] hpLine = idxPallet[idR - 1].Split(';');
+            string[] hpLine = memoSheets[idR - 1].Split(';');
             idxPal = CadGeos.v2.CadType.CastToInt(hpLine[0], -1);
             // Sheet data is looked up again only when the Sheet Id or pallet index changes;
             // consecutive result sheets that map to the same input sheet keep hsItem counting up.
-            if (hpIdx < 0 || hpIdx != idR || hpId != idxPal) {
-              hpIdx = idR;
-              hpId = idxPal;
+            if (hpSheetId < 0 || hpSheetId != idR || hpPalletIdx != idxPal) {
+              hpSheetId = idR;
+              hpPalletIdx = idxPal;
               hsIdx = CadGeos.v2.CadType.CastToInt(hpLine[1], 0);
               // A non-negative pallet index means this sheet came from a pallet already placed, so
               // its sheet id and progressive are taken from that pallet.
-              if (hpId >= 0) {
-                hsId = _mainData.listNestPallet[hpId].nID_Sheet;
-                hsItem = _mainData.listNestPallet[hpId].nItem_Sheet;
+              if (hpPalletIdx >= 0) {
+                hsId = _mainData.listNestPallet[hpPalletIdx].nID_Sheet;
+                hsItem = _mainData.listNestPallet[hpPalletIdx].nItem_Sheet;
               } else {  // indica che il pallet non è mix
                 hsId = listSheet[hsIdx].nItem.nID;
                 // For a new sheet the progressive continues after the sheets already used by
@@ -1273,7 +1273,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
               sgPallet.AddBox(acceptBox, idx++);
             }
 
-            if (hpId < 0) {    // Aggiorna il residuo dei fogli indipendenti
+            if (hpPalletIdx < 0) {    // Aggiorna il residuo dei fogli indipendenti
               nRes = listSheet[hsIdx].Residual;
               if (nRes > 0) listSheet[hsIdx].Residual = nRes - 1;
             }
