@@ -436,7 +436,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
       short nGroup = 0;
       // Dimensions are converted to inches when the piece unit is not zero; for example a 0.1
       // tolerance becomes about 0.0039.
-      double dm = _mainData.UnitPiece == 0 ? 1.0 : 1 / 25.4;
+      double dm = _mainData.UnitPiece == 0 ? 1.0 : 1 / CadGeos.MyMath.InchMM;
 
       LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_NONE;
       m_strError = String.Empty;
@@ -478,7 +478,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
 
         // Sheets keep their group only when all groups are processed; a single group is renumbered
         // to 0.
-        listSheet.Add(new ClassSquare.SingleSheet(strSheet, Group < 0 ? (short)nGroup : (short)0));
+        listSheet.Add(new ClassSquare.SingleSheet(strSheet, Group < 0 ? nGroup : (short)0));
       }
       if (listSheet.Count == 0) {
         LastError = NordeLia.Nesting.TYPE_ERROR_NEST.ERR_SHEET_EMPTY;
@@ -512,7 +512,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
         // Escludo eventuali angolture se è attiva la esclusione:
         if ((strRow.mask_Nogeo & (short)ClassSquare.TYPE_ROW_NO_GEO.NO_ROTATE) > 0) strRow.rotate = 0;
 
-        listRect.Add(new ClassSquare.SingleRow(strRow, Group < 0 ? (short)nGroup : (short)0));
+        listRect.Add(new ClassSquare.SingleRow(strRow, Group < 0 ? nGroup : (short)0));
       }
       // No pezzi Errore critico Uscita
       if (listRect.Count == 0) {
@@ -650,16 +650,16 @@ namespace RalneVo.ClsSquare.CadSquareDef {
     /// </summary>
     void NestingOne() {
       int i, j;
-      int nRectID_update;     // Tipo del segmento letto
-      int nIdxPallet;         // ID del rect posizionato nel pallet
+      int nSegmType;          // Tipo del segmento letto
+      int nRectID;            // ID del rect posizionato nel pallet
       short nIdxSheet;        // Posizione del foglio in lista
       int nID_Foglio;         // ID del foglio
       int nRepetition;        // Qte di ripetizioni foglio corrente
-      short nAnyAngle = (short)_mainData.qAnyAngle;   // 0=Disabilitato; 4,8,10=abilitato, 5 slope
+      short nAnyAngle = _mainData.qAnyAngle;   // 0=Disabilitato; 4,8,10=abilitato, 5 slope
       double qx, qy, qOffset;
       double rX;              // Misura rect x xfig
       double rY;              // Misura rect y yfig
-      double SL, SB;          // Punto medio degli archi
+      double qMidX, qMidY;    // Punto medio degli archi
 
       string oFile = String.Empty;
 
@@ -755,7 +755,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
                   if (listSheet[nIdxSheet].nItem.grain > 0) writer.WriteAttributeString("grain", listSheet[nIdxSheet].nItem.grain.ToString());
 
                   // Tool offset in inches when the unit is not zero.
-                  qOffset = _mainData.unit == 0 ? _mainData.qfiTool : _mainData.qfiTool / 25.4;
+                  qOffset = _mainData.unit == 0 ? _mainData.qfiTool : _mainData.qfiTool / CadGeos.MyMath.InchMM;
 
                   // TS memo
                   _stTsMemoBin += idxPallet.ToString() + ";" + nIdxSheet.ToString() + ";" + nRepetition + "|";
@@ -764,8 +764,8 @@ namespace RalneVo.ClsSquare.CadSquareDef {
                   if (idxPallet >= 0) {
                     int nBoxes = _mainData.listNestPallet[idxPallet].listBox.Count;
                     for (i = 0; i < nBoxes; i++) {
-                      nIdxPallet = _mainData.listNestPallet[idxPallet].listBox[i].nItem.nID;
-                      rect.Initialize(_mainData.listRect.GetItem(nIdxPallet));
+                      nRectID = _mainData.listNestPallet[idxPallet].listBox[i].nItem.nID;
+                      rect.Initialize(_mainData.listRect.GetItem(nRectID));
 
                       // Compenso la bordatura sulla misura dei rect
                       if (rect.nItem.rowTipo == ClassSquare.TYPE_ROW_NEST.KNT) {
@@ -869,10 +869,10 @@ namespace RalneVo.ClsSquare.CadSquareDef {
                         // A line with fewer than three fields ends reading of this outline.
                         if (temp == null || temp.Length < 3) break;
 
-                        nRectID_update = (short)CadGeos.v2.CadType.CastToInt(temp[0], 0);
+                        nSegmType = (short)CadGeos.v2.CadType.CastToInt(temp[0], 0);
                         // Type 0 starts a contour: the first one is the outer profile, later ones
                         // are islands, each wrapped in its own box element.
-                        if (nRectID_update == 0) {
+                        if (nSegmType == 0) {
                           if (i > 0) {
                             // If the part does not use islands, reading stops after the outer
                             // contour.
@@ -891,8 +891,8 @@ namespace RalneVo.ClsSquare.CadSquareDef {
                           }
                           if (temp.Length > 6) qx = CadGeos.v2.CadType.CastToDbl(temp[6], qx);
                           writer.WriteAttributeString("quote", qx.ToString(rFormat));
-                          nRectID_update = temp.Length > 7 ? CadGeos.v2.CadType.CastToInt(temp[7], 0) : 0;
-                          writer.WriteAttributeString("rotated", nRectID_update > 0 ? "1" : "0");
+                          nSegmType = temp.Length > 7 ? CadGeos.v2.CadType.CastToInt(temp[7], 0) : 0;
+                          writer.WriteAttributeString("rotated", nSegmType > 0 ? "1" : "0");
                           i++;
                         } else {
                           qx = CadGeos.v2.CadType.CastToDbl(temp[1], 0);
@@ -903,17 +903,17 @@ namespace RalneVo.ClsSquare.CadSquareDef {
                           writer.WriteStartElement("segm");
                           writer.WriteAttributeString("qX", qx.ToString(rFormat));
                           writer.WriteAttributeString("qY", qy.ToString(rFormat));
-                          if (nRectID_update == 2 || nRectID_update == 3) { // ArcTang o Arc
+                          if (nSegmType == 2 || nSegmType == 3) { // ArcTang o Arc
                             if (temp.Length >= 5) {
-                              SL = CadGeos.v2.CadType.CastToDbl(temp[3], 0);
-                              SB = CadGeos.v2.CadType.CastToDbl(temp[4], 0);
-                              SL -= fRect.nItem.rctMaster.LX;
-                              SB -= fRect.nItem.rctMaster.LY;
-                              writer.WriteAttributeString("midx", SL.ToString(rFormat));
-                              writer.WriteAttributeString("midy", SB.ToString(rFormat));
+                              qMidX = CadGeos.v2.CadType.CastToDbl(temp[3], 0);
+                              qMidY = CadGeos.v2.CadType.CastToDbl(temp[4], 0);
+                              qMidX -= fRect.nItem.rctMaster.LX;
+                              qMidY -= fRect.nItem.rctMaster.LY;
+                              writer.WriteAttributeString("midx", qMidX.ToString(rFormat));
+                              writer.WriteAttributeString("midy", qMidY.ToString(rFormat));
                               // Segment types 2 and 3 are written as arc types 0 and 1 together
                               // with their midpoint.
-                              writer.WriteAttributeString("type", (nRectID_update - 2).ToString());
+                              writer.WriteAttributeString("type", (nSegmType - 2).ToString());
                             }
                           }
                           writer.WriteEndElement();
@@ -1150,15 +1150,15 @@ namespace RalneVo.ClsSquare.CadSquareDef {
       int idxPal = 0;           // idx del pallet memorizzato
       int nRes;                 // Residuo di lavoro
       double qLx, qLy;          // Lunghezza foglio meno bordi
-      int hpIdx = 0;            // Ultimo Id foglio letto
-      int hpId = 0;             // Ultimo idx pallet letto
+      int hpSheetId = 0;        // Ultimo Id foglio letto
+      int hpPalletIdx = 0;      // Ultimo idx pallet letto
       int hsIdx = 0;            // Idx del foglio in lista
       int hsId = 0;             // Id del foglio
       int hsItem = 0;           // Progressivo del foglio
       // The memo holds one "idxPallet;nIdxSheet;repetition|" entry per Sheet element written, so
       // splitting on '|' gives an array indexed by Sheet Id minus one, with an empty trailing item
       // after the last separator.
-      string[] idxPallet = _stTsMemoBin.Split('|');
+      string[] memoSheets = _stTsMemoBin.Split('|');
       ClassSquare.SinglePallet sgPallet = null;   // Pallet corrente
       ClassSquare.NEST_BOX acceptBox = new(); // Dati di uscita
 
@@ -1193,19 +1193,19 @@ namespace RalneVo.ClsSquare.CadSquareDef {
             // Each Sheet Id written to the job file is 1-based and was appended to _stTsMemoBin in
             // the same order, so Id-1 indexes the matching "idxPallet;nIdxSheet;repetition" entry
             // recorded while writing.
-            string[] hpLine = idxPallet[idR - 1].Split(';');
+            string[] hpLine = memoSheets[idR - 1].Split(';');
             idxPal = CadGeos.v2.CadType.CastToInt(hpLine[0], -1);
             // Sheet data is looked up again only when the Sheet Id or pallet index changes;
             // consecutive result sheets that map to the same input sheet keep hsItem counting up.
-            if (hpIdx < 0 || hpIdx != idR || hpId != idxPal) {
-              hpIdx = idR;
-              hpId = idxPal;
+            if (hpSheetId < 0 || hpSheetId != idR || hpPalletIdx != idxPal) {
+              hpSheetId = idR;
+              hpPalletIdx = idxPal;
               hsIdx = CadGeos.v2.CadType.CastToInt(hpLine[1], 0);
               // A non-negative pallet index means this sheet came from a pallet already placed, so
               // its sheet id and progressive are taken from that pallet.
-              if (hpId >= 0) {
-                hsId = _mainData.listNestPallet[hpId].nID_Sheet;
-                hsItem = _mainData.listNestPallet[hpId].nItem_Sheet;
+              if (hpPalletIdx >= 0) {
+                hsId = _mainData.listNestPallet[hpPalletIdx].nID_Sheet;
+                hsItem = _mainData.listNestPallet[hpPalletIdx].nItem_Sheet;
               } else {  // indica che il pallet non è mix
                 hsId = listSheet[hsIdx].nItem.nID;
                 // For a new sheet the progressive continues after the sheets already used by
@@ -1273,7 +1273,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
               sgPallet.AddBox(acceptBox, idx++);
             }
 
-            if (hpId < 0) {    // Aggiorna il residuo dei fogli indipendenti
+            if (hpPalletIdx < 0) {    // Aggiorna il residuo dei fogli indipendenti
               nRes = listSheet[hsIdx].Residual;
               if (nRes > 0) listSheet[hsIdx].Residual = nRes - 1;
             }
