@@ -145,8 +145,8 @@ namespace CyraDor
         /// </summary>
         private void RenderPart(Graphics gfx, int indexP, int shownumber = -1, double x = double.NaN, double y = double.NaN, double a = double.NaN)
         {
-            int entityID = 0;
             int contourID = 0;
+            int entityID = 0;
             NestGeometry nestGeo = new NestGeometry();
             PointF minPoint = new PointF(float.MaxValue, float.MaxValue);
             PointF maxPoint = new PointF(float.MinValue, float.MinValue);
@@ -162,12 +162,12 @@ namespace CyraDor
                 // The first argument selects the contour. The second selects the entity within it,
                 // and it is reset to 0 here for the start point. The inner loop pre-increments it
                 // to read the following entities.
-                while (CommonSet.mNestingEOM.ReadGeoInResult(entityID, contourID = 0, ref nestGeo))
+                while (CommonSet.mNestingEOM.ReadGeoInResult(contourID, entityID = 0, ref nestGeo))
                 {
                     GraphicsPath pathInR = new GraphicsPath();
                     pOne = new PointF((float)nestGeo.X, (float)nestGeo.Y);
                     NestGeometry nestGeoInR = new NestGeometry();
-                    while (CommonSet.mNestingEOM.ReadGeoInResult(entityID, ++contourID, ref nestGeoInR))
+                    while (CommonSet.mNestingEOM.ReadGeoInResult(contourID, ++entityID, ref nestGeoInR))
                     {
                         pTwo = new PointF((float)nestGeoInR.X, (float)nestGeoInR.Y);
                         if (nestGeoInR.Type == 1)
@@ -230,7 +230,7 @@ namespace CyraDor
                     }
                     path.AddPath(pathInR, false);
                     pathInR.Dispose();
-                    entityID++;
+                    contourID++;
 
                 }
                 // Closing every figure gives filled regions, so IsVisible below can test whether a
