@@ -19,7 +19,7 @@ namespace CyraDor
         {
             NestSheet nesSheet = new NestSheet();
             NestSize nesSize = new NestSize();
-            bool sheetNoAvailable = false;
+            bool sheetGeoAvailable = false;
             // Only a sheet the library reports can be drawn; on any other result nothing is
             // painted and the scale factors keep their previous values.
             if (CommonSet.mNestingEOM.ReadSheet(sheetID, ref nesSheet, ref nesSize) == NestErrors.ErrorNone)
@@ -51,7 +51,7 @@ namespace CyraDor
                 {
                     // This is set as soon as any plate geometry exists, so the plain rectangle
                     // below is drawn only when the plate has no contours.
-                    sheetNoAvailable = true;
+                    sheetGeoAvailable = true;
                     GraphicsPath path = new GraphicsPath();
                     pOne = new PointF((float)nestGeo.X, (float)nestGeo.Y);
                     NestGeometry nestGeoInR = new NestGeometry();
@@ -115,7 +115,7 @@ namespace CyraDor
                     contourID++;
                     entityID = 0;
                 }
-                if (!sheetNoAvailable)
+                if (!sheetGeoAvailable)
                 {
                     // Without plate geometry the sheet falls back to its size rectangle. Only
                     // three sides are added here; CloseAllFigures below adds the fourth.
