@@ -702,32 +702,32 @@ namespace CyraDor
         private void btnEditP_Click(object sender, EventArgs e)
         {
             frmProfile dlg = new frmProfile();
-            Part p1 = new Part();
+            Part prt = new Part();
             // A pending cell edit is committed first, so the row's values are final before the
             // Part in the Tag is read and edited.
             if (dtbParts.CurrentCell.IsInEditMode)
                 dtbParts.EndEdit();
-            p1 = (Part)dtbParts.CurrentRow.Tag;
+            prt = (Part)dtbParts.CurrentRow.Tag;
             // The dialog works on geometries from a clone. If it is cancelled, the part in the row
             // is left untouched.
-            dlg.Geometries = p1.Clone().Geometries;
-            dlg.Size = new SizeF((float)p1.Width, (float)p1.Height);
+            dlg.Geometries = prt.Clone().Geometries;
+            dlg.Size = new SizeF((float)prt.Width, (float)prt.Height);
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
                 // Types is 1 when the dialog returned geometry and 0 when it returned none, in
                 // which case Geometries is set to null.
-                p1.Types = (ushort)(dlg.Geometries == null ? 0 : 1);
+                prt.Types = (ushort)(dlg.Geometries == null ? 0 : 1);
                 // A new list is built, so the part does not share the list object the dialog
                 // handed back.
-                p1.Geometries = p1.Types == 0 ? null : new List<Geometry>(dlg.Geometries);
-                p1.Bounds = RectangleF.Empty;
-                dtbParts.Rows[dtbParts.CurrentRow.Index].Tag = p1;
+                prt.Geometries = prt.Types == 0 ? null : new List<Geometry>(dlg.Geometries);
+                prt.Bounds = RectangleF.Empty;
+                dtbParts.Rows[dtbParts.CurrentRow.Index].Tag = prt;
 
                 // Cell 1 mirrors whether the part has a profile, and cells 2 and 3 take the part's
                 // bounds width and height.
-                dtbParts.Rows[dtbParts.CurrentRow.Index].Cells[1].Value = p1.Types == 1;
-                dtbParts.Rows[dtbParts.CurrentRow.Index].Cells[2].Value = p1.Bounds.Width;
-                dtbParts.Rows[dtbParts.CurrentRow.Index].Cells[3].Value = p1.Bounds.Height;
+                dtbParts.Rows[dtbParts.CurrentRow.Index].Cells[1].Value = prt.Types == 1;
+                dtbParts.Rows[dtbParts.CurrentRow.Index].Cells[2].Value = prt.Bounds.Width;
+                dtbParts.Rows[dtbParts.CurrentRow.Index].Cells[3].Value = prt.Bounds.Height;
                 ChangedP = true;
                 CommonSet.bdataChanged = true;
             }
@@ -846,25 +846,25 @@ namespace CyraDor
         private void btnEditS_Click(object sender, EventArgs e)
         {
             frmProfile dlg = new frmProfile();
-            Sheet p1 = new Sheet();
+            Sheet sht = new Sheet();
             // A pending cell edit is committed before the Sheet in the row's Tag is read.
             if (dtbSheets.CurrentCell.IsInEditMode)
                 dtbSheets.EndEdit();
-            p1 = (Sheet)dtbSheets.CurrentRow.Tag;
+            sht = (Sheet)dtbSheets.CurrentRow.Tag;
             // Working on a clone means a cancelled dialog leaves the sheet unchanged.
-            dlg.Geometries = p1.Clone().Geometries;
-            dlg.Size = new SizeF((float)p1.Width, (float)p1.Height);
+            dlg.Geometries = sht.Clone().Geometries;
+            dlg.Size = new SizeF((float)sht.Width, (float)sht.Height);
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
                 // A sheet with geometry gets Types 1, and one without gets 0 and null geometries.
-                p1.Types = (ushort)(dlg.Geometries == null ? 0 : 1);
-                p1.Geometries = p1.Types == 0 ? null : new List<Geometry>(dlg.Geometries);
-                p1.Bounds = RectangleF.Empty;
-                dtbSheets.Rows[dtbSheets.CurrentRow.Index].Tag = p1;
+                sht.Types = (ushort)(dlg.Geometries == null ? 0 : 1);
+                sht.Geometries = sht.Types == 0 ? null : new List<Geometry>(dlg.Geometries);
+                sht.Bounds = RectangleF.Empty;
+                dtbSheets.Rows[dtbSheets.CurrentRow.Index].Tag = sht;
 
-                dtbSheets.Rows[dtbSheets.CurrentRow.Index].Cells[1].Value = p1.Types == 1;
-                dtbSheets.Rows[dtbSheets.CurrentRow.Index].Cells[2].Value = p1.Bounds.Width;
-                dtbSheets.Rows[dtbSheets.CurrentRow.Index].Cells[3].Value = p1.Bounds.Height;
+                dtbSheets.Rows[dtbSheets.CurrentRow.Index].Cells[1].Value = sht.Types == 1;
+                dtbSheets.Rows[dtbSheets.CurrentRow.Index].Cells[2].Value = sht.Bounds.Width;
+                dtbSheets.Rows[dtbSheets.CurrentRow.Index].Cells[3].Value = sht.Bounds.Height;
                 ChangedS = true;
                 CommonSet.bdataChanged = true;
             }
