@@ -104,11 +104,11 @@ namespace CyraDor
 						if (tNode.Nodes.Count == 0 || !tNode.Nodes.Contains(new TreeNode(
 							  "Id: " + box.ID + " Nest: " + nRectNesting)))
 						{
-							TreeNode tNode2 = new TreeNode(
+							TreeNode tPartNode = new TreeNode(
 								"Id: " + box.ID + " Nest: " + nRectNesting);
-							tNode2.NodeFont = new Font(this.treResults.Font, FontStyle.Bold);
-							tNode2.ForeColor = CommonSet.GetColor(box.ID - 1);
-							tNode.Nodes.Add(tNode2);
+							tPartNode.NodeFont = new Font(this.treResults.Font, FontStyle.Bold);
+							tPartNode.ForeColor = CommonSet.GetColor(box.ID - 1);
+							tNode.Nodes.Add(tPartNode);
 							nListNestedId.Add(box.ID);
 						}
 
