@@ -687,16 +687,16 @@ namespace CyraDor
             // flipped, so a second double click on the header clears the whole column.
             if (dtbParts.Columns[e.ColumnIndex].CellType.Name == "DataGridViewCheckBoxCell")
             {
-                bool b = true;
+                bool bAllSame = true;
                 foreach (DataGridViewRow row in dtbParts.Rows)
                 {
-                    b = Convert.ToBoolean(row.Cells[e.ColumnIndex].Value) == Convert.ToBoolean(val);
-                    if (!b)
+                    bAllSame = Convert.ToBoolean(row.Cells[e.ColumnIndex].Value) == Convert.ToBoolean(val);
+                    if (!bAllSame)
                     {
                         break;
                     }
                 }
-                if (b)
+                if (bAllSame)
                 {
                     val = !Convert.ToBoolean(val);
                 }
