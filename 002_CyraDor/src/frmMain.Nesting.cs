@@ -76,16 +76,16 @@ namespace CyraDor
 						this.dtbSheets.Rows[result.ID_Sheet - 1].Cells["colNumStock"].Value = nSheet;
 					}
 
-					// nMaxId holds the previous box ID. It is used together with nListNestedId so
+					// nLastId holds the previous box ID. It is used together with nListNestedId so
 					// each part ID gets one summary child per placement, even when boxes of the
 					// same part are read in sequence.
-					int nMaxId = 0;
+					int nLastId = 0;
 					for (int r = 0; r < result.NumPlaces; r++)
 					{
 						int nRectNesting = 0;
 						NestBox box = new NestBox();
 						if (!CommonSet.mNestingEOM.ReadPartInResult(p, r, ref box)) continue;
-						if (nListNestedId.Contains(box.ID) || box.ID == nMaxId) continue;
+						if (nListNestedId.Contains(box.ID) || box.ID == nLastId) continue;
 
 						// Part IDs are also row index + 1. A value of -1 asks for the total across
 						// all placements, which fills the grid column; the call below with p gets
@@ -112,14 +112,14 @@ namespace CyraDor
 							nListNestedId.Add(box.ID);
 						}
 
-						nMaxId = box.ID;
+						nLastId = box.ID;
 					}
 
 					// In placement-position mode, the per-box list is wrapped between two "<-"
 					// marker nodes, after the summary nodes and before the Place and Size lines.
 					if(btnPlacePos.Checked)
 					{
-						nMaxId = 0;
+						nLastId = 0;
 						int idx = 1;
 						tNode.Nodes.Add(@"<-");
 						for (int r = 0; r < result.NumPlaces; r++)
