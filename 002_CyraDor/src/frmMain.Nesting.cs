@@ -169,7 +169,7 @@ namespace CyraDor
 
 					this.lblInfo.Text = "";
 					// ModeCompute 0 is shown as "Pro"; any other value is shown as "Full".
-					this.lblInfo.Text += "Mode Search: " + (CommonSet.mNestingEOM.ModeCompute == (short)0 ? "Pro" : "Full");
+					this.lblInfo.Text += "Mode Search: " + (CommonSet.mNestingEOM.ModeCompute == 0 ? "Pro" : "Full");
 					this.lblInfo.Text += "  Time: " + CommonSet.TotalTime.ToString("N2") + " sec. ";
 					this.lblInfo.Text += " Used Sheets:  " + CommonSet.mNestingEOM.ReadNumResult(-1).ToString() + " ";
 					this.lblInfo.Text += " Total Pieces Nested:  " + CommonSet.mNestingEOM.ReadNumPartInResult(-1, 0).ToString() + " ";
@@ -305,7 +305,7 @@ namespace CyraDor
 				else
 				{
 					CadSplashScreen.Status = "Compute in progress ...";
-					nstError = CommonSet.mNestingEOM.Compute((int)mode, false, this.smiStepBySTep.Checked);
+					nstError = CommonSet.mNestingEOM.Compute(mode, false, this.smiStepBySTep.Checked);
 				}
 				CadSplashScreen.Progress = 100;
 				Thread.Sleep(500);
@@ -485,8 +485,8 @@ namespace CyraDor
 
 				this.ApplyScale(ref pnt);
 
-				pnt.X += (float)((float) CommonSet.picOffset * 0.5 + CommonSet.sizeRule);
-				pnt.Y = this.picNesting.Height - (float)((float) CommonSet.picOffset * 0.5) - pnt.Y;
+				pnt.X += (float)(CommonSet.picOffset * 0.5 + CommonSet.sizeRule);
+				pnt.Y = this.picNesting.Height - (float)(CommonSet.picOffset * 0.5) - pnt.Y;
 			}
 			else
 			{

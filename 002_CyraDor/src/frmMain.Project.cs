@@ -191,7 +191,7 @@ namespace CyraDor
                 //
                 CommonSet.mNestingEOM.Progres += new NestingOEM.Nesting.ProgresDelegate(MNestingEOM_Progres);
                 //
-                CommonSet.mNestingEOM.IniSettings((int)CommonSet.Unit, true, false);         // Impostazione dell'unità di misura
+                CommonSet.mNestingEOM.IniSettings(CommonSet.Unit, true, false);         // Impostazione dell'unità di misura
                 //                
                 CommonSet.mNestingEOM.DirectoryTemp = Application.StartupPath;
                 //

@@ -174,14 +174,14 @@ namespace CyraDor
                         {
                             // The bounding box is gathered in model coordinates, before the
                             // conversion to screen space below.
-                            minPoint.X = (float)Math.Min(minPoint.X, pOne.X);
-                            minPoint.Y = (float)Math.Min(minPoint.Y, pOne.Y);
-                            maxPoint.X = (float)Math.Max(maxPoint.X, pOne.X);
-                            maxPoint.Y = (float)Math.Max(maxPoint.Y, pOne.Y);
-                            minPoint.X = (float)Math.Min(minPoint.X, pTwo.X);
-                            minPoint.Y = (float)Math.Min(minPoint.Y, pTwo.Y);
-                            maxPoint.X = (float)Math.Max(maxPoint.X, pTwo.X);
-                            maxPoint.Y = (float)Math.Max(maxPoint.Y, pTwo.Y);
+                            minPoint.X = Math.Min(minPoint.X, pOne.X);
+                            minPoint.Y = Math.Min(minPoint.Y, pOne.Y);
+                            maxPoint.X = Math.Max(maxPoint.X, pOne.X);
+                            maxPoint.Y = Math.Max(maxPoint.Y, pOne.Y);
+                            minPoint.X = Math.Min(minPoint.X, pTwo.X);
+                            minPoint.Y = Math.Min(minPoint.Y, pTwo.Y);
+                            maxPoint.X = Math.Max(maxPoint.X, pTwo.X);
+                            maxPoint.Y = Math.Max(maxPoint.Y, pTwo.Y);
                             pOne = ToPlaneXY(pOne.X, pOne.Y, false);
                             pTwo = ToPlaneXY(pTwo.X, pTwo.Y, false);
                             pathInR.AddLine(pOne, pTwo);
@@ -201,10 +201,10 @@ namespace CyraDor
                                 {
                                     pTwo = new PointF((float)pArray[ptID, 0], (float)pArray[ptID, 1]);
                                     pOne = ToPlaneXY(pOne.X, pOne.Y, false);
-                                    minPoint.X = (float)Math.Min(minPoint.X, pTwo.X);
-                                    minPoint.Y = (float)Math.Min(minPoint.Y, pTwo.Y);
-                                    maxPoint.X = (float)Math.Max(maxPoint.X, pTwo.X);
-                                    maxPoint.Y = (float)Math.Max(maxPoint.Y, pTwo.Y);
+                                    minPoint.X = Math.Min(minPoint.X, pTwo.X);
+                                    minPoint.Y = Math.Min(minPoint.Y, pTwo.Y);
+                                    maxPoint.X = Math.Max(maxPoint.X, pTwo.X);
+                                    maxPoint.Y = Math.Max(maxPoint.Y, pTwo.Y);
                                     pTwo = ToPlaneXY((float)pArray[ptID, 0], (float)pArray[ptID, 1], false);
                                     pathInR.AddLine(pOne, pTwo);
                                     pOne = new PointF((float)pArray[ptID, 0], (float)pArray[ptID, 1]);
@@ -212,14 +212,14 @@ namespace CyraDor
                             }
                             else
                             {
-                                minPoint.X = (float)Math.Min(minPoint.X, pOne.X);
-                                minPoint.Y = (float)Math.Min(minPoint.Y, pOne.Y);
-                                maxPoint.X = (float)Math.Max(maxPoint.X, pOne.X);
-                                maxPoint.Y = (float)Math.Max(maxPoint.Y, pOne.Y);
-                                minPoint.X = (float)Math.Min(minPoint.X, pTwo.X);
-                                minPoint.Y = (float)Math.Min(minPoint.Y, pTwo.Y);
-                                maxPoint.X = (float)Math.Max(maxPoint.X, pTwo.X);
-                                maxPoint.Y = (float)Math.Max(maxPoint.Y, pTwo.Y);
+                                minPoint.X = Math.Min(minPoint.X, pOne.X);
+                                minPoint.Y = Math.Min(minPoint.Y, pOne.Y);
+                                maxPoint.X = Math.Max(maxPoint.X, pOne.X);
+                                maxPoint.Y = Math.Max(maxPoint.Y, pOne.Y);
+                                minPoint.X = Math.Min(minPoint.X, pTwo.X);
+                                minPoint.Y = Math.Min(minPoint.Y, pTwo.Y);
+                                maxPoint.X = Math.Max(maxPoint.X, pTwo.X);
+                                maxPoint.Y = Math.Max(maxPoint.Y, pTwo.Y);
                                 pOne = ToPlaneXY(pOne.X, pOne.Y, false);
                                 pTwo = ToPlaneXY(pTwo.X, pTwo.Y, false);
                                 pathInR.AddLine(pOne, pTwo);
@@ -372,7 +372,7 @@ namespace CyraDor
                     // The label size follows the zoom but stops growing beyond twice the base
                     // size, so numbers on small parts stay readable without covering them when
                     // zoomed in.
-                    using (Font f = new Font(this.Font.FontFamily, efFontSize * (float)Math.Min(scale, 2), GraphicsUnit.Pixel))
+                    using (Font f = new Font(this.Font.FontFamily, efFontSize * Math.Min(scale, 2), GraphicsUnit.Pixel))
                     {
                         gfx.DrawString(shownumber.ToString(), f, sb, rotateP, sf);
                     }
