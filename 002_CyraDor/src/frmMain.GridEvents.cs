@@ -396,8 +396,7 @@ namespace CyraDor
         /// </summary>
         private void dtbParts_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
         {
-            Color c = CommonSet.GetColor(e.RowIndex);
-            Part newPart = new Part(dtbParts.Rows[e.RowIndex], c);
+            Part newPart = new Part(dtbParts.Rows[e.RowIndex], CommonSet.GetColor(e.RowIndex));
             if (CommonSet.bIsCopy)
             {
                 Part oldPart = (Part)dtbParts.Rows[e.RowIndex - 1].Tag;

@@ -72,8 +72,7 @@ namespace CyraDor
 					{
 						// The count is taken per sheet ID across the whole result, not per
 						// placement, so repeated writes for the same sheet store the same value.
-						int nSheet = CommonSet.mNestingEOM.ReadNumResult(result.ID_Sheet);
-						this.dtbSheets.Rows[result.ID_Sheet - 1].Cells["colNumStock"].Value = nSheet;
+						this.dtbSheets.Rows[result.ID_Sheet - 1].Cells["colNumStock"].Value = CommonSet.mNestingEOM.ReadNumResult(result.ID_Sheet);
 					}
 
 					// nLastId holds the previous box ID. It is used together with nListNestedId so

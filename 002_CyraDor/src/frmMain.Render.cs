@@ -593,8 +593,7 @@ namespace CyraDor
                 grf.DrawLine(Pens.Black, new PointF(verStart + (float)(CommonSet.picOffset * 0.5 + CommonSet.sizeRule), CommonSet.sizeRule),
                 new PointF(verStart + (float)(CommonSet.picOffset * 0.5 + CommonSet.sizeRule),
                            CommonSet.sizeRule * 0.6f));
-                string strMeassure = ((++nub) * factor).ToString();
-                grf.DrawString(strMeassure, this.Font,
+                grf.DrawString(((++nub) * factor).ToString(), this.Font,
                               Brushes.Black,
                 new PointF(verStart + (float)(CommonSet.picOffset * 0.5 + CommonSet.sizeRule),
                           CommonSet.sizeRule * 0.1f));
@@ -635,8 +634,7 @@ namespace CyraDor
                 grf.RotateTransform(-90);
                 // Labels on the vertical ruler count upward from the bottom, so the step count is
                 // negated to show positive values above the origin.
-                string strMeassure = ((++numb) * -factor).ToString();
-                grf.DrawString(strMeassure, this.Font,
+                grf.DrawString(((++numb) * -factor).ToString(), this.Font,
                                Brushes.Black,
                                new PointF(0, 0));
                 grf.TranslateTransform(-CommonSet.sizeRule * 0.1f, -(horvar - (float)(CommonSet.picOffset * 0.5)));
@@ -670,8 +668,7 @@ namespace CyraDor
                 double curY = (height - (pCurr.Y - deltaY)) * CommonSet.aspectXY / scale;
                 curY -= CommonSet.picOffset * 0.5 * CommonSet.aspectXY / scale;
 
-                string strCoordinate = "X:" + curX.ToString("0.00") + "  Y:" + curY.ToString("0.00");
-                this.tCoordinate.Text = strCoordinate;
+                this.tCoordinate.Text = "X:" + curX.ToString("0.00") + "  Y:" + curY.ToString("0.00");
             }
             navy.Dispose();
         }
