@@ -6,6 +6,7 @@ namespace CyraDor
     using System.Drawing.Imaging;
     using System.Windows.Forms;
     using NordeLia;
+    using RalneVo.CadGeos;
     using RalneVo.CadGeos.v2;
 
     /// <summary>
@@ -462,9 +463,9 @@ namespace CyraDor
             {
                 // In inch mode, all spacings are divided by 25.4 to convert from millimetres to
                 // inches.
-                space_mm = space_mm / 25.4f;
-                space_inch = space_inch / 25.4f;
-                unit = unit / 25.4f;
+                space_mm = space_mm / (float)MyMath.InchMM;
+                space_inch = space_inch / (float)MyMath.InchMM;
+                unit = unit / (float)MyMath.InchMM;
             }
             // unit now means screen pixels per model unit at scale 1. For example, with aspectXY
             // 2, 50 mm spacing becomes 25 px at scale 1.
@@ -536,8 +537,8 @@ namespace CyraDor
             float space_inch = 50.0f;
             if (CommonSet.Unit == 1) //inch
             {
-                space_inch = space_inch / 25.4f;
-                space_mm = space_mm / 25.4f;
+                space_inch = space_inch / (float)MyMath.InchMM;
+                space_mm = space_mm / (float)MyMath.InchMM;
             }
             // space_mm becomes the screen pixels per model unit at scale 1.
             space_mm = space_mm / (float)CommonSet.aspectXY;
