@@ -78,7 +78,7 @@ namespace CyraDor
                 NestingOEM.NestSheet nssh = new NestingOEM.NestSheet();
                 NestingOEM.NestSize nssz = new NestingOEM.NestSize();
                 //
-                if (CommonSet.mNestingEOM.ReadSheet(plce.ID_Sheet, ref nssh, ref nssz) != 0)
+                if (CommonSet.mNestingEOM.ReadSheet(plce.ID_Sheet, ref nssh, ref nssz) != NestingOEM.NestErrors.ErrorNone)
                     return;
                 /////////////
                 Graphics g = e.Graphics;
