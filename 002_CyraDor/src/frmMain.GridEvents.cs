@@ -396,8 +396,7 @@ namespace CyraDor
         /// </summary>
         private void dtbParts_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
         {
-            Color c = CommonSet.GetColor(e.RowIndex);
-            Part newPart = new Part(dtbParts.Rows[e.RowIndex], c);
+            Part newPart = new Part(dtbParts.Rows[e.RowIndex], CommonSet.GetColor(e.RowIndex));
             if (CommonSet.bIsCopy)
             {
                 Part oldPart = (Part)dtbParts.Rows[e.RowIndex - 1].Tag;
@@ -687,16 +686,16 @@ namespace CyraDor
             // flipped, so a second double click on the header clears the whole column.
             if (dtbParts.Columns[e.ColumnIndex].CellType.Name == "DataGridViewCheckBoxCell")
             {
-                bool b = true;
+                bool bAllSame = true;
                 foreach (DataGridViewRow row in dtbParts.Rows)
                 {
-                    b = Convert.ToBoolean(row.Cells[e.ColumnIndex].Value) == Convert.ToBoolean(val);
-                    if (!b)
+                    bAllSame = Convert.ToBoolean(row.Cells[e.ColumnIndex].Value) == Convert.ToBoolean(val);
+                    if (!bAllSame)
                     {
                         break;
                     }
                 }
-                if (b)
+                if (bAllSame)
                 {
                     val = !Convert.ToBoolean(val);
                 }

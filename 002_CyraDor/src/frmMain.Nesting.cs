@@ -72,20 +72,19 @@ namespace CyraDor
 					{
 						// The count is taken per sheet ID across the whole result, not per
 						// placement, so repeated writes for the same sheet store the same value.
-						int nSheet = CommonSet.mNestingEOM.ReadNumResult(result.ID_Sheet);
-						this.dtbSheets.Rows[result.ID_Sheet - 1].Cells["colNumStock"].Value = nSheet;
+						this.dtbSheets.Rows[result.ID_Sheet - 1].Cells["colNumStock"].Value = CommonSet.mNestingEOM.ReadNumResult(result.ID_Sheet);
 					}
 
-					// nMaxId holds the previous box ID. It is used together with nListNestedId so
+					// nLastId holds the previous box ID. It is used together with nListNestedId so
 					// each part ID gets one summary child per placement, even when boxes of the
 					// same part are read in sequence.
-					int nMaxId = 0;
+					int nLastId = 0;
 					for (int r = 0; r < result.NumPlaces; r++)
 					{
 						int nRectNesting = 0;
 						NestBox box = new NestBox();
 						if (!CommonSet.mNestingEOM.ReadPartInResult(p, r, ref box)) continue;
-						if (nListNestedId.Contains(box.ID) || box.ID == nMaxId) continue;
+						if (nListNestedId.Contains(box.ID) || box.ID == nLastId) continue;
 
 						// Part IDs are also row index + 1. A value of -1 asks for the total across
 						// all placements, which fills the grid column; the call below with p gets
@@ -104,22 +103,22 @@ namespace CyraDor
 						if (tNode.Nodes.Count == 0 || !tNode.Nodes.Contains(new TreeNode(
 							  "Id: " + box.ID + " Nest: " + nRectNesting)))
 						{
-							TreeNode tNode2 = new TreeNode(
+							TreeNode tPartNode = new TreeNode(
 								"Id: " + box.ID + " Nest: " + nRectNesting);
-							tNode2.NodeFont = new Font(this.treResults.Font, FontStyle.Bold);
-							tNode2.ForeColor = CommonSet.GetColor(box.ID - 1);
-							tNode.Nodes.Add(tNode2);
+							tPartNode.NodeFont = new Font(this.treResults.Font, FontStyle.Bold);
+							tPartNode.ForeColor = CommonSet.GetColor(box.ID - 1);
+							tNode.Nodes.Add(tPartNode);
 							nListNestedId.Add(box.ID);
 						}
 
-						nMaxId = box.ID;
+						nLastId = box.ID;
 					}
 
 					// In placement-position mode, the per-box list is wrapped between two "<-"
 					// marker nodes, after the summary nodes and before the Place and Size lines.
 					if(btnPlacePos.Checked)
 					{
-						nMaxId = 0;
+						nLastId = 0;
 						int idx = 1;
 						tNode.Nodes.Add(@"<-");
 						for (int r = 0; r < result.NumPlaces; r++)
@@ -169,7 +168,7 @@ namespace CyraDor
 
 					this.lblInfo.Text = "";
 					// ModeCompute 0 is shown as "Pro"; any other value is shown as "Full".
-					this.lblInfo.Text += "Mode Search: " + (CommonSet.mNestingEOM.ModeCompute == (short)0 ? "Pro" : "Full");
+					this.lblInfo.Text += "Mode Search: " + (CommonSet.mNestingEOM.ModeCompute == 0 ? "Pro" : "Full");
 					this.lblInfo.Text += "  Time: " + CommonSet.TotalTime.ToString("N2") + " sec. ";
 					this.lblInfo.Text += " Used Sheets:  " + CommonSet.mNestingEOM.ReadNumResult(-1).ToString() + " ";
 					this.lblInfo.Text += " Total Pieces Nested:  " + CommonSet.mNestingEOM.ReadNumPartInResult(-1, 0).ToString() + " ";
@@ -305,7 +304,7 @@ namespace CyraDor
 				else
 				{
 					CadSplashScreen.Status = "Compute in progress ...";
-					nstError = CommonSet.mNestingEOM.Compute((int)mode, false, this.smiStepBySTep.Checked);
+					nstError = CommonSet.mNestingEOM.Compute(mode, false, this.smiStepBySTep.Checked);
 				}
 				CadSplashScreen.Progress = 100;
 				Thread.Sleep(500);
@@ -485,8 +484,8 @@ namespace CyraDor
 
 				this.ApplyScale(ref pnt);
 
-				pnt.X += (float)((float) CommonSet.picOffset * 0.5 + CommonSet.sizeRule);
-				pnt.Y = this.picNesting.Height - (float)((float) CommonSet.picOffset * 0.5) - pnt.Y;
+				pnt.X += (float)(CommonSet.picOffset * 0.5 + CommonSet.sizeRule);
+				pnt.Y = this.picNesting.Height - (float)(CommonSet.picOffset * 0.5) - pnt.Y;
 			}
 			else
 			{

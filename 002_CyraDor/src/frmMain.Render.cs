@@ -6,6 +6,7 @@ namespace CyraDor
     using System.Drawing.Imaging;
     using System.Windows.Forms;
     using NordeLia;
+    using RalneVo.CadGeos;
     using RalneVo.CadGeos.v2;
 
     /// <summary>
@@ -19,7 +20,7 @@ namespace CyraDor
         {
             NestSheet nesSheet = new NestSheet();
             NestSize nesSize = new NestSize();
-            bool sheetNoAvailable = false;
+            bool sheetGeoAvailable = false;
             // Only a sheet the library reports can be drawn; on any other result nothing is
             // painted and the scale factors keep their previous values.
             if (CommonSet.mNestingEOM.ReadSheet(sheetID, ref nesSheet, ref nesSize) == NestErrors.ErrorNone)
@@ -51,7 +52,7 @@ namespace CyraDor
                 {
                     // This is set as soon as any plate geometry exists, so the plain rectangle
                     // below is drawn only when the plate has no contours.
-                    sheetNoAvailable = true;
+                    sheetGeoAvailable = true;
                     GraphicsPath path = new GraphicsPath();
                     pOne = new PointF((float)nestGeo.X, (float)nestGeo.Y);
                     NestGeometry nestGeoInR = new NestGeometry();
@@ -115,7 +116,7 @@ namespace CyraDor
                     contourID++;
                     entityID = 0;
                 }
-                if (!sheetNoAvailable)
+                if (!sheetGeoAvailable)
                 {
                     // Without plate geometry the sheet falls back to its size rectangle. Only
                     // three sides are added here; CloseAllFigures below adds the fourth.
@@ -145,8 +146,8 @@ namespace CyraDor
         /// </summary>
         private void RenderPart(Graphics gfx, int indexP, int shownumber = -1, double x = double.NaN, double y = double.NaN, double a = double.NaN)
         {
-            int entityID = 0;
             int contourID = 0;
+            int entityID = 0;
             NestGeometry nestGeo = new NestGeometry();
             PointF minPoint = new PointF(float.MaxValue, float.MaxValue);
             PointF maxPoint = new PointF(float.MinValue, float.MinValue);
@@ -162,26 +163,26 @@ namespace CyraDor
                 // The first argument selects the contour. The second selects the entity within it,
                 // and it is reset to 0 here for the start point. The inner loop pre-increments it
                 // to read the following entities.
-                while (CommonSet.mNestingEOM.ReadGeoInResult(entityID, contourID = 0, ref nestGeo))
+                while (CommonSet.mNestingEOM.ReadGeoInResult(contourID, entityID = 0, ref nestGeo))
                 {
                     GraphicsPath pathInR = new GraphicsPath();
                     pOne = new PointF((float)nestGeo.X, (float)nestGeo.Y);
                     NestGeometry nestGeoInR = new NestGeometry();
-                    while (CommonSet.mNestingEOM.ReadGeoInResult(entityID, ++contourID, ref nestGeoInR))
+                    while (CommonSet.mNestingEOM.ReadGeoInResult(contourID, ++entityID, ref nestGeoInR))
                     {
                         pTwo = new PointF((float)nestGeoInR.X, (float)nestGeoInR.Y);
                         if (nestGeoInR.Type == 1)
                         {
                             // The bounding box is gathered in model coordinates, before the
                             // conversion to screen space below.
-                            minPoint.X = (float)Math.Min(minPoint.X, pOne.X);
-                            minPoint.Y = (float)Math.Min(minPoint.Y, pOne.Y);
-                            maxPoint.X = (float)Math.Max(maxPoint.X, pOne.X);
-                            maxPoint.Y = (float)Math.Max(maxPoint.Y, pOne.Y);
-                            minPoint.X = (float)Math.Min(minPoint.X, pTwo.X);
-                            minPoint.Y = (float)Math.Min(minPoint.Y, pTwo.Y);
-                            maxPoint.X = (float)Math.Max(maxPoint.X, pTwo.X);
-                            maxPoint.Y = (float)Math.Max(maxPoint.Y, pTwo.Y);
+                            minPoint.X = Math.Min(minPoint.X, pOne.X);
+                            minPoint.Y = Math.Min(minPoint.Y, pOne.Y);
+                            maxPoint.X = Math.Max(maxPoint.X, pOne.X);
+                            maxPoint.Y = Math.Max(maxPoint.Y, pOne.Y);
+                            minPoint.X = Math.Min(minPoint.X, pTwo.X);
+                            minPoint.Y = Math.Min(minPoint.Y, pTwo.Y);
+                            maxPoint.X = Math.Max(maxPoint.X, pTwo.X);
+                            maxPoint.Y = Math.Max(maxPoint.Y, pTwo.Y);
                             pOne = ToPlaneXY(pOne.X, pOne.Y, false);
                             pTwo = ToPlaneXY(pTwo.X, pTwo.Y, false);
                             pathInR.AddLine(pOne, pTwo);
@@ -201,10 +202,10 @@ namespace CyraDor
                                 {
                                     pTwo = new PointF((float)pArray[ptID, 0], (float)pArray[ptID, 1]);
                                     pOne = ToPlaneXY(pOne.X, pOne.Y, false);
-                                    minPoint.X = (float)Math.Min(minPoint.X, pTwo.X);
-                                    minPoint.Y = (float)Math.Min(minPoint.Y, pTwo.Y);
-                                    maxPoint.X = (float)Math.Max(maxPoint.X, pTwo.X);
-                                    maxPoint.Y = (float)Math.Max(maxPoint.Y, pTwo.Y);
+                                    minPoint.X = Math.Min(minPoint.X, pTwo.X);
+                                    minPoint.Y = Math.Min(minPoint.Y, pTwo.Y);
+                                    maxPoint.X = Math.Max(maxPoint.X, pTwo.X);
+                                    maxPoint.Y = Math.Max(maxPoint.Y, pTwo.Y);
                                     pTwo = ToPlaneXY((float)pArray[ptID, 0], (float)pArray[ptID, 1], false);
                                     pathInR.AddLine(pOne, pTwo);
                                     pOne = new PointF((float)pArray[ptID, 0], (float)pArray[ptID, 1]);
@@ -212,14 +213,14 @@ namespace CyraDor
                             }
                             else
                             {
-                                minPoint.X = (float)Math.Min(minPoint.X, pOne.X);
-                                minPoint.Y = (float)Math.Min(minPoint.Y, pOne.Y);
-                                maxPoint.X = (float)Math.Max(maxPoint.X, pOne.X);
-                                maxPoint.Y = (float)Math.Max(maxPoint.Y, pOne.Y);
-                                minPoint.X = (float)Math.Min(minPoint.X, pTwo.X);
-                                minPoint.Y = (float)Math.Min(minPoint.Y, pTwo.Y);
-                                maxPoint.X = (float)Math.Max(maxPoint.X, pTwo.X);
-                                maxPoint.Y = (float)Math.Max(maxPoint.Y, pTwo.Y);
+                                minPoint.X = Math.Min(minPoint.X, pOne.X);
+                                minPoint.Y = Math.Min(minPoint.Y, pOne.Y);
+                                maxPoint.X = Math.Max(maxPoint.X, pOne.X);
+                                maxPoint.Y = Math.Max(maxPoint.Y, pOne.Y);
+                                minPoint.X = Math.Min(minPoint.X, pTwo.X);
+                                minPoint.Y = Math.Min(minPoint.Y, pTwo.Y);
+                                maxPoint.X = Math.Max(maxPoint.X, pTwo.X);
+                                maxPoint.Y = Math.Max(maxPoint.Y, pTwo.Y);
                                 pOne = ToPlaneXY(pOne.X, pOne.Y, false);
                                 pTwo = ToPlaneXY(pTwo.X, pTwo.Y, false);
                                 pathInR.AddLine(pOne, pTwo);
@@ -230,7 +231,7 @@ namespace CyraDor
                     }
                     path.AddPath(pathInR, false);
                     pathInR.Dispose();
-                    entityID++;
+                    contourID++;
 
                 }
                 // Closing every figure gives filled regions, so IsVisible below can test whether a
@@ -372,7 +373,7 @@ namespace CyraDor
                     // The label size follows the zoom but stops growing beyond twice the base
                     // size, so numbers on small parts stay readable without covering them when
                     // zoomed in.
-                    using (Font f = new Font(this.Font.FontFamily, efFontSize * (float)Math.Min(scale, 2), GraphicsUnit.Pixel))
+                    using (Font f = new Font(this.Font.FontFamily, efFontSize * Math.Min(scale, 2), GraphicsUnit.Pixel))
                     {
                         gfx.DrawString(shownumber.ToString(), f, sb, rotateP, sf);
                     }
@@ -462,9 +463,9 @@ namespace CyraDor
             {
                 // In inch mode, all spacings are divided by 25.4 to convert from millimetres to
                 // inches.
-                space_mm = space_mm / 25.4f;
-                space_inch = space_inch / 25.4f;
-                unit = unit / 25.4f;
+                space_mm = space_mm / (float)MyMath.InchMM;
+                space_inch = space_inch / (float)MyMath.InchMM;
+                unit = unit / (float)MyMath.InchMM;
             }
             // unit now means screen pixels per model unit at scale 1. For example, with aspectXY
             // 2, 50 mm spacing becomes 25 px at scale 1.
@@ -536,8 +537,8 @@ namespace CyraDor
             float space_inch = 50.0f;
             if (CommonSet.Unit == 1) //inch
             {
-                space_inch = space_inch / 25.4f;
-                space_mm = space_mm / 25.4f;
+                space_inch = space_inch / (float)MyMath.InchMM;
+                space_mm = space_mm / (float)MyMath.InchMM;
             }
             // space_mm becomes the screen pixels per model unit at scale 1.
             space_mm = space_mm / (float)CommonSet.aspectXY;
@@ -593,8 +594,7 @@ namespace CyraDor
                 grf.DrawLine(Pens.Black, new PointF(verStart + (float)(CommonSet.picOffset * 0.5 + CommonSet.sizeRule), CommonSet.sizeRule),
                 new PointF(verStart + (float)(CommonSet.picOffset * 0.5 + CommonSet.sizeRule),
                            CommonSet.sizeRule * 0.6f));
-                string strMeassure = ((++nub) * factor).ToString();
-                grf.DrawString(strMeassure, this.Font,
+                grf.DrawString(((++nub) * factor).ToString(), this.Font,
                               Brushes.Black,
                 new PointF(verStart + (float)(CommonSet.picOffset * 0.5 + CommonSet.sizeRule),
                           CommonSet.sizeRule * 0.1f));
@@ -635,8 +635,7 @@ namespace CyraDor
                 grf.RotateTransform(-90);
                 // Labels on the vertical ruler count upward from the bottom, so the step count is
                 // negated to show positive values above the origin.
-                string strMeassure = ((++numb) * -factor).ToString();
-                grf.DrawString(strMeassure, this.Font,
+                grf.DrawString(((++numb) * -factor).ToString(), this.Font,
                                Brushes.Black,
                                new PointF(0, 0));
                 grf.TranslateTransform(-CommonSet.sizeRule * 0.1f, -(horvar - (float)(CommonSet.picOffset * 0.5)));
@@ -670,8 +669,7 @@ namespace CyraDor
                 double curY = (height - (pCurr.Y - deltaY)) * CommonSet.aspectXY / scale;
                 curY -= CommonSet.picOffset * 0.5 * CommonSet.aspectXY / scale;
 
-                string strCoordinate = "X:" + curX.ToString("0.00") + "  Y:" + curY.ToString("0.00");
-                this.tCoordinate.Text = strCoordinate;
+                this.tCoordinate.Text = "X:" + curX.ToString("0.00") + "  Y:" + curY.ToString("0.00");
             }
             navy.Dispose();
         }
