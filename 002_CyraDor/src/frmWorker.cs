@@ -21,9 +21,9 @@ namespace CyraDor
         private string _StatusInfo;
         private int _ProgressInfo;
         private bool bIsLoad;
-        private bool bh;
-        private bool bi;
-        private UpdateForm bg;
+        private bool bPause;
+        private bool bCancel;
+        private UpdateForm _SplashUpdateForm;
 
         private System.ComponentModel.IContainer components;
         private Button btnStop;
@@ -46,24 +46,24 @@ namespace CyraDor
             add
             {
                 UpdateForm num;
-                UpdateForm num2 = bg;
+                UpdateForm num2 = _SplashUpdateForm;
                 do
                 {
                     num = num2;
                     UpdateForm value2 = (UpdateForm)Delegate.Combine(num, value);
-                    num2 = System.Threading.Interlocked.CompareExchange(ref bg, value2, num);
+                    num2 = System.Threading.Interlocked.CompareExchange(ref _SplashUpdateForm, value2, num);
                 }
                 while (num2 != num);
             }
             remove
             {
                 UpdateForm num;
-                UpdateForm num2 = bg;
+                UpdateForm num2 = _SplashUpdateForm;
                 do
                 {
                     num = num2;
                     UpdateForm value2 = (UpdateForm)Delegate.Remove(num, value);
-                    num2 = System.Threading.Interlocked.CompareExchange(ref bg, value2, num);
+                    num2 = System.Threading.Interlocked.CompareExchange(ref _SplashUpdateForm, value2, num);
                 }
                 while (num2 != num);
             }
@@ -78,7 +78,7 @@ namespace CyraDor
             UpdateForm updateForm;
             // Copying to a local first means a concurrent unsubscribe cannot null the field
             // between read and call.
-            updateForm = bg;
+            updateForm = _SplashUpdateForm;
             updateForm();
         }
 
@@ -126,14 +126,14 @@ namespace CyraDor
 
         internal bool Pause
         {
-            get { return bh; }
-            set { bh = value; }
+            get { return bPause; }
+            set { bPause = value; }
         }
 
         internal bool Cancel
         {
-            get { return bi; }
-            set { bi = value; }
+            get { return bCancel; }
+            set { bCancel = value; }
         }
 
         #endregion
