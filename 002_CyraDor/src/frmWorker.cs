@@ -45,27 +45,27 @@ namespace CyraDor
         {
             add
             {
-                UpdateForm num;
-                UpdateForm num2 = _SplashUpdateForm;
+                UpdateForm expected;
+                UpdateForm current = _SplashUpdateForm;
                 do
                 {
-                    num = num2;
-                    UpdateForm value2 = (UpdateForm)Delegate.Combine(num, value);
-                    num2 = System.Threading.Interlocked.CompareExchange(ref _SplashUpdateForm, value2, num);
+                    expected = current;
+                    UpdateForm combined = (UpdateForm)Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref _SplashUpdateForm, combined, expected);
                 }
-                while (num2 != num);
+                while (current != expected);
             }
             remove
             {
-                UpdateForm num;
-                UpdateForm num2 = _SplashUpdateForm;
+                UpdateForm expected;
+                UpdateForm current = _SplashUpdateForm;
                 do
                 {
-                    num = num2;
-                    UpdateForm value2 = (UpdateForm)Delegate.Remove(num, value);
-                    num2 = System.Threading.Interlocked.CompareExchange(ref _SplashUpdateForm, value2, num);
+                    expected = current;
+                    UpdateForm remaining = (UpdateForm)Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref _SplashUpdateForm, remaining, expected);
                 }
-                while (num2 != num);
+                while (current != expected);
             }
         }
 
