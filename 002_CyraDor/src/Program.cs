@@ -44,8 +44,8 @@ namespace CyraDor
             {
                 try
                 {
-                    Exception e1 = (Exception)e.ExceptionObject;
-                    MessageBox.Show("Errore Interno: " + ex.Message + "\nProblema rilevato: " + e1.Message,
+                    Exception unhandled = (Exception)e.ExceptionObject;
+                    MessageBox.Show("Errore Interno: " + ex.Message + "\nProblema rilevato: " + unhandled.Message,
                         "CyraDor " + Application.ProductVersion + " Error Handling",
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Stop);

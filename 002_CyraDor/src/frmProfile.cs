@@ -333,16 +333,16 @@ namespace CyraDor
             // _geometries. Tree child k therefore matches _geometries[k+1].
             if (trvProfile.Nodes.Count == 0)
             {
-                var v = new Geometry { Items = new List<GeometryItem>() };
+                var master = new Geometry { Items = new List<GeometryItem>() };
 
                 if (_geometries == null)
                 {
                     _geometries = new List<Geometry>();
                 }
 
-                _geometries.Add(v);
+                _geometries.Add(master);
                 // Add master element
-                trvProfile.Nodes.Add(new TreeNode("Master") { Tag = v, ImageIndex = 0, SelectedImageIndex = 0 });
+                trvProfile.Nodes.Add(new TreeNode("Master") { Tag = master, ImageIndex = 0, SelectedImageIndex = 0 });
                 trvProfile.SelectedNode = trvProfile.Nodes[0];
             }
             else
@@ -794,13 +794,13 @@ namespace CyraDor
 
                     geometry.Items.Add(new GeometryItem { X = nestGeometry.X, Y = nestGeometry.Y });
 
-                    NestGeometry nestGeometry2 = default(NestGeometry);
+                    NestGeometry nestSegment = default(NestGeometry);
 
                     // The remaining columns are read until the engine returns false.
-                    while (CommonSet.mNestingEOM.ReadGeoInShape(row, ++col, ref nestGeometry2))
+                    while (CommonSet.mNestingEOM.ReadGeoInShape(row, ++col, ref nestSegment))
                     {
                         // Type above 1 marks an arc, and Type 3 marks a counter-clockwise arc.
-                        var item = new GeometryItem { X = nestGeometry2.X, Y = nestGeometry2.Y, IsArc = (nestGeometry2.Type > 1) ? (ushort)1 : (ushort)0, IsCCW = (nestGeometry2.Type == 3) ? (ushort)1 : (ushort)0, cX = nestGeometry2.Xc, cY = nestGeometry2.Yc };
+                        var item = new GeometryItem { X = nestSegment.X, Y = nestSegment.Y, IsArc = (nestSegment.Type > 1) ? (ushort)1 : (ushort)0, IsCCW = (nestSegment.Type == 3) ? (ushort)1 : (ushort)0, cX = nestSegment.Xc, cY = nestSegment.Yc };
                         geometry.Items.Add(item);
                     }
 
