@@ -63,7 +63,7 @@ namespace CyraDor {
 
                 if (Items[i].IsArc == 1) {
                     double[,] p = null;
-                    CAD_PNT2D centerPt = new CAD_PNT2D((double)Items[i].cX, (double)Items[i].cY);
+                    CAD_PNT2D centerPt = new CAD_PNT2D(Items[i].cX, Items[i].cY);
                     CAD_ARC3D crv = new CAD_ARC3D(new CAD_PNT3D(Items[i - 1].X, Items[i - 1].Y, 0), new CAD_PNT3D(Items[i].X, Items[i].Y, 0), centerPt, (short)(Items[i].IsCCW == 1 ? 1 : 0));
                     if (CadGeo.GeoLinearizeArc(crv, 1, 0.005, 0.001, ref p) == 1) {
                         for (int j = 2; j <= p.GetUpperBound(0); j++) {

@@ -172,7 +172,7 @@ namespace CyraDor {
 
                 if (geometry.Items[i].IsArc == 1) {
                     double[,] p = null;
-                    CAD_PNT2D centerPt = new CAD_PNT2D((double)geometry.Items[i].cX, (double)geometry.Items[i].cY);
+                    CAD_PNT2D centerPt = new CAD_PNT2D(geometry.Items[i].cX, geometry.Items[i].cY);
                     CAD_ARC3D crv = new CAD_ARC3D(new CAD_PNT3D(geometry.Items[i - 1].X, geometry.Items[i - 1].Y, 0), new CAD_PNT3D(geometry.Items[i].X, geometry.Items[i].Y, 0), centerPt, (short)(geometry.Items[i].IsCCW == 1 ? 1 : 0));
                     // If linearising fails, the arc's end point is dropped rather than added as a
                     // straight segment.

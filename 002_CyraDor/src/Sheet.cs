@@ -141,7 +141,7 @@ namespace CyraDor {
 
                 if (geometry.Items[i].IsArc == 1) {
                     double[,] p = null;
-                    CAD_PNT2D centerPt = new CAD_PNT2D((double)geometry.Items[i].cX, (double)geometry.Items[i].cY);
+                    CAD_PNT2D centerPt = new CAD_PNT2D(geometry.Items[i].cX, geometry.Items[i].cY);
                     CAD_ARC3D arc = new CAD_ARC3D(new CAD_PNT3D(geometry.Items[i - 1].X, geometry.Items[i - 1].Y, 0), new CAD_PNT3D(geometry.Items[i].X, geometry.Items[i].Y, 0), centerPt, (short)(geometry.Items[i].IsCCW == 1 ? 1 : 0));
                     // Arcs failing the 0.001 validity check are skipped entirely, so neither their
                     // end point nor any segment is added.
@@ -161,10 +161,10 @@ namespace CyraDor {
                 }
                 else {
                     pts.Add(pt1);
-                    min.X = (float)Math.Min(min.X, (float)geometry.Items[i].X);
-                    min.Y = (float)Math.Min(min.Y, (float)geometry.Items[i].Y);
-                    max.X = (float)Math.Max(max.X, (float)geometry.Items[i].X);
-                    max.Y = (float)Math.Max(max.Y, (float)geometry.Items[i].Y);
+                    min.X = Math.Min(min.X, (float)geometry.Items[i].X);
+                    min.Y = Math.Min(min.Y, (float)geometry.Items[i].Y);
+                    max.X = Math.Max(max.X, (float)geometry.Items[i].X);
+                    max.Y = Math.Max(max.Y, (float)geometry.Items[i].Y);
                 }
             }
 

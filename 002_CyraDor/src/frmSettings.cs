@@ -101,7 +101,7 @@ namespace CyraDor
                     this.nMarginOuter.Value = Convert.ToDecimal(CommonSet.mNestingEOM.MarginTop);
             }
             else
-                this.nMarginOuter.Value = Convert.ToDecimal((int)(0));
+                this.nMarginOuter.Value = Convert.ToDecimal(0);
 
             // Margins use the default range of 0 to 100. An out-of-range value falls back to 0.
             if (Convert.ToDecimal(CommonSet.mNestingEOM.MarginLeft) < this.nMarginLeft.Minimum)
@@ -141,18 +141,18 @@ namespace CyraDor
 
             // If Direction is neither 0 nor 1, both buttons end up unchecked. OK then treats that
             // as 1, because only Horizontal maps to 0.
-            this.rbHorizzontal.Checked = CommonSet.mNestingEOM.Direction == (int)(0);
-            this.rbVertical.Checked = CommonSet.mNestingEOM.Direction == (int)(1);
+            this.rbHorizzontal.Checked = CommonSet.mNestingEOM.Direction == 0;
+            this.rbVertical.Checked = CommonSet.mNestingEOM.Direction == 1;
             // A Corner value outside 0 to 3 leaves every corner unchecked. OK then writes 3, the
             // final branch of its chain.
-            this.rbCornerLL.Checked = CommonSet.mNestingEOM.Corner == (int)(0);
-            this.rbCornerUL.Checked = CommonSet.mNestingEOM.Corner == (int)(1);
-            this.rbCornerLR.Checked = CommonSet.mNestingEOM.Corner == (int)(2);
-            this.rbCornerUR.Checked = CommonSet.mNestingEOM.Corner == (int)(3);
+            this.rbCornerLL.Checked = CommonSet.mNestingEOM.Corner == 0;
+            this.rbCornerUL.Checked = CommonSet.mNestingEOM.Corner == 1;
+            this.rbCornerLR.Checked = CommonSet.mNestingEOM.Corner == 2;
+            this.rbCornerUR.Checked = CommonSet.mNestingEOM.Corner == 3;
 
             // Any PartSortMode other than 0 or 1 leaves both unchecked. OK then writes 1.
-            this.rbOrderByDecreaseArea.Checked = CommonSet.mNestingEOM.PartSortMode == (int)(0);
-            this.rbOrderByIncreaseArea.Checked = CommonSet.mNestingEOM.PartSortMode == (int)(1);
+            this.rbOrderByDecreaseArea.Checked = CommonSet.mNestingEOM.PartSortMode == 0;
+            this.rbOrderByIncreaseArea.Checked = CommonSet.mNestingEOM.PartSortMode == 1;
 
             // Range is 5.0 to 90.0. An out-of-range value falls back to 10.
             if (Convert.ToDecimal(CommonSet.mNestingEOM.StepAngle) < this.nStepAngle.Minimum)
@@ -227,9 +227,9 @@ namespace CyraDor
             this.bChangedCfg |= (!(CommonSet.mNestingEOM.MarginInner.Equals(Convert.ToDouble(this.nMarginInner.Value))));
             // These ternaries must match the ones used for the assignments below. If the two
             // disagree, bChangedCfg misreports whether the value changed.
-            this.bChangedCfg |= (!(CommonSet.mNestingEOM.Direction.Equals(Convert.ToInt16((this.rbHorizzontal.Checked ? (int)(0) : (int)(1))))));
-            this.bChangedCfg |= (!(CommonSet.mNestingEOM.Corner.Equals(Convert.ToInt16((this.rbCornerLL.Checked ? (int)(0) : (this.rbCornerUL.Checked ? (int)(1) : (this.rbCornerLR.Checked ? (int)(2) : (int)(3))))))));
-            this.bChangedCfg |= (!(CommonSet.mNestingEOM.PartSortMode.Equals(Convert.ToInt16((this.rbOrderByDecreaseArea.Checked ? (int)(0) : (int)(1))))));
+            this.bChangedCfg |= (!(CommonSet.mNestingEOM.Direction.Equals(Convert.ToInt16((this.rbHorizzontal.Checked ? 0 : 1)))));
+            this.bChangedCfg |= (!(CommonSet.mNestingEOM.Corner.Equals(Convert.ToInt16((this.rbCornerLL.Checked ? 0 : (this.rbCornerUL.Checked ? 1 : (this.rbCornerLR.Checked ? 2 : 3)))))));
+            this.bChangedCfg |= (!(CommonSet.mNestingEOM.PartSortMode.Equals(Convert.ToInt16((this.rbOrderByDecreaseArea.Checked ? 0 : 1)))));
             this.bChangedCfg |= (!(CommonSet.mNestingEOM.StepAngle.Equals(Convert.ToDouble(this.nStepAngle.Value))));
             this.bChangedCfg |= (!(CommonSet.mNestingEOM.PartInHole.Equals(this.cPartInHole.Checked)));
             this.bChangedCfg |= (!(CommonSet.mNestingEOM.PartInHoleMulti.Equals(this.cPartInHoleMulti.Checked)));
@@ -266,10 +266,10 @@ namespace CyraDor
             CommonSet.mNestingEOM.MarginBottom = Convert.ToDouble(this.nMarginBottom.Value);
             CommonSet.mNestingEOM.MarginTop = Convert.ToDouble(this.nMarginTop.Value);
             CommonSet.mNestingEOM.MarginInner = Convert.ToDouble(this.nMarginInner.Value);
-            CommonSet.mNestingEOM.Direction = Convert.ToInt16((this.rbHorizzontal.Checked ? (int)(0) : (int)(1)));
+            CommonSet.mNestingEOM.Direction = Convert.ToInt16((this.rbHorizzontal.Checked ? 0 : 1));
             // The checks run in order LL, UL, LR; if none of them is checked, the value is 3.
-            CommonSet.mNestingEOM.Corner = Convert.ToInt16((this.rbCornerLL.Checked ? (int)(0) : (this.rbCornerUL.Checked ? (int)(1) : (this.rbCornerLR.Checked ? (int)(2) : (int)(3)))));
-            CommonSet.mNestingEOM.PartSortMode = Convert.ToInt16((this.rbOrderByDecreaseArea.Checked ? (int)(0) : (int)(1)));
+            CommonSet.mNestingEOM.Corner = Convert.ToInt16((this.rbCornerLL.Checked ? 0 : (this.rbCornerUL.Checked ? 1 : (this.rbCornerLR.Checked ? 2 : 3))));
+            CommonSet.mNestingEOM.PartSortMode = Convert.ToInt16((this.rbOrderByDecreaseArea.Checked ? 0 : 1));
 
             CommonSet.mNestingEOM.StepAngle = Convert.ToDouble(this.nStepAngle.Value);
             CommonSet.mNestingEOM.PartInHole = this.cPartInHole.Checked;
