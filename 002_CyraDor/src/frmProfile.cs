@@ -929,8 +929,8 @@ namespace CyraDor
             if (CommonSet.Unit == 1)
             {
                 // With Unit 1, the 50 grid spacing is divided by 25.4, about 1.97 per cell.
-                unitx = unitx / 25.4;
-                unity = unity / 25.4;
+                unitx = unitx / RalneVo.CadGeos.MyMath.InchMM;
+                unity = unity / RalneVo.CadGeos.MyMath.InchMM;
             }
 
             // Multiplying by aspectXY turns pixels back into model units. Example: width 690 and
