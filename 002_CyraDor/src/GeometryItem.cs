@@ -38,7 +38,7 @@ namespace CyraDor {
         }
 
         public GeometryItem Clone() {
-            var n = new GeometryItem() {
+            return new GeometryItem() {
                 X = X,
                 Y = Y,
                 IsArc = IsArc,
@@ -46,7 +46,6 @@ namespace CyraDor {
                 cX = cX,
                 cY = cY
             };
-            return n;
         }
     }
 }

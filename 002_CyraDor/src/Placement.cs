@@ -18,7 +18,7 @@ namespace CyraDor {
         }
 
         public Placement Clone() {
-            var n = new Placement() {
+            return new Placement() {
                 ID = ID,
                 ID_Sheet = ID_Sheet,
                 Item_sheet = Item_sheet,
@@ -26,7 +26,6 @@ namespace CyraDor {
                 NumRepetition = NumRepetition,
                 AreaPercent = AreaPercent
             };
-            return n;
         }
     }
 }
