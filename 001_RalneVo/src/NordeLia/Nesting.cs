@@ -322,7 +322,7 @@ namespace NordeLia
             NestBox oBox = new NestBox();
             RalneVo.CadGeos.v2.CAD_ARC3D cad_arc = new RalneVo.CadGeos.v2.CAD_ARC3D();
             RalneVo.CadGeos.v2.CAD_PNT2D cad_point = new RalneVo.CadGeos.v2.CAD_PNT2D();
-            double ang = 0.0, rrr = 0.0;
+            double ang = 0.0, bulge = 0.0;
             bool bCloseTo = false;
             bool bIsCircle = false;
             string s = "F5";
@@ -448,7 +448,7 @@ namespace NordeLia
                                         // is written here, ahead of the VERTEX that holds the
                                         // arc's end point.
                                         cad_arc.sr = ((EntityARC)item).CCW ? (short)1 : (short)0; //NON SONO INVERTITI
-                                        rrr = 0.0;
+                                        bulge = 0.0;
                                         // When the arc ends where it starts, within MinResolution,
                                         // it is a full circle. A single bulge cannot describe
                                         // that, so it is split into two half circles.
@@ -460,10 +460,10 @@ namespace NordeLia
                                             if (bIsCircle)
                                             {
                                                 //CIRCLE
-                                                rrr = (cad_arc.sr == 0) ? -1.0 : 1.0;
+                                                bulge = (cad_arc.sr == 0) ? -1.0 : 1.0;
                                                 //CCW or CW
                                                 sw.WriteLine("42");
-                                                sw.WriteLine(rrr.ToString(s));
+                                                sw.WriteLine(bulge.ToString(s));
                                                 sw.WriteLine("  0");
                                                 sw.WriteLine("VERTEX");
                                                 sw.WriteLine(" 10");
@@ -482,14 +482,14 @@ namespace NordeLia
                                                 // The DXF bulge is tan(θ/4) of the included angle. A
                                                 // 90° arc gives tan(π/8) ≈ 0.4142, and a 180° arc
                                                 // gives 1.
-                                                rrr = Math.Abs(Math.Tan(ang / 4.0));
-                                                rrr = Math.Abs(rrr);
+                                                bulge = Math.Abs(Math.Tan(ang / 4.0));
+                                                bulge = Math.Abs(bulge);
                                                 // A clockwise arc (sr 0) takes a negative bulge, a
                                                 // counter-clockwise one a positive bulge.
-                                                if (cad_arc.sr == 0) rrr = -rrr;
+                                                if (cad_arc.sr == 0) bulge = -bulge;
                                             }
                                             sw.WriteLine("42");
-                                            sw.WriteLine(rrr.ToString(s));
+                                            sw.WriteLine(bulge.ToString(s));
                                         }
                                     }
 
@@ -566,7 +566,7 @@ namespace NordeLia
                                     // Type 2 maps to sr 0 (clockwise) and Type 3 to sr 1, the same
                                     // convention the sheet outline takes from CCW.
                                     cad_arc.sr = (oGeo.Type == 2) ? (short)0 : (short)1; //NON SONO INVERTITI
-                                    rrr = 0.0;
+                                    bulge = 0.0;
                                     bIsCircle = (Math.Abs(oGeo.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(oGeo.Y - cad_arc.sp.y) <= _data.MinResolution);
                                     //CALC ANGLE
                                     if (CadGeo.GeoAngleArc(CAD_ANGLE.RADIANT, cad_arc, ref ang) != 0)
@@ -575,10 +575,10 @@ namespace NordeLia
                                         if (bIsCircle)
                                         {
                                             //CIRCLE
-                                            rrr = (cad_arc.sr == 0) ? -1.0 : 1.0;
+                                            bulge = (cad_arc.sr == 0) ? -1.0 : 1.0;
                                             //CCW or CW
                                             sw.WriteLine("42");
-                                            sw.WriteLine(rrr.ToString(s));
+                                            sw.WriteLine(bulge.ToString(s));
                                             sw.WriteLine("  0");
                                             sw.WriteLine("VERTEX");
                                             sw.WriteLine(" 10");
@@ -590,12 +590,12 @@ namespace NordeLia
                                         }
                                         else
                                         {
-                                            rrr = Math.Abs(Math.Tan(ang / 4.0));
-                                            rrr = Math.Abs(rrr);
-                                            if (cad_arc.sr == 0) rrr = -rrr;
+                                            bulge = Math.Abs(Math.Tan(ang / 4.0));
+                                            bulge = Math.Abs(bulge);
+                                            if (cad_arc.sr == 0) bulge = -bulge;
                                         }
                                         sw.WriteLine("42");
-                                        sw.WriteLine(rrr.ToString(s));
+                                        sw.WriteLine(bulge.ToString(s));
                                     }
                                 }
 
@@ -662,7 +662,7 @@ namespace NordeLia
                                             cad_arc.ep.PntSet(oGeo.X, oGeo.Y);
                                             cad_arc.cp.PntSet(oGeo.Xc, oGeo.Yc);
                                             cad_arc.sr = (oGeo.Type == 2) ? (short)0 : (short)1; //NON SONO INVERTITI
-                                            rrr = 0.0;
+                                            bulge = 0.0;
                                             bIsCircle = (Math.Abs(oGeo.X - cad_arc.sp.x) <= _data.MinResolution && Math.Abs(oGeo.Y - cad_arc.sp.y) <= _data.MinResolution);
                                             //CALC ANGLE
                                             if (CadGeo.GeoAngleArc(CAD_ANGLE.RADIANT, cad_arc, ref ang) != 0)
@@ -671,10 +671,10 @@ namespace NordeLia
                                                 if (bIsCircle)
                                                 {
                                                     //CIRCLE
-                                                    rrr = (cad_arc.sr == 0) ? -1.0 : 1.0;
+                                                    bulge = (cad_arc.sr == 0) ? -1.0 : 1.0;
                                                     //CCW or CW
                                                     sw.WriteLine("42");
-                                                    sw.WriteLine(rrr.ToString(s));
+                                                    sw.WriteLine(bulge.ToString(s));
                                                     sw.WriteLine("  0");
                                                     sw.WriteLine("VERTEX");
                                                     sw.WriteLine(" 10");
@@ -686,12 +686,12 @@ namespace NordeLia
                                                 }
                                                 else
                                                 {
-                                                    rrr = Math.Abs(Math.Tan(ang / 4.0));
-                                                    rrr = Math.Abs(rrr);
-                                                    if (cad_arc.sr == 0) rrr = -rrr;
+                                                    bulge = Math.Abs(Math.Tan(ang / 4.0));
+                                                    bulge = Math.Abs(bulge);
+                                                    if (cad_arc.sr == 0) bulge = -bulge;
                                                 }
                                                 sw.WriteLine("42");
-                                                sw.WriteLine(rrr.ToString(s));
+                                                sw.WriteLine(bulge.ToString(s));
                                             }
                                         }
 
