@@ -15,7 +15,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
     ClassStartStop _timeLoc;                // Temporizzatore di analisi
 
     bool _bModeThreading;                   // Flag modalita Threading
-    int bTimeCompute;                       // 0=illimitato >0 tempo limite di analisi
+    int nTimeCompute;                       // 0=illimitato >0 tempo limite di analisi
     bool bComputeMix;                       // true = esite conteggio parziale
     bool bComputeRetry;                     // true = Forza il retry di analisi
     bool bRecoverSolution;                  // true = Solo recupero soluzioni
@@ -55,11 +55,11 @@ namespace RalneVo.ClsSquare.CadSquareDef {
     /// Definisce il tempo massimo di attesa dal lancio del comando:
     /// </summary>
     internal int TimeNesting {
-      get => bTimeCompute;
+      get => nTimeCompute;
       set {
         // The time limit is never below 20.
-        if (value <= 20) bTimeCompute = 20;
-        else bTimeCompute = value;
+        if (value <= 20) nTimeCompute = 20;
+        else nTimeCompute = value;
       }
     }
 
@@ -71,7 +71,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
       _mainData = mainData;
 
       // Inizializzazione
-      bTimeCompute = 20;                    // Tempo massimo attesa
+      nTimeCompute = 20;                    // Tempo massimo attesa
       _timeLoc = new ClassStartStop();
       epsQuote = 0.01;                      // impongo una toll minima
       _borderOverrun = 0.1;                 // Impongo una sporgenza antincollante
@@ -144,9 +144,9 @@ namespace RalneVo.ClsSquare.CadSquareDef {
     /// </summary>
     /// <param name="bModeThreading"></param>
     /// <param name="nGroup"></param>
-    /// <param name="_bTimeCompute"></param>
+    /// <param name="_nTimeCompute"></param>
     /// <returns></returns>
-    internal bool InitNesting(bool bModeThreading, int nGroup, int _bTimeCompute) {
+    internal bool InitNesting(bool bModeThreading, int nGroup, int _nTimeCompute) {
       bInit = false;
 
       // A thread that has already run is replaced, since a thread starts only once.
@@ -161,7 +161,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
 
       ClearTsSolution();
 
-      TimeNesting = _bTimeCompute;
+      TimeNesting = _nTimeCompute;
       TimeOut = false;
       TimeStop = false;
       StateClosed = false;
@@ -182,9 +182,9 @@ namespace RalneVo.ClsSquare.CadSquareDef {
     /// Inizializza per usare il Thread in RETRY.
     /// </summary>
     /// <param name="bModeThreading"></param>
-    /// <param name="_bTimeCompute"></param>
+    /// <param name="_nTimeCompute"></param>
     /// <returns></returns>
-    internal bool InitForRetry(bool bModeThreading, int _bTimeCompute) {
+    internal bool InitForRetry(bool bModeThreading, int _nTimeCompute) {
       bInit = false;
 
       // A new thread is created because the previous one may already have run.
@@ -198,7 +198,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
       bRecoverSolution = false;
       nModeRecover = 0;
 
-      TimeNesting = _bTimeCompute;
+      TimeNesting = _nTimeCompute;
       TimeOut = false;
       TimeStop = false;
 
@@ -706,7 +706,7 @@ namespace RalneVo.ClsSquare.CadSquareDef {
             writer.WriteElementString("Directions", _mainData.nDirection.ToString());
             writer.WriteElementString("Corner", _mainData.nCorner.ToString());
             writer.WriteElementString("RectMinimize", _mainData.bRctMinimize ? "1" : "0");
-            writer.WriteElementString("TimeMax", bTimeCompute.ToString());
+            writer.WriteElementString("TimeMax", nTimeCompute.ToString());
             writer.WriteEndElement();  // Input
 
             j = 0;     // Contatore fogli
