@@ -508,7 +508,7 @@ namespace CyraDor
 					frmProfile frm = new frmProfile();
 					Part part = new Part();
 					frm.Geometries = part.Clone().Geometries;
-					frm.Size = new SizeF((float)part.Width, (float)part.Height);
+					frm.ShapeSize = new SizeF((float)part.Width, (float)part.Height);
 					if (frm.Import(filename, true))
 					{
 						// btnAddP_Click is expected to append a row and make it current. The

@@ -711,7 +711,7 @@ namespace CyraDor
             // The dialog works on geometries from a clone. If it is cancelled, the part in the row
             // is left untouched.
             dlg.Geometries = prt.Clone().Geometries;
-            dlg.Size = new SizeF((float)prt.Width, (float)prt.Height);
+            dlg.ShapeSize = new SizeF((float)prt.Width, (float)prt.Height);
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
                 // Types is 1 when the dialog returned geometry and 0 when it returned none, in
@@ -853,7 +853,7 @@ namespace CyraDor
             sht = (Sheet)dtbSheets.CurrentRow.Tag;
             // Working on a clone means a cancelled dialog leaves the sheet unchanged.
             dlg.Geometries = sht.Clone().Geometries;
-            dlg.Size = new SizeF((float)sht.Width, (float)sht.Height);
+            dlg.ShapeSize = new SizeF((float)sht.Width, (float)sht.Height);
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
                 // A sheet with geometry gets Types 1, and one without gets 0 and null geometries.

@@ -36,7 +36,7 @@ namespace CyraDor
             get { return _geometries; }
             set { _geometries = value; }
         }
-        internal SizeF Size
+        internal SizeF ShapeSize
         {
             private get { return _size; }
             set { _size = value; }

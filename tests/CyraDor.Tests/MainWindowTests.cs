@@ -286,7 +286,7 @@ public class MainWindowTests
     {
         using (var d = new frmProfile())
         {
-            typeof(frmProfile).GetProperty("Size", Any | BindingFlags.DeclaredOnly).SetValue(d, new SizeF(100, 50));
+            typeof(frmProfile).GetProperty("ShapeSize", Any).SetValue(d, new SizeF(100, 50));
             d.Show();                                           // Load: the master is a 100 x 50 rectangle
             var grid = Get<DataGridView>(d, "dtbProfile");
             var tree = Get<TreeView>(d, "trvProfile");
