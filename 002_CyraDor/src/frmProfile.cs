@@ -935,8 +935,8 @@ namespace CyraDor
 
             // Multiplying by aspectXY turns pixels back into model units. Example: width 690 and
             // aspectXY 0.5 give 345 units, so wUnit is 1 + floor(345/50) = 7.
-            int hUnit = (int)(1 + Math.Floor(height * aspectXY / unitx));
-            int wUnit = (int)(1 + Math.Floor(width * aspectXY / unity));
+            int hUnit = (int)(1 + Math.Floor(height * aspectXY / unity));
+            int wUnit = (int)(1 + Math.Floor(width * aspectXY / unitx));
 
             PointF from = PointF.Empty;
             PointF to = PointF.Empty;
@@ -949,15 +949,15 @@ namespace CyraDor
             {
                 for (int j = 0; j <= wUnit; j++)
                 {
-                    from = new PointF(0, (int)Math.Round(i * unitx, MidpointRounding.AwayFromZero));
-                    to = new PointF((int)Math.Round(width * aspectXY, MidpointRounding.AwayFromZero), (int)Math.Round(i * unitx, MidpointRounding.AwayFromZero));
+                    from = new PointF(0, (int)Math.Round(i * unity, MidpointRounding.AwayFromZero));
+                    to = new PointF((int)Math.Round(width * aspectXY, MidpointRounding.AwayFromZero), (int)Math.Round(i * unity, MidpointRounding.AwayFromZero));
                     from = ToPlaneXY(from.X, from.Y);
                     // Negating the start X pushes the horizontal line past the left edge.
                     from.X = -from.X;
                     to = ToPlaneXY(to.X, to.Y);
                     // The line through the shifted origin (offset.Y) is drawn red; the vertical
                     // one through offset.X is drawn green.
-                    if (i * unitx == (int)offset.Y)
+                    if (i * unity == (int)offset.Y)
                     {
                         grf.DrawLine(penRed, from, to);
                     }
@@ -966,13 +966,13 @@ namespace CyraDor
                         grf.DrawLine(penGray, from, to);
                     }
 
-                    from = new PointF((int)Math.Round(j * unity, MidpointRounding.AwayFromZero), 0);
-                    to = new PointF((int)Math.Round(j * unity, MidpointRounding.AwayFromZero), (int)Math.Round(height * aspectXY, MidpointRounding.AwayFromZero));
+                    from = new PointF((int)Math.Round(j * unitx, MidpointRounding.AwayFromZero), 0);
+                    to = new PointF((int)Math.Round(j * unitx, MidpointRounding.AwayFromZero), (int)Math.Round(height * aspectXY, MidpointRounding.AwayFromZero));
                     from = ToPlaneXY(from.X, from.Y);
                     // The vertical line is extended down to the bottom edge of the picture box.
                     from.Y = picProfile.ClientRectangle.Height;
                     to = ToPlaneXY(to.X, to.Y);
-                    if (j * unity == (int)offset.X)
+                    if (j * unitx == (int)offset.X)
                     {
                         grf.DrawLine(penGreen, from, to);
                     }
